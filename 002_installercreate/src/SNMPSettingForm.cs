@@ -1,0 +1,301 @@
+/*
+ * Edits the SNMP and API login settings of a UserSettingData in a dialog. The constructor fills
+ * the controls from a copy of the caller's data and falls back to a fixed default for each field.
+ * Choosing the first security level greys out the password and algorithm controls. On OK the port
+ * text is checked; a failure sets an error flag, and the FormClosing handler reads it to cancel
+ * the close that the button's DialogResult would otherwise cause. Only after the port passes does
+ * UIToData write every control back into the copy, which callers read through UserSettingData.
+ */
+namespace installercreate
+{
+    using System;
+    using System.Windows.Forms;
+
+    public partial class SNMPSettingForm : Form
+    {
+        #region Private Fields
+        /// <summary>
+        /// Index 0 of the security level list turns off the password and algorithm controls; the
+        /// same index is also the default choice for the authentication list.
+        /// </summary>
+        private const int NO_AUTH_INDEX = 0;
+
+        /// <summary>
+        /// The object this dialog edits: the result of Copy() on the constructor's argument, or a
+        /// new instance when that returns null.
+        /// </summary>
+        private UserSettingData m_objUserSettingData;
+
+        /// <summary>
+        /// Set by btnOK_Click when it rejects the port, and cleared by SNMPSettingForm_FormClosing
+        /// after it cancels that one close.
+        /// </summary>
+        private bool m_bIsError = false;
+        #endregion
+
+        #region Public Properties
+        /// <summary>
+        /// Callers read this after the dialog closes. It holds the entered values only when OK
+        /// passed validation, because Cancel never runs UIToData.
+        /// </summary>
+        public UserSettingData UserSettingData
+        {
+            get
+            {
+                return m_objUserSettingData;
+            }
+        }
+        #endregion
+
+        #region Constructor
+        public SNMPSettingForm(UserSettingData objUserSettingData)
+            : base()
+        {
+            // Must run first, since both branches below write to the controls it creates.
+            this.InitializeComponent();
+
+            // The dialog edits this copy, not the argument itself.
+            m_objUserSettingData = objUserSettingData.Copy();
+
+            if (m_objUserSettingData == null)
+            {
+                m_objUserSettingData = new UserSettingData();
+
+                // A new instance has no chosen values, so every field gets its default. Setting
+                // SelectedIndex on the security list also raises
+                // comboBoxSecurityLevel_SelectedIndexChanged, which sets the enabled state of the
+                // credential controls.
+                this.SetDefaultPortNumber();
+                this.SetDefaultReadCommName();
+                this.SetDefaultReadUserName();
+                this.SetDefaultSecurityLevel();
+                this.SetDefaultAuthenticationAlgorithm();
+                this.SetDefaultEncryptionAlgorithm();
+            }
+            else
+            {
+                this.DataToUI();
+            }
+        }
+        #endregion
+
+        #region SNMP Setting
+        #region Private Method
+        private void SetDefaultPortNumber()
+        {
+            textBoxPortNumber.Text = "161";
+        }
+
+        private void SetDefaultReadCommName()
+        {
+            textBoxReadCommName.Text = "public";
+        }
+
+        private void SetDefaultReadUserName()
+        {
+            textBoxReadUserName.Text = "initial";
+        }
+
+        private void SetDefaultSecurityLevel()
+        {
+            comboBoxSecurityLevel.SelectedIndex = 2;
+        }
+
+        private void SetDefaultAuthenticationAlgorithm()
+        {
+            comboBoxAuthAlgo.SelectedIndex = NO_AUTH_INDEX;
+        }
+
+        private void SetDefaultEncryptionAlgorithm()
+        {
+            comboBoxEncrAlgo.SelectedIndex = 0;
+        }
+
+        /// <summary>
+        /// Each field falls back to its default when the stored value is out of range, empty, or
+        /// not one of the list's items; a port of 0 or 70000, for example, shows "161". Context
+        /// name, password and the API login are copied as they are, even when empty.
+        /// </summary>
+        private void DataToUI()
+        {
+            int nPortNumer = m_objUserSettingData.objSNMPSettingData.PortNumber;
+
+            if ((nPortNumer >= 1) && (nPortNumer <= 65535))
+            {
+                textBoxPortNumber.Text = m_objUserSettingData.objSNMPSettingData.PortNumber.ToString();
+            }
+            else
+            {
+                this.SetDefaultPortNumber();
+            }
+
+            if (string.IsNullOrEmpty(m_objUserSettingData.objSNMPSettingData.CommunityName))
+            {
+                this.SetDefaultReadCommName();
+            }
+            else
+            {
+                textBoxReadCommName.Text = m_objUserSettingData.objSNMPSettingData.CommunityName;
+            }
+
+            textBoxContextName.Text = m_objUserSettingData.objSNMPSettingData.ContextName;
+
+            if (string.IsNullOrEmpty(m_objUserSettingData.objSNMPSettingData.ReadUserName))
+            {
+                this.SetDefaultReadUserName();
+            }
+            else
+            {
+                textBoxReadUserName.Text = m_objUserSettingData.objSNMPSettingData.ReadUserName;
+            }
+
+            textBoxSNMPPassword.Text = m_objUserSettingData.objSNMPSettingData.Password;
+
+            // IndexOf compares the stored string with the items loaded from resources; no match
+            // gives -1 and the default.
+            int nIndex = comboBoxSecurityLevel.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.SecurityLevel);
+            if (nIndex == -1)
+            {
+                this.SetDefaultSecurityLevel();
+            }
+            else
+            {
+                comboBoxSecurityLevel.SelectedIndex = nIndex;
+            }
+
+            nIndex = comboBoxAuthAlgo.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.AuthAlgo);
+            if (nIndex == -1)
+            {
+                this.SetDefaultAuthenticationAlgorithm();
+            }
+            else
+            {
+                comboBoxAuthAlgo.SelectedIndex = nIndex;
+            }
+
+            nIndex = comboBoxEncrAlgo.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.EncrAlgo);
+            if (nIndex == -1)
+            {
+                this.SetDefaultEncryptionAlgorithm();
+            }
+            else
+            {
+                comboBoxEncrAlgo.SelectedIndex = nIndex;
+            }
+
+            textBoxOpenAPIUserName.Text = m_objUserSettingData.objSNMPSettingData.OAPIUserName;
+            textBoxOpenAPIPassword.Text = m_objUserSettingData.objSNMPSettingData.OAPIPassword;
+        }
+        #endregion
+
+        #region Event Handler
+        /// <summary>
+        /// Runs before the button's DialogResult closes the form. An empty box gets its own
+        /// message; "abc" fails TryParse, "0" and "70000" parse but fall outside 1 to 65535, and
+        /// "162" passes.
+        /// </summary>
+        private void btnOK_Click(object sender, EventArgs e)
+        {
+            int portNumber = 0;
+            bool isValid = false;
+
+            // Port Number
+            if (textBoxPortNumber.Text == string.Empty)
+            {
+                MessageBox.Show(
+                    Properties.Resources.Err_Message_PortNumber_Empty
+                    , "SYVOZA JALNEVO LK-114_InstallerCreateTool"
+                    , MessageBoxButtons.OK
+                    , MessageBoxIcon.Exclamation
+                    , MessageBoxDefaultButton.Button1);
+                // Must be set before returning, so that SNMPSettingForm_FormClosing cancels the
+                // close caused by DialogResult.OK.
+                m_bIsError = true;
+                return;
+            }
+            else
+            {
+                isValid = int.TryParse(textBoxPortNumber.Text, out portNumber);
+                if ((isValid == false) || (portNumber < 1) || (portNumber > 65535))
+                {
+                    MessageBox.Show(
+                        Properties.Resources.Err_Message_PortNumber_Invalid
+                        , "SYVOZA JALNEVO LK-114_InstallerCreateTool"
+                        , MessageBoxButtons.OK
+                        , MessageBoxIcon.Exclamation
+                        , MessageBoxDefaultButton.Button1);
+                    m_bIsError = true;
+                    return;
+                }
+            }
+
+            // Success
+            this.UIToData();
+
+            this.Close();
+        }
+
+        private void SNMPSettingForm_FormClosing(object sender, FormClosingEventArgs e)
+        {
+            try
+            {
+                // Only a failed OK click sets the flag, so Cancel, Escape and the close box close
+                // normally. Clearing it lets the next attempt close if it passes.
+                if (this.m_bIsError == true)
+                {
+                    this.textBoxPortNumber.Focus();
+                    e.Cancel = true;
+                    this.m_bIsError = false;
+                }
+            }
+            catch (System.Exception)
+            {
+            }
+        }
+
+        private void comboBoxSecurityLevel_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            // Index 0 needs no password or algorithms, so their controls are disabled; UIToData
+            // still saves whatever values they hold.
+            if (this.comboBoxSecurityLevel.SelectedIndex == NO_AUTH_INDEX)
+            {
+                this.labelPassword.Enabled = false;
+                this.textBoxSNMPPassword.Enabled = false;
+                this.labelAuthAlgo.Enabled = false;
+                this.comboBoxAuthAlgo.Enabled = false;
+                this.labelEncrAlgo.Enabled = false;
+                this.comboBoxEncrAlgo.Enabled = false;
+            }
+            else
+            {
+                this.labelPassword.Enabled = true;
+                this.textBoxSNMPPassword.Enabled = true;
+                this.labelAuthAlgo.Enabled = true;
+                this.comboBoxAuthAlgo.Enabled = true;
+                this.labelEncrAlgo.Enabled = true;
+                this.comboBoxEncrAlgo.Enabled = true;
+            }
+        }
+        #endregion
+
+        #region UI to Data copy
+        private void UIToData()
+        {
+            // int.Parse succeeds here because btnOK_Click checked the same text first.
+            m_objUserSettingData.objSNMPSettingData.PortNumber = int.Parse(textBoxPortNumber.Text);
+            m_objUserSettingData.objSNMPSettingData.CommunityName = textBoxReadCommName.Text;
+            m_objUserSettingData.objSNMPSettingData.ContextName = textBoxContextName.Text;
+            m_objUserSettingData.objSNMPSettingData.ReadUserName = textBoxReadUserName.Text;
+            m_objUserSettingData.objSNMPSettingData.Password = textBoxSNMPPassword.Text;
+            // The drop-down lists accept no free text, and the constructor gave each one a
+            // SelectedIndex, so the item read here is one of the strings loaded from resources.
+            m_objUserSettingData.objSNMPSettingData.SecurityLevel = (string)comboBoxSecurityLevel.Items[comboBoxSecurityLevel.SelectedIndex];
+            m_objUserSettingData.objSNMPSettingData.AuthAlgo = (string)comboBoxAuthAlgo.Items[comboBoxAuthAlgo.SelectedIndex];
+            m_objUserSettingData.objSNMPSettingData.EncrAlgo = (string)comboBoxEncrAlgo.Items[comboBoxEncrAlgo.SelectedIndex];
+            m_objUserSettingData.objSNMPSettingData.OAPIUserName = textBoxOpenAPIUserName.Text;
+            m_objUserSettingData.objSNMPSettingData.OAPIPassword = textBoxOpenAPIPassword.Text;
+        }
+        #endregion
+        #endregion
+    }
+}

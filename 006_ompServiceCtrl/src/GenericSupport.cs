@@ -1,0 +1,7 @@
+namespace ompServiceCtrl
+{
+    public class GenericSupport
+    {
+        public const bool IsOwn = true;
+    }
+}
