@@ -2,9 +2,9 @@
  * Edits the SNMP and API login settings of a UserSettingData in a dialog. The constructor fills
  * the controls from a copy of the caller's data and falls back to a fixed default for each field.
  * Choosing the first security level greys out the password and algorithm controls. On OK the port
- * text is checked; a failure sets an error flag, and the FormClosing handler reads it to cancel
- * the close that the button's DialogResult would otherwise cause. Only after the port passes does
- * UIToData write every control back into the copy, which callers read through UserSettingData.
+ * text is checked; a failure shows its message and leaves the dialog open. Only after the port
+ * passes does UIToData write every control back into the copy, which callers read through
+ * UserSettingData, and DialogResult.OK close the dialog.
  */
 namespace installercreate
 {
@@ -27,8 +27,8 @@ namespace installercreate
         private UserSettingData m_objUserSettingData;
 
         /// <summary>
-        /// Set by btnOK_Click when it rejects the port, and cleared by SNMPSettingForm_FormClosing
-        /// after it cancels that one close.
+        /// When set, SNMPSettingForm_FormClosing cancels one close and clears it. btnOK_Click no
+        /// longer sets it: the OK button carries no DialogResult, so a rejected port starts no close.
         /// </summary>
         private bool m_bIsError = false;
         #endregion
@@ -190,7 +190,8 @@ namespace installercreate
 
         #region Event Handler
         /// <summary>
-        /// Runs before the button's DialogResult closes the form. An empty box gets its own
+        /// The OK button carries no DialogResult (Mono would close the form before this handler
+        /// runs), so this handler closes it only when the port passes. An empty box gets its own
         /// message; "abc" fails TryParse, "0" and "70000" parse but fall outside 1 to 65535, and
         /// "162" passes.
         /// </summary>
@@ -208,9 +209,6 @@ namespace installercreate
                     , MessageBoxButtons.OK
                     , MessageBoxIcon.Exclamation
                     , MessageBoxDefaultButton.Button1);
-                // Must be set before returning, so that SNMPSettingForm_FormClosing cancels the
-                // close caused by DialogResult.OK.
-                m_bIsError = true;
                 return;
             }
             else
@@ -224,7 +222,6 @@ namespace installercreate
                         , MessageBoxButtons.OK
                         , MessageBoxIcon.Exclamation
                         , MessageBoxDefaultButton.Button1);
-                    m_bIsError = true;
                     return;
                 }
             }
@@ -232,15 +229,15 @@ namespace installercreate
             // Success
             this.UIToData();
 
-            this.Close();
+            this.DialogResult = DialogResult.OK;
         }
 
         private void SNMPSettingForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             try
             {
-                // Only a failed OK click sets the flag, so Cancel, Escape and the close box close
-                // normally. Clearing it lets the next attempt close if it passes.
+                // Cancel, Escape, the close box and a passed OK close normally while the flag is
+                // clear. Clearing it lets the next attempt close.
                 if (this.m_bIsError == true)
                 {
                     this.textBoxPortNumber.Focus();

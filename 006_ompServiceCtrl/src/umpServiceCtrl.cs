@@ -149,6 +149,7 @@ namespace ompServiceCtrl
 
                 // output port number
                 m_nPortNo = objConnectionInfo.PortNumber;
+                m_Conn_Success_dest = (m_sServerName == new HashCodeCalc(listTargetDevices).GetMFPInfo()) ? CONN_SUCCESS_DEST_PRI : CONN_SUCCESS_DEST_SEC;
                 return true.ToString();
             }
             catch (Exception ex)

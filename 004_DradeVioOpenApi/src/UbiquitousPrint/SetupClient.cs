@@ -216,18 +216,18 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 		/// Gets the user defined domain.
 		/// </summary>
 		/// <returns>A list of user defined domains.</returns>
-		public UbiquitousPrintSetting GetUbiquitousTopologyListSetting()
+		public TopologyListList GetUbiquitousTopologyListSetting()
 		{
 			XmlNode node;
 			OpenApiMessage resMsg = m_Setup.GetDeviceSettingWithTopologyListSetting();
-			// Same lookup pattern as GetUbiquitousPrint, but the topology element's outer XML is
-			// wrapped in a UbiquitousPrintSetting.
+			// Same lookup pattern as GetUbiquitousPrint; the topology element's outer XML is
+			// read back as the TopologyListList that SetUbiquitousTopologyListSetting wrote.
 			resMsg.TryGetXmlNode("UbiquitousTopologyListSetting", out node);
 			if (node != null)
 			{
-				return new UbiquitousPrintSetting(node.OuterXml);
+				return new TopologyListList(node.OuterXml);
 			}
-			return new UbiquitousPrintSetting();
+			return new TopologyListList();
 		}
 
 		/// <summary>

@@ -72,7 +72,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
         public void Parse(string xml)
         {
             XElement main = XElement.Parse(xml);
-            IEnumerable<XElement> elements = main.Elements().Where((e) => e.Name.LocalName == "TopologyList");
+            IEnumerable<XElement> elements = main.Descendants().Where((e) => e.Name.LocalName == "TopologyList");
 
             foreach (XElement e in elements)
             {

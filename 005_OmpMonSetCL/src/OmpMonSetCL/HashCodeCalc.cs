@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
 using System.Diagnostics;
+using velteDor.Util;
 
 namespace OmpMonSetCL
 {

@@ -19,6 +19,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using DradeVio.OpenApi.UbiquitousPrint;
 using OmpMonSetCL.Properties;
+using velteDor.Util;
 
 
 namespace OmpMonSetCL
@@ -147,7 +148,7 @@ namespace OmpMonSetCL
             // DomainInfoChangeOrUpdate succeeds.
             m_objDomainInformation = new TopologyListList();
 
-            m_objUserSetting = m_objSettingFile.Read();
+            m_objUserSetting = m_objSettingFile.Read() ?? new UserSettings();
 
             // Loaded settings in which two domain entries share an IP are thrown away and the form
             // starts from a new UserSettings; for example domains A, B, A fail because entries 0
@@ -674,14 +675,13 @@ namespace OmpMonSetCL
                     SettingFile objSetting = new SettingFile(objSettingFile.FileName);
                     if (objSetting != null)
                     {
-                        // A null result ends the import without a message.
+                        // A file that can't be read gives null and is refused like an invalid one.
                         UserSettings dataObj = objSetting.Read();
 
-                        if (dataObj != null)
                         {
 
                             //Check If imported xml file is valid
-                            if (IsValidUserSettingData(dataObj) == false)
+                            if (dataObj == null || IsValidUserSettingData(dataObj) == false)
                             {
                                 // A file whose domain list repeats an IP is refused with a
                                 // message, and the current settings stay as they are.
@@ -860,7 +860,7 @@ namespace OmpMonSetCL
                     // whole WParam is compared, so a value with any other bits set does not match.
                     if (IParams == 0x1388)
                     {
-                        FormVersion objAbouForm = new FormVersion();
+                        installercreate.VersionForm objAbouForm = new installercreate.VersionForm();
                         objAbouForm.ShowDialog();
                         // Returning here skips base.WndProc, so the default handling never sees
                         // this command.

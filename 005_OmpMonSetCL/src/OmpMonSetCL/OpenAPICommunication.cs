@@ -3,6 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using DradeVio.OpenApi.UbiquitousPrint;
+using velteDor.Util;
 
 namespace OmpMonSetCL
 {
@@ -32,11 +33,12 @@ namespace OmpMonSetCL
 
                     tclient = new TcpClient(address.AddressFamily);
                     m_bIsIPv6 = (address.AddressFamily == AddressFamily.InterNetworkV6);
-                    tclient.BeginConnect(address, 9100, new AsyncCallback(ConnectCallback), timeoutObject);
+                    IAsyncResult result = tclient.BeginConnect(address, 9100, new AsyncCallback(ConnectCallback), timeoutObject);
                     if (!timeoutObject.WaitOne(4000))
                     {
                         throw new SocketException();
                     }
+                    tclient.EndConnect(result);
                     return true;
                 }
                 catch (Exception exception)

@@ -17,6 +17,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Security.Principal;
+using velteDor.Util;
 
 namespace OmpMonSetCL
 {

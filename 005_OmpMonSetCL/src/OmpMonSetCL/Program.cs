@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Threading;
 using System.Globalization;
+using velteDor.Util;
 
 namespace OmpMonSetCL
 {

@@ -11,6 +11,7 @@ namespace OmpMonSetCL
 {
     using System;
     using System.Windows.Forms;
+    using velteDor.Util;
 
     /// <summary>
     /// SNMP setting form

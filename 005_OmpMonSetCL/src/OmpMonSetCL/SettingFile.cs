@@ -3,6 +3,7 @@ using System.IO;
 using System.Xml.Serialization;
 using System.Text;
 using System.Security;
+using velteDor.Util;
 
 namespace OmpMonSetCL
 {
@@ -241,7 +242,7 @@ namespace OmpMonSetCL
                     reader.Close();
                 }
             }
-            return new UserSettings();
+            return null;
         }
 
         private string EncryptPassword(string strPwd)

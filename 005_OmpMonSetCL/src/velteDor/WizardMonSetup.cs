@@ -889,7 +889,7 @@ namespace velteDor
                     int key = p.ToInt32();
                     if (key == MENUSYSTEM_VER_ID)
                     {
-                        frmVersion frm = new frmVersion();
+                        installercreate.VersionForm frm = new installercreate.VersionForm();
                         frm.ShowDialog();
                         // Returning here skips base.WndProc, so the default system-command
                         // handling never sees the version command.

@@ -215,7 +215,7 @@ namespace velteDor.Panel
         public bool buttonExecute_Click(WzdOpe wzdOpe)
         {
             StdUtil.ApplicationCode = 2010000;
-            if (WzdOpe.Set == wzdOpe)
+            if (WzdOpe.WzdNext == wzdOpe)
             {
                 //ポート変更
                 if (!SettingPort())
@@ -372,7 +372,7 @@ namespace velteDor.Panel
                         //受信用の構造体を準備
                         infoReceiveArr = new PRINTER_INFO_2[uNumberOfPrinters];
                         // 戻りログポインター
-                        Int32 retLogAddr = pAddr.ToInt32();
+                        Int64 retLogAddr = pAddr.ToInt64();
                         // 構造体のデータ型を取得する
                         System.Type typeLog = infoReceiveArr.GetType().GetElementType();
                         // 返却されたデータ分ループ
@@ -474,7 +474,7 @@ namespace velteDor.Panel
                         sPortNameArr = new string[uCount];
                         PortInfoArr = new PORT_INFO_2[uCount];
                         // 戻りログポインター
-                        Int32 retLogAddr = pAddr.ToInt32();
+                        Int64 retLogAddr = pAddr.ToInt64();
                         // 構造体のデータ型を取得する
                         System.Type typeLog = PortInfoArr.GetType().GetElementType();
                         // 返却されたデータ分ループ

@@ -428,7 +428,7 @@ namespace velteDor.Panel
         {
             StdUtil.ApplicationCode = 3050000;
 
-            if (wzdOpe == WzdOpe.Preview)
+            if (wzdOpe == WzdOpe.WzdNext)
             {
                 InitializePanel();
             }
@@ -442,7 +442,7 @@ namespace velteDor.Panel
         {
             StdUtil.ApplicationCode = 3050000;
 
-            if (wzdOpe == WzdOpe.Preview)
+            if (wzdOpe == WzdOpe.WzdNext)
             {
                 if (!SavePortSetting())
                 {
@@ -1000,7 +1000,7 @@ namespace velteDor.Panel
             StdUtil.ApplicationCode = 3003000;
             try
             {
-                Form form = Form.ActiveForm;
+                Form form = m_fmWzd;
 
                 SettingFileCL objSettingFileCL = null;
                 SettingInfo objSetting = null;

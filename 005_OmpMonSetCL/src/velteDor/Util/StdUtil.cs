@@ -38,6 +38,35 @@ namespace velteDor.Util
 			return sMsgBoxCaption;
 		}
 
+		// メッセージ表示用のアプリケーション名（SetMessageCaptionName で設定）
+		public static string MessageBoxCaption { get; set; } = String.Empty;
+
+		// メッセージ表示用のアプリケーション名を設定する（設定が無い場合は実行ファイル名）
+		public static void SetMessageCaptionName()
+		{
+			MessageBoxCaption = GetMessageCaptionName(GetFileName());
+		}
+
+		// コンボボックス表示用の「名前 (IP)」文字列
+		public static string GetGroupData(string sName, string sIp)
+		{
+			return sName + " (" + sIp + ")";
+		}
+
+		// GetGroupData の文字列を名前と IP に分ける（IP だけの文字列は名前を空にする）
+		public static void ConvertToGroupNameIP(string sText, ref string sName, ref string sIp)
+		{
+			int iPos = sText.LastIndexOf(" (");
+			if (iPos < 0 || !sText.EndsWith(")"))
+			{
+				sName = String.Empty;
+				sIp = sText;
+				return;
+			}
+			sName = sText.Substring(0, iPos);
+			sIp = sText.Substring(iPos + 2, sText.Length - iPos - 3);
+		}
+
 		// アプリケーションコード
 		static int m_nAppCode = 0;
 		public static int ApplicationCode
@@ -517,21 +546,7 @@ namespace velteDor.Util
 		private static string m_strPathExe = String.Empty;
 		private static string GetFileName()
 		{
-			string strFile = System.Windows.Forms.Application.ExecutablePath;
-			int iPos = 0;
-        	int ipos = strFile.IndexOf(@"\", 0);	
-			while(ipos > -1)
-			{
-				iPos = ipos; 
-				ipos = strFile.IndexOf(@"\", ipos + 1);	
-			}
-	 		if(iPos > 0)
-			{
-				strFile = strFile.Remove(0, iPos + 1); 
-			}
-			strFile = strFile.Remove(strFile.Length - 4, 4); 
-			 
-			return strFile;
+			return System.IO.Path.GetFileNameWithoutExtension(System.Windows.Forms.Application.ExecutablePath);
 		}
 
         
@@ -543,12 +558,7 @@ namespace velteDor.Util
 				XmlDocument xmlNileDoc = null;
 
 				 // 設定ファイル名。
-				string strAppSetFileName = strPath;
-				if (strAppSetFileName.Substring(strAppSetFileName.Length - 1, 1) != @"\")
-				{
-					strAppSetFileName += @"\";
-				}
-				strAppSetFileName += UtilDef.AppCommonAppSettingsFileName;
+				string strAppSetFileName = System.IO.Path.Combine(strPath, UtilDef.AppCommonAppSettingsFileName);
 
 				// 基本情報ファイルが存在しない場合はエラー。
 				if(strAppSetFileName == null || !File.Exists(strAppSetFileName))
