@@ -128,7 +128,8 @@ namespace installercreate.Tests
                 string shownMessage = null;
                 bool stayedOpen = false;
 
-                // MessageBox.Show blocks in its own modal loop; this timer reads and closes it.
+                // MessageBox.Show blocks in its own modal loop; this timer reads the text (Mono keeps
+                // it in MessageBoxForm.msgbox_text) and closes the box.
                 var closeMessage = new Timer { Interval = 200 };
                 closeMessage.Tick += (s, e) =>
                 {
