@@ -102,8 +102,15 @@ namespace OmpMonSetCL.Tests
                 string type = form.GetType().Name;
                 if (s_Answers.Count > 0 && s_Answers.Peek().Key == type)
                 {
-                    try { s_Answers.Dequeue().Value(form); }
-                    catch (Exception ex) { s_Unexpected.Add(ex.ToString()); form.DialogResult = DialogResult.Cancel; }
+                    // Answered from the message loop, not from the timer tick, so an answer may
+                    // itself open a dialog that the timer then answers.
+                    Form dialog = form;
+                    Action<Form> answer = s_Answers.Dequeue().Value;
+                    s_Host.BeginInvoke((MethodInvoker)(() =>
+                    {
+                        try { answer(dialog); }
+                        catch (Exception ex) { s_Unexpected.Add(ex.ToString()); dialog.DialogResult = DialogResult.Cancel; }
+                    }));
                 }
                 else
                 {

@@ -299,7 +299,6 @@ namespace velteDor.Tests
         [Fact]
         public void PortChangeMovesTheMatchingPrintersAndGivesItsExitCodes()
         {
-            Directory.CreateDirectory(Wizard.Temp);
             Assert.Equal(0, PortChange("Laser", Wizard.SpoolerText));
             Assert.Equal(ManagerPort, Spooled("Office Laser"));
             Assert.Equal("LPT1:", Spooled("Lab Copier"));
@@ -312,7 +311,6 @@ namespace velteDor.Tests
         [Fact]
         public void PortChangeWithoutAdminRightsChangesNothing()
         {
-            Directory.CreateDirectory(Wizard.Temp);
             Assert.Equal(0, PortChange("Laser", Wizard.SpoolerText, admin: false));
             Assert.Equal("USB001", Spooled("Office Laser"));
         }
