@@ -61,7 +61,7 @@ namespace OmpMonSetCL.Tests
             {
                 ExceptionDispatchInfo.Capture(error).Throw();
             }
-            Xunit.Assert.Empty(left);
+            Xunit.Assert.True(left.Length == 0, string.Join("\n", left));
         }
 
         /// <summary>Queues the answer for the next dialog whose type has this name.</summary>
