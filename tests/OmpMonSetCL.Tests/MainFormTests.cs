@@ -294,13 +294,13 @@ namespace OmpMonSetCL.Tests
                     });
                     Expect("errorPortInvalid");
                     Ui.Click(Ui.Field<Button>(form, "btnSNMPSetting"));
-                    Assert.Equal(0, scene.Saved.ConfigurationSetting.CommmunicationSetting.SnmpSetting.PortNumber == 70000 ? 1 : 0);
+                    Assert.NotEqual(70000, scene.Saved.ConfigurationSetting.CommmunicationSetting.SnmpSetting.PortNumber);
                 });
             }
         }
 
-        /// <summary>Opens the port dialog, picks a port for the first printer and clicks OK.</summary>
-        static void ChangeFirstPrinterPort(MainForm form, string port, Action<Form> afterOk)
+        /// <summary>Answers the port dialog: a port picked for the first printer, then OK.</summary>
+        static void ChangeFirstPrinterPort(string port, Action<Form> afterOk)
         {
             Ui.Answer("PrinterPortSelectionForm", dialog =>
             {
@@ -310,7 +310,6 @@ namespace OmpMonSetCL.Tests
                 Ui.Field<Button>(dialog, "btnOK").PerformClick();
                 afterOk(dialog);
             });
-            Ui.Click(Ui.Field<LinkLabel>(form, "linkLabelPrinterPortSelection"));
         }
 
         const string c_Spooler = "port\tLPT1:\nport\tLK-114_ManagerPort\nprinter\tOffice Color\tLPT1:\tGeneric\nprinter\tHome\tP9\tGeneric\n";
@@ -320,7 +319,11 @@ namespace OmpMonSetCL.Tests
         {
             using (var scene = new Scene(Scene.Domains("Office", Scene.Domain), c_Spooler))
             {
-                Run(scene, form => ChangeFirstPrinterPort(form, "LK-114_ManagerPort", dialog => Assert.False(dialog.Visible)));
+                Run(scene, form =>
+                {
+                    ChangeFirstPrinterPort("LK-114_ManagerPort", dialog => Assert.False(dialog.Visible));
+                    Ui.Click(Ui.Field<LinkLabel>(form, "linkLabelPrinterPortSelection"));
+                });
                 Assert.Equal(c_Spooler.Replace("Color\tLPT1:", "Color\tLK-114_ManagerPort"), File.ReadAllText(scene.Spooler));
             }
         }
@@ -332,12 +335,13 @@ namespace OmpMonSetCL.Tests
             {
                 Run(scene, form =>
                 {
-                    Ui.AnswerMessage(DialogResult.OK, shown => Assert.Equal(Text("errorFailedCommunicationPrinter") + "\n Office Color", shown));
-                    ChangeFirstPrinterPort(form, "P9", dialog =>
+                    ChangeFirstPrinterPort("P9", dialog =>
                     {
                         Assert.True(dialog.Visible);
                         Ui.Field<Button>(dialog, "btnCancel").PerformClick();
                     });
+                    Ui.AnswerMessage(DialogResult.OK, shown => Assert.Equal(Text("errorFailedCommunicationPrinter") + "\n Office Color", shown));
+                    Ui.Click(Ui.Field<LinkLabel>(form, "linkLabelPrinterPortSelection"));
                 });
                 Assert.Equal(c_Spooler, File.ReadAllText(scene.Spooler));
             }

@@ -20,7 +20,7 @@ namespace OmpMonSetCL.Tests
         public const string Domain = "127.0.0.61";
         public const string Silent = "127.0.0.69";
 
-        public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+        public static readonly string Bin = Path.GetDirectoryName(typeof(Scene).Assembly.Location);
         public static readonly string Folder;
         static readonly string s_Temp = Path.Combine(Path.GetTempPath(), "ompmonsetcl-tests");
 

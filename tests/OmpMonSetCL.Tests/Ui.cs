@@ -114,7 +114,8 @@ namespace OmpMonSetCL.Tests
                 }
                 else
                 {
-                    s_Unexpected.Add("unexpected " + type + " " + form.Text);
+                    FieldInfo text = form.GetType().GetField("msgbox_text", c_Any);
+                    s_Unexpected.Add("unexpected " + type + " " + (text != null ? text.GetValue(form) : form.Text));
                     form.DialogResult = DialogResult.Cancel;
                 }
             }
