@@ -289,6 +289,7 @@ namespace OmpMonSetCL.Tests
                     {
                         Ui.Field<TextBox>(dialog, "textBoxPortNumber").Text = "70000";
                         Ui.Field<Button>(dialog, "btnOK").PerformClick();
+                        Application.DoEvents();
                         Assert.True(dialog.Visible);
                         Ui.Field<Button>(dialog, "btnCancel").PerformClick();
                     });
@@ -308,6 +309,7 @@ namespace OmpMonSetCL.Tests
                 DataGridViewColumn column = grid.Columns.Cast<DataGridViewColumn>().Single(c => c.DataPropertyName == "PortName");
                 grid[column.Index, 0].Value = port;
                 Ui.Field<Button>(dialog, "btnOK").PerformClick();
+                Application.DoEvents();
                 afterOk(dialog);
             });
         }
