@@ -86,6 +86,9 @@ namespace OmpMonSetCL.Tests
             Answer("DialogForm", f =>
             {
                 object dialog = f.GetType().GetField("owner", c_Any).GetValue(f);
+                // The user first goes to the file's folder: the dialog may open in a folder since deleted.
+                object view = Field<object>(dialog, "mwfFileView");
+                view.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(view, new object[] { null, System.IO.Path.GetDirectoryName(path) });
                 Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
                 Field<Button>(dialog, "openSaveButton").PerformClick();
             });
