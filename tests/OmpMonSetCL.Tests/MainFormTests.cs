@@ -291,6 +291,7 @@ namespace OmpMonSetCL.Tests
                         Ui.Field<Button>(dialog, "btnOK").PerformClick();
                         Application.DoEvents();
                         Assert.True(dialog.Visible);
+                        Assert.Equal(DialogResult.None, dialog.DialogResult);
                         Ui.Field<Button>(dialog, "btnCancel").PerformClick();
                     });
                     Expect("errorPortInvalid");

@@ -2,9 +2,9 @@
  * Lets an operator edit SNMP and device web API access settings for a working
  * CommunicationSettings object. The constructor either fills the controls from the settings it is
  * given or fills them with defaults. OK checks the port, then UIToData writes every control back
- * into that object, which callers read through CommunicationSetting. A failed check sets
- * m_bIsError; SNMPSettingForm_FormClosing reads it and cancels the close, so the dialog stays open
- * for correction. Every method that can fail sets StdUtil.ApplicationCode first, and its catch
+ * into that object, which callers read through CommunicationSetting. A failed check shows its
+ * message and returns; the OK button carries no DialogResult (Mono would start the close before
+ * the check runs), so the dialog stays open for correction. Every method that can fail sets StdUtil.ApplicationCode first, and its catch
  * adds an error offset to that code and logs it with the method name.
  */
 namespace OmpMonSetCL
@@ -163,10 +163,6 @@ namespace OmpMonSetCL
                         MessageBoxIcon.Warning,
                         MessageBoxDefaultButton.Button1);
 
-                    // The OK button carries DialogResult.OK, so a modal dialog still starts
-                    // closing after this return; this flag is what makes
-                    // SNMPSettingForm_FormClosing cancel that close.
-                    m_bIsError = true;
                     return; // Input error (Click [OK])
                 }
 
@@ -184,7 +180,6 @@ namespace OmpMonSetCL
                         MessageBoxIcon.Warning,
                         MessageBoxDefaultButton.Button1);
 
-                    m_bIsError = true;
                     return; // Input error (Click [OK])
                 }
 
@@ -199,7 +194,7 @@ namespace OmpMonSetCL
             }
             // This is reached after a successful write, or after an exception was logged, but not
             // after a validation return.
-            Close();
+            DialogResult = DialogResult.OK;
         }
 
         /// <summary>
