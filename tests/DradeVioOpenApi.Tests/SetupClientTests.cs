@@ -2,7 +2,10 @@ using System;
 using System.Linq;
 using System.Net;
 using DradeVio.OpenApi.UbiquitousPrint;
+using ManagerPort.Tests;
 using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace DradeVioOpenApi.Tests
 {
@@ -11,8 +14,10 @@ namespace DradeVioOpenApi.Tests
     /// </summary>
     public class SetupClientTests : IDisposable
     {
-        readonly StandInDevice m_Device = new StandInDevice();
-        readonly SetupClient m_Client = new SetupClient(StandInDevice.Address);
+        const string Address = "127.0.0.31";
+
+        readonly StandInDevice m_Device = new StandInDevice(Address, "device.xml");
+        readonly SetupClient m_Client = new SetupClient(Address);
 
         public void Dispose()
         {
@@ -33,7 +38,7 @@ namespace DradeVioOpenApi.Tests
         [Fact]
         public void DeviceLockHoldsTheDeviceUntilDisposed()
         {
-            var other = new SetupClient(StandInDevice.Address);
+            var other = new SetupClient(Address);
             using (m_Client.GetDeviceLock())
             {
                 Assert.Throws<ApplicationException>(() => other.GetDeviceLock());

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using System.Xml.Serialization;
+using ManagerPort.Tests;
 using velteDor.Util;
 
 namespace OmpMonSetCL.Tests
@@ -25,7 +25,7 @@ namespace OmpMonSetCL.Tests
         static readonly string s_Temp = Path.Combine(Path.GetTempPath(), "ompmonsetcl-tests");
 
         public readonly string Spooler = Path.Combine(s_Temp, "spooler.txt");
-        Process m_Device;
+        StandInDevice m_Device;
 
         static Scene()
         {
@@ -54,15 +54,7 @@ namespace OmpMonSetCL.Tests
         /// <summary>Starts the device stand-in for the domain, with the topology of domain.xml.</summary>
         public Scene WithDevice()
         {
-            var info = new ProcessStartInfo("mono", string.Format("DeviceStandIn.exe {0} domain.xml \"{1}\"", Domain, Path.Combine(s_Temp, "jobs")))
-            {
-                WorkingDirectory = Bin,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-            };
-            m_Device = Process.Start(info);
-            Xunit.Assert.Equal("ready", m_Device.StandardOutput.ReadLine());
+            m_Device = new StandInDevice(Domain, "domain.xml");
             return this;
         }
 
@@ -112,11 +104,7 @@ namespace OmpMonSetCL.Tests
         {
             if (m_Device != null)
             {
-                m_Device.StandardInput.Close();
-                if (!m_Device.WaitForExit(10000))
-                {
-                    m_Device.Kill();
-                }
+                m_Device.Dispose();
                 m_Device = null;
             }
             if (Directory.Exists(Folder))

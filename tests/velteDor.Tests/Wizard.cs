@@ -1,10 +1,10 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Resources;
 using System.Windows.Forms;
 using System.Xml.Linq;
+using ManagerPort.Tests;
 using velteDor.Util;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -31,7 +31,7 @@ namespace velteDor.Tests
         public static readonly ResourceManager Texts = new ResourceManager("velteDor.Properties.Resources", typeof(WizardMonSetup).Assembly);
 
         public readonly WizardMonSetup Form;
-        Process m_Device;
+        StandInDevice m_Device;
 
         static Wizard()
         {
@@ -57,23 +57,10 @@ namespace velteDor.Tests
             if (deviceSetting != null) File.WriteAllText(Path.Combine(Folder, "DeviceSetting.xml"), deviceSetting);
             File.WriteAllText(Spooler, SpoolerText);
             Environment.SetEnvironmentVariable("WINAPI_SPOOLER_FILE", Spooler);
-            if (device) StartDevice();
+            if (device) m_Device = new StandInDevice(Device, "device.xml");
             Form = new WizardMonSetup();
             Form.Show();
             Application.DoEvents();
-        }
-
-        void StartDevice()
-        {
-            var info = new ProcessStartInfo("mono", string.Format("DeviceStandIn.exe {0} device.xml \"{1}\"", Device, Path.Combine(Temp, "jobs")))
-            {
-                WorkingDirectory = Bin,
-                UseShellExecute = false,
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-            };
-            m_Device = Process.Start(info);
-            if (m_Device.StandardOutput.ReadLine() != "ready") throw new InvalidOperationException("device stand-in");
         }
 
         public static string UserSetting(string mfp1 = "", string port1 = "", int x = 10, int y = 10)
@@ -152,8 +139,6 @@ namespace velteDor.Tests
             }
             if (m_Device != null)
             {
-                m_Device.StandardInput.Close();
-                if (!m_Device.WaitForExit(10000)) m_Device.Kill();
                 m_Device.Dispose();
             }
             Directory.Delete(Path.GetDirectoryName(Folder), true);

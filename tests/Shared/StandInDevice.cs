@@ -2,25 +2,23 @@ using System;
 using System.Diagnostics;
 using System.IO;
 
-[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
-
-namespace DradeVioOpenApi.Tests
+namespace ManagerPort.Tests
 {
     /// <summary>
-    /// Runs the MFP device stand-in (stubs/DeviceStandIn) on a loopback address of this part's
-    /// range, fresh from its sample data file, for the time of one test.
+    /// Runs the MFP device stand-in (stubs/DeviceStandIn) on a loopback address, fresh from a data
+    /// file beside the test assembly, for the time of one test. Shared by the test projects that
+    /// talk to a device (linked into each).
     /// </summary>
     sealed class StandInDevice : IDisposable
     {
-        public const string Address = "127.0.0.31";
-
         readonly Process m_Process;
         readonly string m_Jobs = Path.Combine(Path.GetTempPath(), "devjobs-" + Guid.NewGuid().ToString("N"));
 
-        public StandInDevice()
+        public StandInDevice(string address, string dataFile)
         {
-            string folder = AppDomain.CurrentDomain.BaseDirectory;
-            var info = new ProcessStartInfo("mono", string.Format("DeviceStandIn.exe {0} device.xml \"{1}\"", Address, m_Jobs))
+            // CodeBase, not Location: with shadow copies the assembly runs from a folder without the stand-in.
+            string folder = Path.GetDirectoryName(new Uri(typeof(StandInDevice).Assembly.CodeBase).LocalPath);
+            var info = new ProcessStartInfo("mono", string.Format("DeviceStandIn.exe {0} {1} \"{2}\"", address, dataFile, m_Jobs))
             {
                 WorkingDirectory = folder,
                 UseShellExecute = false,
