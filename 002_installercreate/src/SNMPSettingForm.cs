@@ -151,9 +151,9 @@ namespace installercreate
 
             textBoxSNMPPassword.Text = m_objUserSettingData.objSNMPSettingData.Password;
 
-            // IndexOf compares the stored string with the items loaded from resources; no match
-            // gives -1 and the default.
-            int nIndex = comboBoxSecurityLevel.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.SecurityLevel);
+            // IndexOf compares the stored string with the items loaded from resources; no match,
+            // or a missing (null) value, gives -1 and the default.
+            int nIndex = comboBoxSecurityLevel.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.SecurityLevel ?? string.Empty);
             if (nIndex == -1)
             {
                 this.SetDefaultSecurityLevel();
@@ -163,7 +163,7 @@ namespace installercreate
                 comboBoxSecurityLevel.SelectedIndex = nIndex;
             }
 
-            nIndex = comboBoxAuthAlgo.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.AuthAlgo);
+            nIndex = comboBoxAuthAlgo.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.AuthAlgo ?? string.Empty);
             if (nIndex == -1)
             {
                 this.SetDefaultAuthenticationAlgorithm();
@@ -173,7 +173,7 @@ namespace installercreate
                 comboBoxAuthAlgo.SelectedIndex = nIndex;
             }
 
-            nIndex = comboBoxEncrAlgo.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.EncrAlgo);
+            nIndex = comboBoxEncrAlgo.Items.IndexOf(m_objUserSettingData.objSNMPSettingData.EncrAlgo ?? string.Empty);
             if (nIndex == -1)
             {
                 this.SetDefaultEncryptionAlgorithm();

@@ -130,6 +130,24 @@ namespace OmpMonSetCL.Tests
         }
 
         [Fact]
+        public void UpdateGroupInfo_AFailedFetchStillLetsTheUserPickASavedGroup()
+        {
+            // A device whose print port answers but which has no topology to give.
+            string device = Path.Combine(Path.GetTempPath(), "ompmonsetcl-notopology.xml");
+            File.WriteAllText(device, "<Device><ProductName>DRADEVIO MFP-1</ProductName><AdminPassword>1</AdminPassword></Device>");
+            UserSettings saved = SavedWithGroup("Office", Scene.Domain);
+            saved.ConfigurationSetting.ConnectionInformation.GroupInfoList.Insert(0, new GroupInfo("Floor1", "127.0.0.62", new List<string> { "127.0.0.62" }));
+            Run(new Scene(saved).WithDevice(device), form =>
+            {
+                Expect("errorGroupUpdateDomainInvalid");
+                Ui.Click(Ui.Field<LinkLabel>(form, "linkLabelGroupInfoUpdate"));
+                Combo(form, "comboBoxGroupList").SelectedIndex = 0;
+                Assert.Equal("127.0.0.62", Ui.Field<Label>(form, "labelPrimaryIP").Text);
+            });
+            File.Delete(device);
+        }
+
+        [Fact]
         public void PickGroup_ShowsThePrimaryAndSecondaryPrinterOfTheGroup()
         {
             Run(new Scene().WithDevice(), form =>

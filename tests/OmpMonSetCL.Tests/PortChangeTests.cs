@@ -55,7 +55,7 @@ namespace OmpMonSetCL.Tests
         {
             using (var scene = new Scene(spooler: c_Spooler))
             {
-                Assert.Equal(0, PortChange("Office", admin: false));
+                Assert.Equal(2, PortChange("Office", admin: false));
                 Assert.Equal(c_Spooler, File.ReadAllText(scene.Spooler));
             }
         }

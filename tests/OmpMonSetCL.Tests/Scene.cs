@@ -51,10 +51,10 @@ namespace OmpMonSetCL.Tests
             Environment.SetEnvironmentVariable("WINAPI_SPOOLER_FILE", Spooler);
         }
 
-        /// <summary>Starts the device stand-in for the domain, with the topology of domain.xml.</summary>
-        public Scene WithDevice()
+        /// <summary>Starts the device stand-in for the domain, with the topology of domain.xml or of the given data file.</summary>
+        public Scene WithDevice(string dataFile = "domain.xml")
         {
-            m_Device = new StandInDevice(Domain, "domain.xml");
+            m_Device = new StandInDevice(Domain, dataFile);
             return this;
         }
 

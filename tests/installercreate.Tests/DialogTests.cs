@@ -101,6 +101,22 @@ namespace installercreate.Tests
         }
 
         [Fact]
+        public void SnmpDialogGivesAMissingLevelAndAlgorithmsTheirDefaults()
+        {
+            UserSettingData data = SampleSetting();
+            data.objSNMPSettingData.SecurityLevel = null;
+            data.objSNMPSettingData.AuthAlgo = null;
+            data.objSNMPSettingData.EncrAlgo = null;
+            using (var form = new SNMPSettingForm(data))
+            {
+                Assert.Equal("auth-password/piv-password", Find<ComboBox>(form, "comboBoxSecurityLevel").SelectedItem);
+                Assert.Equal("MD5", Find<ComboBox>(form, "comboBoxAuthAlgo").SelectedItem);
+                Assert.Equal("DES", Find<ComboBox>(form, "comboBoxEncrAlgo").SelectedItem);
+                Assert.Equal("admin", Find<TextBox>(form, "textBoxOpenAPIUserName").Text);
+            }
+        }
+
+        [Fact]
         public void SnmpDialogCancelHandsBackTheUnchangedCopy()
         {
             using (var form = new SNMPSettingForm(SampleSetting()))

@@ -32,6 +32,8 @@ namespace velteDor.Tests
             {
                 Assert.Equal(new System.Drawing.Point(40, 30), wizard.Form.DesktopLocation);
                 Assert.Equal(0, wizard.Page);
+                Assert.False(wizard.Form.Controls.Find("WzdPanel2cl", true)[0].Visible);
+                Assert.False(wizard.Form.Controls.Find("WzdPanel3", true)[0].Visible);
                 Assert.Equal(BorderStyle.FixedSingle, wizard.Find<Label>("labelPanel1").BorderStyle);
                 Assert.False(wizard.Find<Button>("buttonPrev").Visible);
 
@@ -46,6 +48,17 @@ namespace velteDor.Tests
                 wizard.Click("buttonPrev");
                 Assert.Equal(0, wizard.Page);
                 Assert.True(wizard.Form.Controls.Find("WzdPanel1", true)[0].Visible);
+            }
+        }
+
+        [Theory]
+        [InlineData("<X>40</X>", "<X></X>")]
+        [InlineData("<Width>606</Width>", "<Width></Width>")]
+        public void StartTakesAWindowSettingWithOneEmptyValue(string value, string empty)
+        {
+            using (var wizard = new Wizard(Wizard.UserSetting(x: 40, y: 30).Replace(value, empty)))
+            {
+                Assert.Equal(30, wizard.Form.DesktopLocation.Y);
             }
         }
 
@@ -104,7 +117,7 @@ namespace velteDor.Tests
             }
         }
 
-        const string Devices = "<DeviceSettings><Storage><MFP><Address>" + Wizard.Device + "</Address><Port>9100</Port><Name>Storage MFP</Name></MFP></Storage>" +
+        const string Devices = "<DeviceSettings><!-- devices --><Storage><!-- storage --><MFP><!-- first --><Address>" + Wizard.Device + "</Address><Port>9100</Port><Name>Storage MFP</Name></MFP></Storage>" +
             "<Client><MFP><Address>127.0.0.72</Address><Port>9100</Port><Name>Client MFP</Name></MFP></Client></DeviceSettings>";
 
         [Fact]
@@ -130,8 +143,18 @@ namespace velteDor.Tests
                 Assert.Equal("Error", saved.Element("NotifySetting").Value);
                 Assert.Equal(Wizard.Texts.GetString("Button_Text_Complited"), wizard.Find<Button>("buttonNext").Text);
 
-                // Finish closes without the prompt, an MFP being set.
+                // With the MFP gone from the file, Finish asks first; No stays on the last page.
+                string file = Path.Combine(Wizard.Folder, "UserSetting.xml");
+                string kept = File.ReadAllText(file);
+                File.WriteAllText(file, Wizard.UserSetting());
                 string prompt = Wizard.Answer(DialogResult.No, () => wizard.Click("buttonNext"));
+                Assert.Equal(Wizard.Texts.GetString("Common_Chk_Message_NotSetting"), prompt);
+                Assert.Equal(2, wizard.Page);
+                Assert.True(wizard.Form.Controls.Find("WzdPanel3", true)[0].Visible);
+                File.WriteAllText(file, kept);
+
+                // Finish closes without the prompt, an MFP being set.
+                prompt = Wizard.Answer(DialogResult.No, () => wizard.Click("buttonNext"));
                 Assert.Null(prompt);
                 Assert.True(wizard.Form.IsDisposed || !wizard.Form.Visible);
                 Assert.Equal(DialogResult.OK, wizard.Form.DialogResult);
@@ -311,7 +334,7 @@ namespace velteDor.Tests
         [Fact]
         public void PortChangeWithoutAdminRightsChangesNothing()
         {
-            Assert.Equal(0, PortChange("Laser", Wizard.SpoolerText, admin: false));
+            Assert.Equal(2, PortChange("Laser", Wizard.SpoolerText, admin: false));
             Assert.Equal("USB001", Spooled("Office Laser"));
         }
     }

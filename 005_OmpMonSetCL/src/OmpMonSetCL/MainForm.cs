@@ -70,7 +70,7 @@ namespace OmpMonSetCL
 
         /// <summary>
         /// The dialog objects are created again on every click of their button or link; these
-        /// fields only keep the most recent one.
+        /// fields only keep the most recent one, disposed when its handler ends.
         /// </summary>
         private SNMPSettingForm m_objSnmpSettingForm;
         private ConnectionInfoForm m_objConnInfoForm;
@@ -352,7 +352,7 @@ namespace OmpMonSetCL
 
                             // DataToUI moves the form to WindowSetting.Location, so the current
                             // position is stored first to keep the window where it is.
-                            m_objUserSetting.WindowSetting.Location = Location;
+                            m_objUserSetting.WindowSetting.Location = DesktopLocation;
                             DataToUI();
                         }
                     }
@@ -586,7 +586,7 @@ namespace OmpMonSetCL
                     {
                         // The position is stored before DataToUI so that the refresh does not move
                         // the window.
-                        m_objUserSetting.WindowSetting.Location = Location;
+                        m_objUserSetting.WindowSetting.Location = DesktopLocation;
                         //Reload the information to the controls
                         DataToUI();
                     }
@@ -645,6 +645,13 @@ namespace OmpMonSetCL
                 StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
                 LogManager.WriteLog("linkLabelEditConnInfo_LinkClicked", StdUtil.GetAppCodeString(), ex.Message);
             }
+            finally
+            {
+                if (m_objConnInfoForm != null)
+                {
+                    m_objConnInfoForm.Dispose();
+                }
+            }
         }
 
         /// <summary>
@@ -656,6 +663,7 @@ namespace OmpMonSetCL
         /// <param name="e"></param>
         private void linkLabelImportSettingFile_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
+            OpenFileDialog objSettingFile = null;
             try
             {
                 //Set the Application code to 1008000
@@ -664,7 +672,7 @@ namespace OmpMonSetCL
                 // Only the connection information of the chosen file is taken, and nothing is
                 // written here: the import reaches UserSetting.xml only through a later write
                 // (save, OK, SNMP or connection edit).
-                OpenFileDialog objSettingFile = new OpenFileDialog();
+                objSettingFile = new OpenFileDialog();
                 objSettingFile.Filter = Properties.Resources.FileImpotFilter;
                 objSettingFile.Title = Properties.Resources.FileImpotDialogTitle;
 
@@ -704,6 +712,13 @@ namespace OmpMonSetCL
             {
                 StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
                 LogManager.WriteLog("linkLabelImportSettingFile_LinkClicked", StdUtil.GetAppCodeString(), ex.Message);
+            }
+            finally
+            {
+                if (objSettingFile != null)
+                {
+                    objSettingFile.Dispose();
+                }
             }
         }
 
@@ -750,6 +765,13 @@ namespace OmpMonSetCL
                 StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
                 LogManager.WriteLog("btnSNMPSetting_Click", StdUtil.GetAppCodeString(), ex.Message);
             }
+            finally
+            {
+                if (m_objSnmpSettingForm != null)
+                {
+                    m_objSnmpSettingForm.Dispose();
+                }
+            }
         }
 
 
@@ -768,9 +790,11 @@ namespace OmpMonSetCL
                 StdUtil.ApplicationCode = 1010000;
 
                 //Open the Printer Port Selection Form.
-                PrinterPortSelectionForm objPrinterPortForm = new PrinterPortSelectionForm();
-                // The port dialog gets no data from this form, and its result is not read.
-                objPrinterPortForm.ShowDialog();
+                using (PrinterPortSelectionForm objPrinterPortForm = new PrinterPortSelectionForm())
+                {
+                    // The port dialog gets no data from this form, and its result is not read.
+                    objPrinterPortForm.ShowDialog();
+                }
             }
             catch (Exception ex)
             {
@@ -860,8 +884,10 @@ namespace OmpMonSetCL
                     // whole WParam is compared, so a value with any other bits set does not match.
                     if (IParams == 0x1388)
                     {
-                        installercreate.VersionForm objAbouForm = new installercreate.VersionForm();
-                        objAbouForm.ShowDialog();
+                        using (installercreate.VersionForm objAbouForm = new installercreate.VersionForm())
+                        {
+                            objAbouForm.ShowDialog();
+                        }
                         // Returning here skips base.WndProc, so the default handling never sees
                         // this command.
                         return;
@@ -905,6 +931,7 @@ namespace OmpMonSetCL
         /// </summary>
         private bool UIToData()
         {
+            FormDomainName objDomainName = null;
             try
             {
                 //Set the Application code to 1014000
@@ -960,7 +987,7 @@ namespace OmpMonSetCL
                 else
                 {
                     //The Selected Domain IP doesn't have the Domain Name 
-                    FormDomainName objDomainName = new FormDomainName();
+                    objDomainName = new FormDomainName();
 
                     // An unnamed domain must be named here; closing the name dialog with anything
                     // other than OK returns false.
@@ -995,6 +1022,13 @@ namespace OmpMonSetCL
                 StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
                 LogManager.WriteLog("UIToData", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
+            }
+            finally
+            {
+                if (objDomainName != null)
+                {
+                    objDomainName.Dispose();
+                }
             }
         }
 
@@ -1201,12 +1235,13 @@ namespace OmpMonSetCL
                 }
                 // A null topology is turned into an exception so that the catch shows the failure
                 // message; the group combo then keeps its earlier items, because they are cleared
-                // only after this check.
-                m_objDomainInformation = m_objOpenAPIComm.GetTopologyList();
-                if (m_objDomainInformation == null)
+                // only after this check, and the last fetched topology is kept with them.
+                TopologyListList objTopology = m_objOpenAPIComm.GetTopologyList();
+                if (objTopology == null)
                 {
                     throw new Exception();
                 }
+                m_objDomainInformation = objTopology;
                 comboBoxGroupList.Items.Clear();
                 foreach (TopologyList objGrp in m_objDomainInformation.TopologyList)
                 {

@@ -54,6 +54,12 @@ namespace OmpMonSetCL
                         tclient.Close();
                         tclient = null;
                     }
+                    // A connect still pending after the timeout signals the event later, so the
+                    // event is closed only once it has been signalled.
+                    if (timeoutObject.WaitOne(0))
+                    {
+                        timeoutObject.Close();
+                    }
                 }
             }
             return false;

@@ -545,6 +545,7 @@ namespace OmpMonSetCL
             UInt32 nStructures = 0;
             // PrintSystem API領域強制入出力用構造体サイズ
             UInt32 cbSTRUCT = 0;
+            IntPtr pPrinterList = IntPtr.Zero;
             
             //ローカルプリンタ取得指定
             PrinterEnumFlags Flags = PrinterEnumFlags.PRINTER_ENUM_LOCAL;
@@ -584,7 +585,7 @@ namespace OmpMonSetCL
                 {
                     // cbSTRUCT covers the fixed-size records and also the strings they point to,
                     // which the spooler places after the records in the same block.
-                    IntPtr pPrinterList = Marshal.AllocHGlobal((int)cbSTRUCT);
+                    pPrinterList = Marshal.AllocHGlobal((int)cbSTRUCT);
                     
                     // 2回目の呼び出し
                     if (true == EnumPrinters(Flags, null, (uint)2, pPrinterList, cbSTRUCT, ref cbSTRUCT, ref nStructures))
@@ -612,10 +613,6 @@ namespace OmpMonSetCL
                             // starting point.
                             listPrinter.Add(new PrinterItem(printerInfo2[iCnt].pPrinterName, printerInfo2[iCnt].pPortName));
                         }
-
-                        // Freeing is safe only after the loop, because PtrToStructure has already
-                        // copied every string into managed memory by then.
-                        Marshal.FreeHGlobal(pPrinterList);
                     }
 
                     iError = Marshal.GetLastWin32Error();
@@ -657,6 +654,15 @@ namespace OmpMonSetCL
                     ex.Message);
                 return false;
             }
+            finally
+            {
+                // Freed here on every path, after the loop has copied every string into managed
+                // memory with PtrToStructure.
+                if (IntPtr.Zero != pPrinterList)
+                {
+                    Marshal.FreeHGlobal(pPrinterList);
+                }
+            }
 
             return true;
         }
@@ -682,6 +688,7 @@ namespace OmpMonSetCL
             UInt32 nStructures = 0;
             // PrintSystem API領域強制入出力用構造体サイズ
             UInt32 cbSTRUCT = 0;
+            IntPtr pPortList = IntPtr.Zero;
 
             // The caller has to pass a null reference; the method creates the array itself and
             // returns -1 when one is already supplied.
@@ -708,7 +715,7 @@ namespace OmpMonSetCL
 
                 if (iError == ERROR_INSUFFICIENT_BUFFER)
                 {
-                    IntPtr pPortList = Marshal.AllocHGlobal((int)cbSTRUCT);
+                    pPortList = Marshal.AllocHGlobal((int)cbSTRUCT);
 
                     // The same cbSTRUCT variable is used both as the buffer size and as the
                     // needed-bytes output of this second call.
@@ -734,10 +741,6 @@ namespace OmpMonSetCL
 
                             sPortNameList[iCnt] = portInfo2[iCnt].pPortName;
                         }
-
-                        // Freed after the loop for the same reason as in CreateDataSource: the
-                        // port names have already been copied into managed strings.
-                        Marshal.FreeHGlobal(pPortList);
                     }
 
                     iError = Marshal.GetLastWin32Error();
@@ -881,6 +884,15 @@ namespace OmpMonSetCL
                     StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return -1;
+            }
+            finally
+            {
+                // Freed on every path, as in CreateDataSource: the port names have already been
+                // copied into managed strings.
+                if (IntPtr.Zero != pPortList)
+                {
+                    Marshal.FreeHGlobal(pPortList);
+                }
             }
         }
 
@@ -1099,6 +1111,8 @@ namespace OmpMonSetCL
                     //SetPrinter API呼び出し
                     bRet = SetPrinter(hPrinter, 2, pAddrSetInfo, 0);
 
+                    // The string copies StructureToPtr made for the new record go with it.
+                    Marshal.DestroyStructure(pAddrSetInfo, typeof(PRINTER_INFO_2));
                     // The original buffer is released only after SetPrinter, because the pDevMode
                     // and pSecurityDescriptor values copied into the new record still point into
                     // it.
@@ -1289,14 +1303,15 @@ namespace OmpMonSetCL
         private bool ChangePort(List<PrinterItem> list)
         {
             // Moves every listed printer to the fixed management port and stops at the first
-            // failure. When the caller is not an administrator, nothing is changed and bRet stays
-            // true.
-            bool bRet = true;
+            // failure. When the caller is not an administrator, nothing is changed and bRet is
+            // false.
+            bool bRet = false;
             try
             {
                 StdUtil.ApplicationCode = (int)enumAppCode.ChangePort;
                 //UACのユーザーアカウント制御）で「管理者」昇格しているかどうかを調べる
-                if (IsUserAnAdministrator())
+                bRet = IsUserAnAdministrator();
+                if (bRet)
                 {
                     //検索結果リスト(PrinterItem型)分、プリンタポートを変更する。
                     foreach (var item in list)

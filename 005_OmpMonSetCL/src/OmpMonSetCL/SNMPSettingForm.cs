@@ -192,8 +192,8 @@ namespace OmpMonSetCL
                 StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.NEW_ERROR));
                 LogManager.WriteLog("btnOK_Click", StdUtil.GetAppCodeString(), ex.Message);
             }
-            // This is reached after a successful write, or after an exception was logged, but not
-            // after a validation return.
+            // This is reached after a write, or after an exception was logged, but not after a
+            // validation return; a failed write leaves m_bIsError set, so the close is cancelled.
             DialogResult = DialogResult.OK;
         }
 
@@ -220,7 +220,7 @@ namespace OmpMonSetCL
             {
                 StdUtil.ApplicationCode = 0x002DD278;
                 // This runs for every close, including Cancel and the window's close box, but only
-                // a pending validation error stops it.
+                // a pending error, set when UIToData fails, stops it.
                 if (m_bIsError)
                 {
                     // Display error inputs
@@ -344,10 +344,10 @@ namespace OmpMonSetCL
                 textBoxSNMPPassword.Text = m_objCommunicationSetting.SnmpSetting.SnmpV3Setting.Password;
 
                 // Security Level
-                int iTempIndex = comboBoxSecurityLevel.Items.IndexOf(m_objCommunicationSetting.SnmpSetting.SnmpV3Setting.SecurityLevel);
+                int iTempIndex = comboBoxSecurityLevel.Items.IndexOf(m_objCommunicationSetting.SnmpSetting.SnmpV3Setting.SecurityLevel ?? string.Empty);
                 // Combo values are stored as item text, so the lookup is by text. A value not in
-                // the list, such as text from another culture's resources, gives -1 and the
-                // default.
+                // the list, such as text from another culture's resources, or a missing (null)
+                // one, gives -1 and the default.
                 if (iTempIndex == -1)
                 {
                     SetDefaultSecurityLevel();
@@ -361,7 +361,7 @@ namespace OmpMonSetCL
                 }
 
                 // Authentication Algorithm
-                iTempIndex = comboBoxAuthAlgo.Items.IndexOf(m_objCommunicationSetting.SnmpSetting.SnmpV3Setting.AuthAlgo);
+                iTempIndex = comboBoxAuthAlgo.Items.IndexOf(m_objCommunicationSetting.SnmpSetting.SnmpV3Setting.AuthAlgo ?? string.Empty);
                 if (iTempIndex == -1)
                 {
                     SetDefaultAuthenticationAlgorithm();
@@ -372,7 +372,7 @@ namespace OmpMonSetCL
                 }
 
                 // Encryption Algorithm
-                iTempIndex = comboBoxEncrAlgo.Items.IndexOf(m_objCommunicationSetting.SnmpSetting.SnmpV3Setting.EncrAlgo);
+                iTempIndex = comboBoxEncrAlgo.Items.IndexOf(m_objCommunicationSetting.SnmpSetting.SnmpV3Setting.EncrAlgo ?? string.Empty);
                 if (iTempIndex == -1)
                 {
                     SetDefaultEncryptionAlgorithm();
@@ -392,8 +392,8 @@ namespace OmpMonSetCL
             }
             catch (ArgumentNullException ex)
             {
-                // Items.IndexOf throws this when the stored value is null. It is logged with its
-                // own offset, and any fields after the failing one keep their earlier text.
+                // Logged with its own offset, and any fields after the failing one keep their
+                // earlier text.
                 StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.ARGUMENT_NULL));
                 LogManager.WriteLog("DataToUI", StdUtil.GetAppCodeString(), ex.Message);
             }
@@ -414,8 +414,7 @@ namespace OmpMonSetCL
             try
             {
                 // Fields are written in order; if one throws, the earlier ones are already in the
-                // working object and the later ones are not, and btnOK_Click still closes the
-                // form.
+                // working object and the later ones are not, and m_bIsError keeps the form open.
                 StdUtil.ApplicationCode = 0x002DDA48;
 
                 // btnOK_Click validated this text first, so this parse succeeds when called from
@@ -439,6 +438,7 @@ namespace OmpMonSetCL
             {
                 StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.NEW_ERROR));
                 LogManager.WriteLog("UIToData", StdUtil.GetAppCodeString(), ex.Message);
+                m_bIsError = true;
             }
         }
     }

@@ -28,6 +28,8 @@ namespace OmpMonSetCL
             XmlSerializer ser = null;
             StreamWriter writer = null;
             System.Xml.XmlWriter xw = null;
+            string sSnmpPassword = string.Empty;
+            string sOpenAPIPassword = string.Empty;
 
             try
             {
@@ -40,8 +42,6 @@ namespace OmpMonSetCL
                 }
                 writer = new StreamWriter(m_sFilePath);
                 xw = System.Xml.XmlWriter.Create(writer);
-                string sSnmpPassword = string.Empty;
-                string sOpenAPIPassword = string.Empty;
 
                 if (null != objUserSetting && null != objUserSetting.ConfigurationSetting && null != objUserSetting.ConfigurationSetting.CommmunicationSetting)
                 {
@@ -81,15 +81,6 @@ namespace OmpMonSetCL
                 }
 
                 ser.Serialize(xw, objUserSetting);
-
-                if (!string.IsNullOrEmpty(sSnmpPassword))
-                {
-                    objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password = sSnmpPassword;
-                }
-                if (!string.IsNullOrEmpty(sOpenAPIPassword))
-                {
-                    objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password = sOpenAPIPassword;
-                }
                 return true;
             }
             catch (UnauthorizedAccessException unauthEx)
@@ -144,6 +135,14 @@ namespace OmpMonSetCL
             }
             finally
             {
+                if (!string.IsNullOrEmpty(sSnmpPassword))
+                {
+                    objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password = sSnmpPassword;
+                }
+                if (!string.IsNullOrEmpty(sOpenAPIPassword))
+                {
+                    objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password = sOpenAPIPassword;
+                }
                 if (null != xw)
                 {
                     xw.Close();

@@ -182,7 +182,8 @@ namespace velteDor
                         // Example with three pages: Next on index 2 gives 3, equal to the page
                         // count, so the dialog result becomes OK and the form is closed.
                         // Processing still continues below, where no page matches 3 and every page
-                        // is hidden and disabled.
+                        // is hidden and disabled. When FormClosing cancels the close, it has put the
+                        // index back to 2, so the last page is shown again.
                         m_nCurrentPageNo++;
                         if (m_nCurrentPageNo == panelPage.Controls.Count)
                         {
@@ -602,10 +603,11 @@ namespace velteDor
                 // 全部を見えない状態にする
                 foreach (Control page in panelPage.Controls)
                 {
-                    // Every page fills panelPage and starts disabled and out of the tab order; the
-                    // first page is enabled again below.
+                    // Every page fills panelPage and starts hidden, disabled and out of the tab
+                    // order; the first page is shown and enabled again below.
                     page.Dock = DockStyle.Fill;
                     page.Enabled = false;
+                    page.Visible = false;
                     page.TabStop = false;
                 }
                 // １ページ目だけ表示
@@ -831,7 +833,8 @@ namespace velteDor
         /// <summary>
         /// Runs on every close, including closes started by UpdateWizerd. The settings are saved
         /// first because their flag decides the prompt: when no host or port was stored, a Yes/No
-        /// message asks whether to close anyway, and No sets e.Cancel to keep the form open.
+        /// message asks whether to close anyway, and No sets e.Cancel to keep the form open and
+        /// brings an index moved past the last page back to it.
         /// </summary>
         private void WizardMonSetup_FormClosing(object sender, FormClosingEventArgs e)
         {
@@ -858,6 +861,8 @@ namespace velteDor
                     if (ret == DialogResult.No)
                     {
                         e.Cancel = true;
+                        // Back on the last page when its Next had moved past it
+                        m_nCurrentPageNo = Math.Min(m_nCurrentPageNo, PANEL_PAGE_END);
                     }
                 }
             }
@@ -889,8 +894,10 @@ namespace velteDor
                     int key = p.ToInt32();
                     if (key == MENUSYSTEM_VER_ID)
                     {
-                        installercreate.VersionForm frm = new installercreate.VersionForm();
-                        frm.ShowDialog();
+                        using (installercreate.VersionForm frm = new installercreate.VersionForm())
+                        {
+                            frm.ShowDialog();
+                        }
                         // Returning here skips base.WndProc, so the default system-command
                         // handling never sees the version command.
                         return;

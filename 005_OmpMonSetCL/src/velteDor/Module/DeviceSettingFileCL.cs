@@ -16,6 +16,7 @@ namespace velteDor.Module
         private const string ADDRESS = "Address";
         private const string PORT = "Port";
         private const string NAME = "Name";
+        private const string COMMENT = "#comment";
 
 
         /// <summary>
@@ -83,6 +84,9 @@ namespace velteDor.Module
                                 StdUtil.ApplicationCode += 403;
                                 return null;
                             }
+                            break;
+
+                        case COMMENT:
                             break;
 
                         default:
@@ -160,6 +164,9 @@ namespace velteDor.Module
                                             }
                                             break;
 
+                                        case COMMENT:
+                                            break;
+
                                         // 設定ファイルに不正な値が入っていた場合、エラー
                                         default:
                                             StdUtil.ApplicationCode += 405;
@@ -177,6 +184,9 @@ namespace velteDor.Module
                                 }
 
                                 objDeviceInfoList.Add(objDeviceInfo);
+                                break;
+
+                            case COMMENT:
                                 break;
 
                             // 設定ファイルに不正な値が入っていた場合、エラー

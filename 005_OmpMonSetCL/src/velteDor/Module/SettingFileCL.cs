@@ -189,13 +189,11 @@ namespace velteDor.Module
                 settings.Indent = true; //インデントつける
 
                 //XmlWriterインスタンスの作成
-                XmlWriter wr = XmlWriter.Create(strFile, settings);
-
-                //XML宣言を書いてから、ルート要素のタグを書く
-                xmlDoc.Save(wr);
-
-                //閉じる
-                wr.Close();
+                using (XmlWriter wr = XmlWriter.Create(strFile, settings))
+                {
+                    //XML宣言を書いてから、ルート要素のタグを書く
+                    xmlDoc.Save(wr);
+                }
             }
             catch (XmlException ex)
             {
@@ -344,7 +342,7 @@ namespace velteDor.Module
                                 switch (locationNode.Name)
                                 {
                                     case XPOSITION:
-                                        if (childNode.InnerText != string.Empty)
+                                        if (locationNode.InnerText != string.Empty)
                                         {
                                             objSettingInfo.XPos = int.Parse(locationNode.InnerText);
                                             break;
@@ -353,7 +351,7 @@ namespace velteDor.Module
                                             break;
 
                                     case YPOSITION:
-                                        if (childNode.InnerText != string.Empty)
+                                        if (locationNode.InnerText != string.Empty)
                                         {
                                             objSettingInfo.YPos = int.Parse(locationNode.InnerText);
                                             break;
@@ -374,7 +372,7 @@ namespace velteDor.Module
                                 switch (sizeNode.Name)
                                 {
                                     case SIZEWIDTH:
-                                        if (childNode.InnerText != string.Empty)
+                                        if (sizeNode.InnerText != string.Empty)
                                         {
                                             objSettingInfo.Width = int.Parse(sizeNode.InnerText);
                                             break;
@@ -383,7 +381,7 @@ namespace velteDor.Module
                                             break;
 
                                     case SIZEHEIGHT:
-                                        if (childNode.InnerText != string.Empty)
+                                        if (sizeNode.InnerText != string.Empty)
                                         {
                                             objSettingInfo.Height = int.Parse(sizeNode.InnerText);
                                             break;

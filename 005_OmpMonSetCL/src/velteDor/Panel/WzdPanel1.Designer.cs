@@ -185,7 +185,7 @@ namespace velteDor.Panel
              * DM_BITSPERPEL. While there are both display-only and printer-only
              * fields, drivers that support only printing ignore the display-only fields.
              */
-            public Int16 dmFields;
+            public Int32 dmFields;
 
             /* Orientation 
              * ----------- 

@@ -337,6 +337,7 @@ namespace velteDor.Panel
             uint uNeeded = 0;
             uint uNumberOfPrinters = 0;
             Int32 iError;
+            IntPtr pAddr = IntPtr.Zero;
 
             // PrinterEnumFlags.PRINTER_ENUM_LOCAL指定
             PrinterEnumFlags flags = PrinterEnumFlags.PRINTER_ENUM_LOCAL;
@@ -365,7 +366,7 @@ namespace velteDor.Panel
 
                 if (iError == ERROR_INSUFFICIENT_BUFFER)
                 {
-                    IntPtr pAddr = Marshal.AllocHGlobal((int)uNeeded);
+                    pAddr = Marshal.AllocHGlobal((int)uNeeded);
                     // バッファの指すアドレスに情報を取得する
                     if (EnumPrinters(flags, null, 2, pAddr, uNeeded, ref uNeeded, ref uNumberOfPrinters))
                     {
@@ -387,8 +388,10 @@ namespace velteDor.Panel
                             // データを格納する
                             listPrinter.Add(new PrinterItem(infoReceiveArr[i].pPrinterName, infoReceiveArr[i].pPortName));
                         }
-                        // 割当ボリュームを開放する
-                        Marshal.FreeHGlobal(pAddr);
+                    }
+                    else
+                    {
+                        return false;
                     }
                     iError = Marshal.GetLastWin32Error();
                 }
@@ -425,6 +428,11 @@ namespace velteDor.Panel
                                       eExcept.Message);
                 return false;
             }
+            finally
+            {
+                // 割当ボリュームを開放する
+                Marshal.FreeHGlobal(pAddr);
+            }
             return true;
         }
 
@@ -441,6 +449,7 @@ namespace velteDor.Panel
             UInt32 uNeeded = 0;
             UInt32 uCount = 0;
             Int32 iError;
+            IntPtr pAddr = IntPtr.Zero;
             StdUtil.ApplicationCode = 2002000;
 
             if (sAryPortNameList != null)
@@ -466,7 +475,7 @@ namespace velteDor.Panel
                 if (iError == ERROR_INSUFFICIENT_BUFFER)
                 {
                     // バッファを確保します
-                    IntPtr pAddr = Marshal.AllocHGlobal((int)uNeeded);
+                    pAddr = Marshal.AllocHGlobal((int)uNeeded);
                     // バッファの指すアドレスに情報を取得する
                     if (EnumPorts(null, 2, pAddr, uNeeded, ref uNeeded, ref uCount))
                     {
@@ -489,8 +498,6 @@ namespace velteDor.Panel
                             // 取得したポート名を代入します
                             sPortNameArr[i] = PortInfoArr[i].pPortName;
                         }
-                        // 割当ボリュームを開放する
-                        Marshal.FreeHGlobal(pAddr);
                     }
                     iError = Marshal.GetLastWin32Error();
 
@@ -576,6 +583,11 @@ namespace velteDor.Panel
                 StdUtil.ApplicationCode += 199;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
+            }
+            finally
+            {
+                // 割当ボリュームを開放する
+                Marshal.FreeHGlobal(pAddr);
             }
         }
 
@@ -745,6 +757,7 @@ namespace velteDor.Panel
                     // プリンタ状態をセット
                     ret = SetPrinter(ptrPrinter, 2, ptrInfoPrr, 0);
                     // 確保したメモリを開放
+                    Marshal.DestroyStructure(ptrInfoPrr, typeof(PRINTER_INFO_2));
                     Marshal.FreeHGlobal(ptrInfoPrr);
                     Marshal.FreeHGlobal(printerInfo);
                     // プリンタハンドルを閉じる
@@ -898,11 +911,12 @@ namespace velteDor.Panel
         /// <returns>結果（OK=true、NG=false）</returns>
         private bool ChangePort(List<PrinterItem> list)
         {
-            bool bResult = true;
+            bool bResult = false;
             try
             {
                 // 管理権限の確認を行います
-                if (IsUserAnAdministrator())
+                bResult = IsUserAnAdministrator();
+                if (bResult)
                 {
                     foreach (PrinterItem eachPrinter in list)
                     {

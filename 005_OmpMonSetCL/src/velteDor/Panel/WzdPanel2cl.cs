@@ -1093,17 +1093,20 @@ namespace velteDor.Panel
             {
                 StdUtil.ApplicationCode += 102;
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.Message);
+                return false;
             }
             catch (ArgumentException ex)
             {
                 StdUtil.ApplicationCode += 101;
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.Message);
+                return false;
             }
             catch (Exception ex)
             {
                 StdUtil.ApplicationCode = 199;
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.Message);
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.StackTrace);
+                return false;
             }
 
             Cursor.Current = Cursors.Default;
@@ -1459,6 +1462,8 @@ namespace velteDor.Panel
                     {
                         throw new System.Net.Sockets.SocketException();
                     }
+                    // 応答済みなら解放する（タイムアウト時は後から来るコールバックがSetするため残す）
+                    clientDone.Close();
                 }
                 catch (Exception)
                 {

@@ -236,7 +236,7 @@ namespace velteDor.Util
 								acl = newdirectoryinfo.GetAccessControl();
 
 								acl.AddAccessRule(new FileSystemAccessRule(new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, null),
-										FileSystemRights.FullControl,
+										FileSystemRights.Modify,
 										InheritanceFlags.ObjectInherit | InheritanceFlags.ContainerInherit,
 										PropagationFlags.None,
 										AccessControlType.Allow));
@@ -360,7 +360,10 @@ namespace velteDor.Util
 					return String.Empty;
 				}
 
-				strRegistryValue = (String)regkey.GetValue(strRegistryName);
+				using (regkey)
+				{
+					strRegistryValue = (String)regkey.GetValue(strRegistryName);
+				}
 				if (strRegistryValue == null)
 				{
 					return String.Empty;
