@@ -151,7 +151,7 @@ namespace DradeVio.OpenApi
 			{
 				System.Net.Mime.ContentType contentType = new System.Net.Mime.ContentType();
 				contentType.MediaType = "text/xml";
-				contentType.CharSet = "charset=\"utf-8\"";
+				contentType.CharSet = "utf-8";
 				return contentType.ToString();
 			}
 		}
@@ -224,10 +224,10 @@ namespace DradeVio.OpenApi
 
 			// Same two-pass stripping as OpenApiMessage.GetXmlWithoutNamespace, which is a
 			// separate copy, so the two must be kept in step.
-			System.Text.RegularExpressions.Regex nsRex = new System.Text.RegularExpressions.Regex(@"<([^\s>]*) xmlns[^>]*>");
+			System.Text.RegularExpressions.Regex nsRex = new System.Text.RegularExpressions.Regex(@"<([^\s>]*) xmlns[^>]*?(/?)>");
 			if (nsRex.IsMatch(nonamespaceXml))
 			{
-				string replace = "<$1>";
+				string replace = "<$1$2>";
 				if ((2 < nonamespaceXml.Length) && (nonamespaceXml.Substring(nonamespaceXml.Length - 2, 1) == "/"))
 				{
 					replace = @"<$1/>";

@@ -233,7 +233,7 @@ namespace DradeVio.OpenApi
         /// <returns>HashCode</returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (int)m_ApplicationType ^ ( m_Major << 8 ) ^ ( m_Minor << 16 );
         }
 
         public FunctionVersion Clone()
@@ -254,7 +254,7 @@ namespace DradeVio.OpenApi
         /// <returns>True is obj equal this</returns>
         public override bool Equals( object obj )
         {
-            return base.Equals( obj );
+            return Equals( obj as FunctionVersion );
         }
 
         /// <summary>
@@ -299,7 +299,7 @@ namespace DradeVio.OpenApi
                     ret.Append( "PullPrint" );
                     break;
                 case OpenApiApplicationType.JobLog:
-                    ret.Append( "JobManagement" );
+                    ret.Append( "JobLog" );
                     break;
                 case OpenApiApplicationType.Authentication:
                     ret.Append( "Authentication" );

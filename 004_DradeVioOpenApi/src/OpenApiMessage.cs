@@ -117,6 +117,9 @@ namespace DradeVio.OpenApi
 		/// <summary>AttachmentFilePath of this message.</summary>
 		string m_AttachmentFilePath;
 
+		/// <summary>Content ID of the XML part of this message.</summary>
+		string m_ContentId;
+
 		/// <summary>
 		/// Initializes a new instance of the <see cref="OpenApiMessage"/> class.
 		/// </summary>
@@ -137,6 +140,8 @@ namespace DradeVio.OpenApi
 			// FunctionVersion starts non-null, so IsExternal is true until a Parse finds no
 			// FunctionVersion element and clears it.
 			m_FunctionVersion = new FunctionVersion();
+			// One content ID, from the local time, for both the start parameter and the XML part.
+			m_ContentId = CreateContentId("address");
 		}
 
 		/// <summary>
@@ -363,11 +368,11 @@ namespace DradeVio.OpenApi
 		{
 			get
 			{
-				// The start parameter names the XML part by a content ID built the same way as in
-				// GetSoapMessageString, from the current time.
+				// The start parameter names the XML part by the content ID that GetSoapMessageString
+				// gives it.
 				if (this.HasAttachment)
 				{
-					return string.Format("multipart/related; type=\"text/xml\"; boundary=MIME_boundary; start=\"{0}\"", CreateContentId("address"));
+					return string.Format("multipart/related; type=\"text/xml\"; boundary=MIME_boundary; start=\"{0}\"", m_ContentId);
 				}
 				ContentType contentType = new ContentType();
 				contentType.MediaType = "text/xml";
@@ -453,9 +458,9 @@ namespace DradeVio.OpenApi
 		public bool TrySetInnerText(string xPath, string text)
 		{
 			// XPath is evaluated from the root element, so the message must be loaded, because
-			// FirstChild is null on an empty document. Only the first match is changed, and
+			// DocumentElement is null on an empty document. Only the first match is changed, and
 			// setting InnerText replaces all of its children.
-			XmlNode node = m_Message.FirstChild.SelectSingleNode(xPath);
+			XmlNode node = m_Message.DocumentElement.SelectSingleNode(xPath);
 			if (node != null)
 			{
 				node.InnerText = text;
@@ -473,7 +478,7 @@ namespace DradeVio.OpenApi
 		public bool TryGetXmlNodes(string xPath, out XmlNodeList nodes)
 		{
 			// SelectNodes returns an empty list rather than null, so nodes is always assigned.
-			nodes = m_Message.FirstChild.SelectNodes(xPath);
+			nodes = m_Message.DocumentElement.SelectNodes(xPath);
 			if (nodes.Count != 0)
 			{
 				return true;
@@ -489,7 +494,7 @@ namespace DradeVio.OpenApi
 		/// <returns>If true, it got the XmlNode object. If false if not.</returns>
 		public bool TryGetXmlNode(string xPath, out XmlNode node)
 		{
-			node = m_Message.FirstChild.SelectSingleNode(xPath);
+			node = m_Message.DocumentElement.SelectSingleNode(xPath);
 			if (node != null)
 			{
 				return true;
@@ -530,7 +535,7 @@ namespace DradeVio.OpenApi
 				StringBuilder builder = new StringBuilder();
 				// Multipart layout: the XML part labelled with a ".0001" content ID, then the
 				// attachment part with its own header and the closing boundary.
-				builder.AppendFormat(c_XmlPart, CreateContentId("address"), message);
+				builder.AppendFormat(c_XmlPart, m_ContentId, message);
 				builder.Append(this.m_Attachment.GetMimePartString());
 				return builder.ToString();
 			}
@@ -570,11 +575,12 @@ namespace DradeVio.OpenApi
 			string nonamespaceXml = xml;
 
 			// First pass removes attribute lists that begin with xmlns: "<m:A xmlns:m=\"u\"
-			// b=\"1\">" becomes "<m:A>", which drops any attribute after the xmlns as well.
-			System.Text.RegularExpressions.Regex nsRex = new System.Text.RegularExpressions.Regex(@"<([^\s>]*) xmlns[^>]*>");
+			// b=\"1\">" becomes "<m:A>", which drops any attribute after the xmlns as well; a
+			// self-closing tag keeps its "/".
+			System.Text.RegularExpressions.Regex nsRex = new System.Text.RegularExpressions.Regex(@"<([^\s>]*) xmlns[^>]*?(/?)>");
 			if (nsRex.IsMatch(nonamespaceXml))
 			{
-				string replace = "<$1>";
+				string replace = "<$1$2>";
 				// The choice is made once for the whole string: when its second-to-last character
 				// is "/", as in "<a xmlns=\"u\"/>", every match is rewritten as self-closing,
 				// giving "<a/>".
@@ -732,7 +738,7 @@ namespace DradeVio.OpenApi
 			{
 				throw new ArgumentNullException("errorCode");
 			}
-			if (string.IsNullOrEmpty(errorCode))
+			if (string.IsNullOrEmpty(description))
 			{
 				throw new ArgumentNullException("description");
 			}
@@ -743,7 +749,7 @@ namespace DradeVio.OpenApi
 			// type, parsing the new message fills its NackResponse.
 			return new OpenApiMessage(
 				string.Format(c_Nack, resMessageName,
-				this.FunctionVersion.ToXmlString(), errorCode, description));
+				this.FunctionVersion.ToXmlString(), errorCode, System.Security.SecurityElement.Escape(description)));
 		}
 
 		/// <summary>
@@ -790,7 +796,7 @@ namespace DradeVio.OpenApi
 
 		private bool TryGetInnerText(string xPath, out string text)
 		{
-			XmlNode node = m_Message.FirstChild.SelectSingleNode(xPath);
+			XmlNode node = m_Message.DocumentElement.SelectSingleNode(xPath);
 			if (node != null)
 			{
 				text = node.InnerText;
@@ -836,7 +842,7 @@ namespace DradeVio.OpenApi
 			}
 
 			// FunctionVersion is looked for only as a direct child of the root element.
-			XmlNode functionVersionNode = m_Message.FirstChild.SelectSingleNode("FunctionVersion");
+			XmlNode functionVersionNode = m_Message.DocumentElement.SelectSingleNode("FunctionVersion");
 			if (functionVersionNode != null)
 			{
 				if (m_FunctionVersion == null)
@@ -942,11 +948,11 @@ namespace DradeVio.OpenApi
 				case OpenApiMessageType.AppReq:
 					// AppReq always writes ApplicationID 0, whatever applicationId is, and adds
 					// the UserName and Password elements only when a user name is set; both values
-					// are inserted as text into the template.
+					// are escaped and inserted as text into the template.
 					return string.Format(CultureInfo.InvariantCulture, c_AppDeader,
 						OpenApiMessageType.AppReq.ToString(), 0,
 						(string.IsNullOrEmpty(m_UserName)) ? string.Empty : 
-						string.Format("<UserName>{0}</UserName><Password>{1}</Password>", m_UserName, m_Password),
+						string.Format("<UserName>{0}</UserName><Password>{1}</Password>", System.Security.SecurityElement.Escape(m_UserName), System.Security.SecurityElement.Escape(m_Password)),
 						version.Major.ToString(CultureInfo.InvariantCulture), 
 						version.Minor.ToString(CultureInfo.InvariantCulture));
 
@@ -995,8 +1001,8 @@ namespace DradeVio.OpenApi
 				throw new ArgumentNullException("messsage");
 			}
 			// The root name is emitted again under the prefix m in the service namespace, wrapping
-			// the inner XML of the document's last child.
-			return string.Format(CultureInfo.InvariantCulture, c_Body, messsage.DocumentElement.Name, messsage.LastChild.InnerXml);
+			// the inner XML of the root element.
+			return string.Format(CultureInfo.InvariantCulture, c_Body, messsage.DocumentElement.Name, messsage.DocumentElement.InnerXml);
 		}
 
 		private static string CreateContentId(string address)
@@ -1033,15 +1039,16 @@ namespace DradeVio.OpenApi
 						return null;
 
 					case "ErrorInfo":
-						if (1 < node.ChildNodes.Count)
+						XmlNodeList items = node.SelectNodes("*");
+						if (1 < items.Count)
 						{
-							// The first child is taken as the code and the second as the
+							// The first child element is taken as the code and the second as the
 							// description; with a single child, only a description is set.
-							return new NackResponse(node.ChildNodes[0].InnerText, node.ChildNodes[1].InnerText);
+							return new NackResponse(items[0].InnerText, items[1].InnerText);
 						}
 						else
 						{
-							return new NackResponse(string.Empty, node.ChildNodes[0].InnerText);
+							return new NackResponse(string.Empty, items[0].InnerText);
 						}
 				}
 			}
@@ -1058,7 +1065,7 @@ namespace DradeVio.OpenApi
 		/// </summary>
 		private const string c_Header =
 			 "--MIME_boundary\r\n" +
-			"Content-Type: Applciation/octet-stream\r\n" +
+			"Content-Type: application/octet-stream\r\n" +
 			"Content-Transfer-Encoding: base64\r\n" +
 			"Content-ID: {0}\r\n\r\n";
 

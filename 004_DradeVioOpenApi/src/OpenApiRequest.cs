@@ -240,8 +240,23 @@ namespace DradeVio.OpenApi
                         throw new OpenApiFaultException( ex, res );
                     }
                 case WebExceptionStatus.KeepAliveFailure:
-                    // retry at once
+                    // retry at once, with a new request: the failed one was already sent
+                    request = (HttpWebRequest)HttpWebRequest.Create( request.RequestUri );
+                    request.Headers.Set( "SOAPAction", string.Format( @"""http://www.dradevio.com/service/ExtOpenAPI#{0}""", message.Name ) );
+                    request.Method = "POST";
+                    request.ContentType = message.ContentType;
+                    if ( message.HasAttachment )
+                    {
+                        request.Headers.Set( "MIME-Version", "1.0" );
+                    }
                     request.KeepAlive = false;
+                    request.Timeout = m_RequestTimeout;
+                    request.Proxy = m_WebProxy;
+                    request.ContentLength = writeBuffer.Length;
+                    using ( Stream stream = request.GetRequestStream() )
+                    {
+                        stream.Write( writeBuffer, 0, writeBuffer.Length );
+                    }
                     using ( HttpWebResponse response = (HttpWebResponse)request.GetResponse() )
                     using ( StreamReader reader = new StreamReader( response.GetResponseStream() ) )
                     {

@@ -288,7 +288,7 @@ namespace DradeVio.OpenApi
         /// <returns>認証キー。</returns>
         public string LoginAdmin(string adminPassword, bool deviceLock = true)
         {
-            string s = string.Format(c_AppReqExtLogin, m_FunctionVersion.ToXmlString(), adminPassword, deviceLock ? "1" : "2");
+            string s = string.Format(c_AppReqExtLogin, m_FunctionVersion.ToXmlString(), System.Security.SecurityElement.Escape(adminPassword), deviceLock ? "1" : "2");
             OpenApiMessage req = new OpenApiMessage(s);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)

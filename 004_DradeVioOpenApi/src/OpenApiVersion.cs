@@ -255,7 +255,7 @@ namespace DradeVio.OpenApi
             }
         }
 
-        public string ToString()
+        public override string ToString()
         {
             return 0 < m_Revision ? string.Format("{0}.{1}.{2}", m_Major, m_Minor, m_Revision) : string.Format("{0}.{1}", m_Major, m_Minor);
         }

@@ -97,7 +97,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 		public override string ToString()
 		{
 			return string.Format( cXmlFormat, 
-				m_sGroupName,
+				System.Security.SecurityElement.Escape(m_sGroupName),
 				this.TopologyManagerInfo.ToString(),
 				this.Timeout );
 		}

@@ -97,7 +97,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
                 topologySettingInfoXml = topologySettingInfoXml + this.TopologySettingInfo[i].ToString();
             }
 
-            return string.Format(TopologyList.cXmlFormat, this._GroupName, this._Version, this.TopologySettingInfo.Count, topologySettingInfoXml);
+            return string.Format(TopologyList.cXmlFormat, System.Security.SecurityElement.Escape(this._GroupName), System.Security.SecurityElement.Escape(this._Version), this.TopologySettingInfo.Count, topologySettingInfoXml);
         }
 
         /// <summary>

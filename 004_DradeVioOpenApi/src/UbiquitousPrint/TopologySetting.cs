@@ -98,7 +98,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
                 cXmlFormat,
                 2,
                 string.Format("<{0}>{1}</{0}>", "Timeout", _Timeout),
-                string.Format("<{0}>{1}</{0}>", "GroupName", _GroupName),
+                string.Format("<{0}>{1}</{0}>", "GroupName", System.Security.SecurityElement.Escape(_GroupName)),
                 string.Format(
                             "<TopologyManagerList><ArraySize>{0}</ArraySize>{1}</TopologyManagerList>",
                             _TopologyMembers.Count,
@@ -114,7 +114,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
                 cXmlFormat,
                 _Enabled ? 2 : 1,
                 _Enabled ? string.Format("<{0}>{1}</{0}>", "Timeout", _Timeout) : string.Empty,
-                _Enabled ? string.Format("<{0}>{1}</{0}>", "GroupName", _GroupName) : string.Empty,
+                _Enabled ? string.Format("<{0}>{1}</{0}>", "GroupName", System.Security.SecurityElement.Escape(_GroupName)) : string.Empty,
                 _Enabled ? string.Format(
                             "<TopologyManagerList><ArraySize>{0}</ArraySize>{1}</TopologyManagerList>",
                             _TopologyMembers.Count,
