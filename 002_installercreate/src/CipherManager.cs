@@ -37,9 +37,9 @@ namespace installercreate
 
                 return Encrypt(byteArry, byteKey, byteIV);
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -98,9 +98,9 @@ namespace installercreate
 
                 return result;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -139,9 +139,9 @@ namespace installercreate
 
                 return result;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 

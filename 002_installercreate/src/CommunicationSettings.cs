@@ -174,7 +174,7 @@ namespace installercreate
             GroupInfo Copy = new GroupInfo();
             Copy.GroupGroupName = this.GroupGroupName;
             Copy.GroupTMIPAddress = this.GroupTMIPAddress;
-            Copy.GroupTargetDeviceList = this.GroupTargetDeviceList;
+            Copy.GroupTargetDeviceList = this.GroupTargetDeviceList.ConvertAll(device => device.Copy());
             return Copy;
         }
     }

@@ -179,12 +179,12 @@ namespace ompServiceCtrl
                     try
                     {
                         mutex.ReleaseMutex();
-                        mutex.Close();
                     }
                     catch
                     {
                         //it failed...
                     }
+                    mutex.Close();
                 }
             }
         }
@@ -206,14 +206,14 @@ namespace ompServiceCtrl
 
                 DateTime dtToday = System.DateTime.Now.Date;
 
+                mutex = new Mutex(false, MUTEX_NAME);
+
                 foreach (string strFileName in strFileNames)
                 {
                     FileInfo info = new FileInfo(strFileName);
                     DateTime dtCreateTime = info.CreationTime.Date;
 
                     TimeSpan diffDate = dtToday - dtCreateTime;
-
-                    mutex = new Mutex(false, MUTEX_NAME);
 
                     if (diffDate.Days >= nDeleteDaysAgo)
                     {
@@ -223,8 +223,14 @@ namespace ompServiceCtrl
 
                             if (mutex.WaitOne(0, false))
                             {
-                                File.Delete(strFileName);
-                                mutex.ReleaseMutex();
+                                try
+                                {
+                                    File.Delete(strFileName);
+                                }
+                                finally
+                                {
+                                    mutex.ReleaseMutex();
+                                }
 
                                 break;
                             }
@@ -285,11 +291,13 @@ namespace ompServiceCtrl
         {
             try
             {
-                System.Diagnostics.EventLog evLog = new System.Diagnostics.EventLog();
-                evLog.MachineName = ".";
-                evLog.Log = "Application";
-                evLog.Source = CommonUtility.LK_114_ManagerPort;
-                evLog.WriteEntry(sMessage, sLogEntryType);
+                using (System.Diagnostics.EventLog evLog = new System.Diagnostics.EventLog())
+                {
+                    evLog.MachineName = ".";
+                    evLog.Log = "Application";
+                    evLog.Source = CommonUtility.LK_114_ManagerPort;
+                    evLog.WriteEntry(sMessage, sLogEntryType);
+                }
             }
             catch (Exception)
             {

@@ -6,6 +6,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Net.Security;
 using System.Threading;
+using System.Runtime.CompilerServices;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Security.Cryptography.X509Certificates;
 
@@ -132,7 +133,10 @@ namespace ompServiceCtrl
 
                 List<TimeOutMFPInfo> tpTimeOutMFPList = new List<TimeOutMFPInfo>();
 
-                tpTimeOutMFPList = objUserSettings.ConfigurationSetting.ConnectionInformation.TimedOutDeviceList;
+                if ((objUserSettings != null) && (objUserSettings.ConfigurationSetting != null))
+                {
+                    tpTimeOutMFPList = objUserSettings.ConfigurationSetting.ConnectionInformation.TimedOutDeviceList;
+                }
 
                 objConnectionInfo = cSNMP.GetCommunicationMFP(ref tpTimeOutMFPList, listTargetDevices, bMIB);
 
@@ -142,7 +146,10 @@ namespace ompServiceCtrl
                     return false.ToString();
                 }
 
-                objUserSettings.ConfigurationSetting.ConnectionInformation.TimedOutDeviceList = tpTimeOutMFPList;
+                if ((objUserSettings != null) && (objUserSettings.ConfigurationSetting != null))
+                {
+                    objUserSettings.ConfigurationSetting.ConnectionInformation.TimedOutDeviceList = tpTimeOutMFPList;
+                }
 
                 // output port name is server name
                 m_sServerName = objConnectionInfo.ConnectionMFP;
@@ -414,8 +421,9 @@ namespace ompServiceCtrl
                 WriteLog("Opm_ReqSendJobEnd");
                 int timeout = 1000;
 
-                bool disconnected = true;
+                StrongBox<bool> disconnected = new StrongBox<bool>(true);
                 byte[] buffer = new byte[1024];
+                beginReadEvent.Reset();
                 m_objNetworkStream.BeginRead(buffer,
                                                 0,
                                                 buffer.Length,
@@ -424,7 +432,7 @@ namespace ompServiceCtrl
 
                 beginReadEvent.WaitOne(timeout);
 
-                if (!disconnected)
+                if (!disconnected.Value)
                 {
                     WriteLog(sSessionID + ":Opm_ReqSendJobEnd Connection Disconnected!");
                     throw new Exception();
@@ -560,10 +568,12 @@ namespace ompServiceCtrl
                 if (m_objNetworkStream != null)
                 {
                     m_objNetworkStream.Close();
+                    m_objNetworkStream = null;
                 }
                 if (m_objTCPClient != null)
                 {
                     m_objTCPClient.Close();
+                    m_objTCPClient = null;
                 }
 
                 OpmSpoolResult spoolRes = new OpmSpoolResult();
@@ -704,7 +714,7 @@ namespace ompServiceCtrl
                     {
                         WriteLog(string.Format("{0}: Finally\r\n", DateTime.Now.ToShortTimeString()));
 
-                        if (announceClient != null && announceClient.Connected)
+                        if (announceClient != null)
                         {
                             announceClient.Close();
                         }
@@ -878,7 +888,7 @@ namespace ompServiceCtrl
             }
             catch (Exception)
             {
-                bool disconnected = (bool)ar.AsyncState;
+                ((StrongBox<bool>)ar.AsyncState).Value = false;
             }
             finally
             {

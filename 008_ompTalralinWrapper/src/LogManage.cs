@@ -128,6 +128,7 @@ namespace ompTalralinWrapper
                 String[] arrFiles = Directory.GetFiles(strFolderPath, "*.log");
                 DateTime dtNow = DateTime.Now;
                 DateTime dtBaseDate = dtNow.Date;
+                m_mtx = new Mutex(false, MUTEX_NAME);
 
                 foreach(String strFile in arrFiles)
                 {
@@ -135,7 +136,6 @@ namespace ompTalralinWrapper
                     DateTime dtCreationDate = fileInfo.CreationTime.Date;
 
                     TimeSpan ts = dtBaseDate - dtCreationDate;
-                    m_mtx = new Mutex(false, MUTEX_NAME);
 
                     if (ts.Days >= nDeleteDaysAgo)
                     {
@@ -144,8 +144,14 @@ namespace ompTalralinWrapper
                             System.Threading.Thread.Sleep(10);
                             if (m_mtx.WaitOne(0, false))
                             {
-                                File.Delete(strFile);
-                                m_mtx.ReleaseMutex();
+                                try
+                                {
+                                    File.Delete(strFile);
+                                }
+                                finally
+                                {
+                                    m_mtx.ReleaseMutex();
+                                }
                                 break;
                             }
                         }
@@ -225,11 +231,11 @@ namespace ompTalralinWrapper
                     try
                     {
                         m_mtx.ReleaseMutex();
-                        m_mtx.Close();
                     }
                     catch
                     {
                     }         
+                    m_mtx.Close();
                 }
             }
         }

@@ -27,7 +27,7 @@ namespace ompTalralinWrapper
                 sConfigSets = String.Empty;
                 objUserSetting = new UserSettings();
                 sFolder = String.Empty;
-                sFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), STR_REG_APPDATA_DIR_OWN);
+                sFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), GenericSupport.IsOwn ? STR_REG_APPDATA_DIR_OWN : STR_REG_APPDATA_DIR_GEN);
                 m_webSvcCtrl = new ompServiceCtrl.ompServiceCtrl();
                 sConfigSets = Path.Combine(sFolder, "UserSetting.xml");
                 objSettingFile = new SettingFile(sConfigSets);

@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using System.Xml.Serialization;
 using ompServiceCtrl;
 using Xunit;
@@ -31,7 +34,7 @@ namespace ompTalralinWrapper.Tests
         /// Writes UserSetting.xml with one group of the devices, runs PortInitialize, and puts the
         /// file back as it was.
         /// </summary>
-        private static string Initialize(out OmpSrvcCtrlWrapper wrapper, bool mibOff, string[] devices, params TimeOutMFPInfo[] timedOut)
+        private static string Initialize(out OmpSrvcCtrlWrapper wrapper, bool mibOff, string[] devices, string openApiPassword, params TimeOutMFPInfo[] timedOut)
         {
             UserSettings settings = new UserSettings();
             ConnectionInformation connection = settings.ConfigurationSetting.ConnectionInformation;
@@ -40,6 +43,7 @@ namespace ompTalralinWrapper.Tests
             connection.GroupInfoList.Add(new GroupInfo("Floor1", DOMAIN, new List<string>(devices)));
             connection.TimedOutDeviceList.AddRange(timedOut);
             settings.ConfigurationSetting.CommmunicationSetting.SnmpSetting.PortNumber = StandIns.SnmpPort;
+            settings.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password = openApiPassword;
 
             string file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData),
                 "SYVOZA JALNEVO", "LK-114_ManagerPort", "UserSetting.xml");
@@ -70,7 +74,7 @@ namespace ompTalralinWrapper.Tests
         private static OmpSrvcCtrlWrapper Initialize(bool mibOff, params string[] devices)
         {
             OmpSrvcCtrlWrapper wrapper;
-            Assert.Equal("True", Initialize(out wrapper, mibOff, devices));
+            Assert.Equal("True", Initialize(out wrapper, mibOff, devices, string.Empty));
             return wrapper;
         }
 
@@ -104,7 +108,7 @@ namespace ompTalralinWrapper.Tests
             SendJob(wrapper, new byte[] { 1, 2, 3 });
             Assert.Equal(new byte[] { 1, 2, 3 }, m_standIns.WaitForJob(StandIns.BusyMfp));
 
-            Assert.Equal("False", Initialize(out wrapper, false, new[] { StandIns.SilentMfp }));
+            Assert.Equal("False", Initialize(out wrapper, false, new[] { StandIns.SilentMfp }, string.Empty));
         }
 
         [Fact]
@@ -112,11 +116,11 @@ namespace ompTalralinWrapper.Tests
         {
             OmpSrvcCtrlWrapper wrapper;
             string[] group = { StandIns.FreeMfp, StandIns.BusyMfp };
-            Assert.Equal("True", Initialize(out wrapper, false, group, new TimeOutMFPInfo(StandIns.FreeMfp, DateTime.Now.AddHours(-1).ToString())));
+            Assert.Equal("True", Initialize(out wrapper, false, group, string.Empty, new TimeOutMFPInfo(StandIns.FreeMfp, DateTime.Now.AddHours(-1).ToString())));
             SendJob(wrapper, new byte[] { 4 });
             Assert.Equal(new byte[] { 4 }, m_standIns.WaitForJob(StandIns.BusyMfp));
 
-            Assert.Equal("True", Initialize(out wrapper, false, group, new TimeOutMFPInfo(StandIns.FreeMfp, DateTime.Now.AddHours(-4).ToString())));
+            Assert.Equal("True", Initialize(out wrapper, false, group, string.Empty, new TimeOutMFPInfo(StandIns.FreeMfp, DateTime.Now.AddHours(-4).ToString())));
             SendJob(wrapper, new byte[] { 5 });
             Assert.Equal(new byte[] { 5 }, m_standIns.WaitForJob(StandIns.FreeMfp));
         }
@@ -128,7 +132,29 @@ namespace ompTalralinWrapper.Tests
             SendJob(wrapper, new byte[] { 6 });
             Assert.Equal(new byte[] { 6 }, m_standIns.WaitForJob(StandIns.NoAgentMfp));
 
-            Assert.Equal("False", Initialize(out wrapper, false, new[] { StandIns.NoAgentMfp }));
+            Assert.Equal("False", Initialize(out wrapper, false, new[] { StandIns.NoAgentMfp }, string.Empty));
+
+            // No settings at all: the defaults, and still port 9100.
+            UserSettings none = null;
+            ConnectionInfo info = new ConnectionInfo();
+            Assert.Equal("True", new ompServiceCtrl.ompServiceCtrl().PortInitialize(ref none, new List<string> { StandIns.NoAgentMfp }, ref info, true));
+            Assert.Equal(9100, info.PortNumber);
+        }
+
+        [Fact]
+        public void PortInitialize_LogsAStoredPasswordItCannotDecrypt()
+        {
+            string log = Path.Combine(LogManage.GetCommonDocumentsFolder(), "SYVOZA JALNEVO", "LK-114_ManagerPort",
+                "umpMonSetup-" + DateTime.Now.ToString("yyyyMMdd") + ".log");
+            long before = File.Exists(log) ? new FileInfo(log).Length : 0;
+            OmpSrvcCtrlWrapper wrapper;
+            Assert.Equal("True", Initialize(out wrapper, true, new[] { StandIns.NoAgentMfp }, "bm90IGVuY3J5cHRlZA=="));
+
+            using (FileStream stream = new FileStream(log, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
+            {
+                stream.Seek(before, SeekOrigin.Begin);
+                Assert.Contains("DecryptPassword:", new StreamReader(stream).ReadToEnd());
+            }
         }
 
         [Fact]
@@ -195,6 +221,53 @@ namespace ompTalralinWrapper.Tests
 
             Assert.StartsWith("False:", wrapper.Opm_ReqSendJobData(1, new byte[] { 10 }, 1));
             Assert.Equal(new byte[] { 8, 9 }, m_standIns.WaitForJob(StandIns.FreeMfp));
+
+            // The next job of the same port goes out on a new connection.
+            SendJob(wrapper, new byte[] { 15 });
+            for (int i = 0; i < 100 && m_standIns.Jobs(StandIns.FreeMfp).Length < 2; i++)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Contains(m_standIns.Jobs(StandIns.FreeMfp), job => File.ReadAllBytes(job).SequenceEqual(new byte[] { 15 }));
+        }
+
+        [Fact]
+        public void SendJobEnd_WhenThePrinterResetsTheConnection_GivesTheErrorNotice()
+        {
+            // A print port that takes the first job as it should, and resets the second one's connection.
+            TcpListener listener = new TcpListener(IPAddress.Parse(StandIns.ResettingMfp), 9100);
+            listener.Start();
+            Thread printer = new Thread(() =>
+            {
+                byte[] buffer = new byte[16];
+                using (Socket first = listener.AcceptSocket())
+                {
+                    while (first.Receive(buffer) > 0)
+                    {
+                    }
+                }
+                Socket second = listener.AcceptSocket();
+                second.Receive(buffer);
+                Thread.Sleep(200);
+                second.LingerState = new LingerOption(true, 0);
+                second.Close();
+            });
+            printer.Start();
+            try
+            {
+                OmpSrvcCtrlWrapper wrapper = Initialize(true, StandIns.ResettingMfp);
+                SendJob(wrapper, new byte[] { 13 });
+
+                Assert.Equal("True", wrapper.Opm_ReqSendJobStart("job.prn"));
+                Assert.Equal("True", wrapper.Opm_ReqSendJobData(0, new byte[] { 14 }, 1));
+                Assert.StartsWith("False:", wrapper.Opm_ReqSendJobEnd("job.prn", 1));
+                Assert.Equal(SEND_ERROR, wrapper.GetLastResult().GetMessage("en"));
+                Assert.True(printer.Join(5000));
+            }
+            finally
+            {
+                listener.Stop();
+            }
         }
 
         [Fact]

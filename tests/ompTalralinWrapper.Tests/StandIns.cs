@@ -22,6 +22,7 @@ namespace ompTalralinWrapper.Tests
         public const string SilentMfp = "127.0.0.43";    // nothing answers
         public const string NoAgentMfp = "127.0.0.44";   // a print port and no SNMP agent
         public const string ClientMachine = "127.0.0.45";
+        public const string ResettingMfp = "127.0.0.46";  // a print port of the test's own that resets a connection
         public const int ClientPort = 9200;
 
         private readonly List<Process> m_processes = new List<Process>();

@@ -36,9 +36,9 @@ namespace OmpMonSetCL
                 byte[] iv = UTF8Encoding.UTF8.GetBytes(CONST_IV);
                 return Encrypt(byteArry, key, iv);
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -88,9 +88,9 @@ namespace OmpMonSetCL
 
                 return EncryptByte;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -120,9 +120,9 @@ namespace OmpMonSetCL
 
                 return DecryptByte;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 

@@ -39,9 +39,9 @@ namespace ompTalralinWrapper.Util
                 Byte[] byteIV = System.Text.Encoding.UTF8.GetBytes(CONST_IV);
                 return CipherManager.Encrypt(byteArry, byteKey, byteIV);
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -91,9 +91,9 @@ namespace ompTalralinWrapper.Util
                 memoryStream.Close();
                 return encryptedData;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -123,9 +123,9 @@ namespace ompTalralinWrapper.Util
                 memoryStream.Close();
                 return decryptedData;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 

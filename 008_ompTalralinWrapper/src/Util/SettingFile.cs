@@ -54,21 +54,33 @@ namespace ompTalralinWrapper.Util
                     return false;
                 writer = new StreamWriter(m_sFilePath);
                 xmlWriter = XmlWriter.Create(writer);
+                String sSnmpPassword = String.Empty;
+                String sOpenAPIPassword = String.Empty;
                 if (objUserSetting != null && objUserSetting.ConfigurationSetting != null && objUserSetting.ConfigurationSetting.CommmunicationSetting != null)
                 {
                     if (objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting != null && objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting != null
                         && !String.IsNullOrEmpty(objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password))
                     {
+                        sSnmpPassword = objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password;
                         objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password = EncryptPassword(objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password);
                     }
                     if (objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI != null
                         && !String.IsNullOrEmpty(objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password))
                     {
+                        sOpenAPIPassword = objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password;
                         objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password = EncryptPassword(objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password);
                     }
                 }
                 // Serialize objUserSetting into the XmlWriter
                 serializer.Serialize(xmlWriter, objUserSetting);
+                if (!String.IsNullOrEmpty(sSnmpPassword))
+                {
+                    objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password = sSnmpPassword;
+                }
+                if (!String.IsNullOrEmpty(sOpenAPIPassword))
+                {
+                    objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password = sOpenAPIPassword;
+                }
                 var xmlString = writer.ToString();
 
                 return true;
@@ -259,8 +271,9 @@ namespace ompTalralinWrapper.Util
             {
                 return null;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                LogManage.WriteLog("DecryptPassword:", string.Empty, ex.Message);
                 return null;			
             }
             return strDecPwd;

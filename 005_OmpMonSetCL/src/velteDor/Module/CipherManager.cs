@@ -40,9 +40,9 @@ namespace velteDor.Module
 
                 return Encrypt(byteArry, byteKey, byteIV);
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -94,9 +94,9 @@ namespace velteDor.Module
 
                 return byteData;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
@@ -128,9 +128,9 @@ namespace velteDor.Module
 
                 return byteData;
             }
-            catch
+            catch (Exception ex)
             {
-                throw new Exception("エラーが発生しました。");
+                throw new Exception("エラーが発生しました。", ex);
             }
         }
 
