@@ -44,6 +44,8 @@ namespace ompTalralinWrapper.Util
             XmlSerializer serializer = null;
             StreamWriter writer = null;
             XmlWriter xmlWriter = null;
+            String sSnmpPassword = String.Empty;
+            String sOpenAPIPassword = String.Empty;
             try
             {
                 // Generate an instance of the XmlSerializer for the UserSettings
@@ -54,8 +56,6 @@ namespace ompTalralinWrapper.Util
                     return false;
                 writer = new StreamWriter(m_sFilePath);
                 xmlWriter = XmlWriter.Create(writer);
-                String sSnmpPassword = String.Empty;
-                String sOpenAPIPassword = String.Empty;
                 if (objUserSetting != null && objUserSetting.ConfigurationSetting != null && objUserSetting.ConfigurationSetting.CommmunicationSetting != null)
                 {
                     if (objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting != null && objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting != null
@@ -73,14 +73,6 @@ namespace ompTalralinWrapper.Util
                 }
                 // Serialize objUserSetting into the XmlWriter
                 serializer.Serialize(xmlWriter, objUserSetting);
-                if (!String.IsNullOrEmpty(sSnmpPassword))
-                {
-                    objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password = sSnmpPassword;
-                }
-                if (!String.IsNullOrEmpty(sOpenAPIPassword))
-                {
-                    objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password = sOpenAPIPassword;
-                }
                 var xmlString = writer.ToString();
 
                 return true;
@@ -124,6 +116,14 @@ namespace ompTalralinWrapper.Util
             }
             finally
             {
+                if (!String.IsNullOrEmpty(sSnmpPassword))
+                {
+                    objUserSetting.ConfigurationSetting.CommmunicationSetting.SnmpSetting.SnmpV3Setting.Password = sSnmpPassword;
+                }
+                if (!String.IsNullOrEmpty(sOpenAPIPassword))
+                {
+                    objUserSetting.ConfigurationSetting.CommmunicationSetting.OpenAPI.Password = sOpenAPIPassword;
+                }
                 if (xmlWriter != null)
                 {
                     xmlWriter.Close();
