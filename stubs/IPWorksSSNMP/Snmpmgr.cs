@@ -1,6 +1,6 @@
 /*
  * Stand-in for the commercial nsoftware.IPWorksSSNMP library, which no package registry serves.
- * It holds only the members that 006_ompServiceCtrl's SNMPUtility uses. SendGetRequest does a real
+ * It holds only the members that ompServiceCtrl's SNMPUtility uses. SendGetRequest does a real
  * SNMP v2c GET over UDP with the community (BER encoded) to RemoteHost:RemotePort; it throws on a
  * timeout or an error status, and Value gives "" for an OID the agent lacks.
  * The SNMPv3 fields (User, EncryptionPassword, EncryptionAlgorithm, AuthenticationProtocol) are
