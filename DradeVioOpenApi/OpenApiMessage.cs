@@ -41,7 +41,7 @@ namespace DradeVio.OpenApi
 		/// <summary>
 		/// A constant character string as a template of Header for a SOAP message.
 		/// </summary>
-		const string c_AppDeader = "<me:{0}Header xmlns:me=\"http://www.dradevio.com/Header/ExtOpenAPI\">" +
+		const string c_AppHeader = "<me:{0}Header xmlns:me=\"http://www.dradevio.com/Header/ExtOpenAPI\">" +
 			"<ApplicationID>{1}</ApplicationID>{2}<Version><Major>{3}</Major><Minor>{4}</Minor></Version>" +
 			"</me:{0}Header>";
 
@@ -312,7 +312,7 @@ namespace DradeVio.OpenApi
 			{
 				// The indexer returns an empty string for a missing node, so a message without
 				// Result/ResultInfo reports false.
-				return (this["Result/ResultInfo"] == "1"); ;
+				return (this["Result/ResultInfo"] == "1");
 			}
 		}
 
@@ -667,7 +667,7 @@ namespace DradeVio.OpenApi
 			doc.XmlResolver = null;
 			// The xml must be a well-formed document with a single root element.
 			doc.LoadXml(xml);
-			string body = xml; ;
+			string body = xml;
 			// If the caller already passed the whole response element, only its children are used,
 			// so it is not nested twice. For example, a request named AppReqX given
 			// "<AppResX><A/></AppResX>" yields body "<A/>".
@@ -696,12 +696,10 @@ namespace DradeVio.OpenApi
 
 			string resMessageName = this.GetResponseMessageName();
 
-			string body = xml;
-
 			// The Result element with ResultInfo 1 is placed ahead of the caller's xml, which is
 			// inserted as text without being parsed first.
 			return new OpenApiMessage(
-				string.Format(ACK, resMessageName, this.FunctionVersion.ToXmlString(), body));
+				string.Format(ACK, resMessageName, this.FunctionVersion.ToXmlString(), xml));
 		}
 
 		/// <summary>
@@ -949,8 +947,8 @@ namespace DradeVio.OpenApi
 					// AppReq always writes ApplicationID 0, whatever applicationId is, and adds
 					// the UserName and Password elements only when a user name is set; both values
 					// are escaped and inserted as text into the template.
-					return string.Format(CultureInfo.InvariantCulture, c_AppDeader,
-						OpenApiMessageType.AppReq.ToString(), 0,
+					return string.Format(CultureInfo.InvariantCulture, c_AppHeader,
+						OpenApiMessageType.AppReq.ToString(), c_ApplicationId,
 						(string.IsNullOrEmpty(m_UserName)) ? string.Empty : 
 						string.Format("<UserName>{0}</UserName><Password>{1}</Password>", System.Security.SecurityElement.Escape(m_UserName), System.Security.SecurityElement.Escape(m_Password)),
 						version.Major.ToString(CultureInfo.InvariantCulture), 
@@ -958,7 +956,7 @@ namespace DradeVio.OpenApi
 
 				case OpenApiMessageType.AppRes:
 					// AppRes uses the given applicationId and never carries credentials.
-					return string.Format(CultureInfo.InvariantCulture, c_AppDeader,
+					return string.Format(CultureInfo.InvariantCulture, c_AppHeader,
 						OpenApiMessageType.AppRes.ToString(), applicationId.ToString(CultureInfo.InvariantCulture), 
 						string.Empty,
 						version.Major.ToString(CultureInfo.InvariantCulture), 
@@ -994,15 +992,15 @@ namespace DradeVio.OpenApi
 			}
 		}
 
-		private static string CreateBodyString(XmlDocument messsage)
+		private static string CreateBodyString(XmlDocument message)
 		{
-			if (messsage == null)
+			if (message == null)
 			{
-				throw new ArgumentNullException("messsage");
+				throw new ArgumentNullException("message");
 			}
 			// The root name is emitted again under the prefix m in the service namespace, wrapping
 			// the inner XML of the root element.
-			return string.Format(CultureInfo.InvariantCulture, c_Body, messsage.DocumentElement.Name, messsage.DocumentElement.InnerXml);
+			return string.Format(CultureInfo.InvariantCulture, c_Body, message.DocumentElement.Name, message.DocumentElement.InnerXml);
 		}
 
 		private static string CreateContentId(string address)
@@ -1131,8 +1129,7 @@ namespace DradeVio.OpenApi
 				throw new ArgumentNullException("address");
 			}
 
-			string time;
-			time = DateTime.Now.ToString("HHmmss");
+			string time = DateTime.Now.ToString("HHmmss");
 			// Both IDs share one timestamp and differ only in the ".0001" and ".0002" suffix.
 			return new string[]{
 				string.Format("{0}.0001@[{1}]", time, address),
