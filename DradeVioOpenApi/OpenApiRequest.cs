@@ -204,12 +204,12 @@ namespace DradeVio.OpenApi
                 using ( HttpWebResponse response = (HttpWebResponse)request.GetResponse() )
                 using ( StreamReader reader = new StreamReader( response.GetResponseStream() ) )
                 {
-                    string tempcontenttype = response.ContentType;
-                    int nnn;
-                    if ( ( nnn = tempcontenttype.IndexOf("start") ) >= 0 )
-                        tempcontenttype = tempcontenttype.Substring(0,nnn);
+                    string contentType = response.ContentType;
+                    int startIndex;
+                    if ( ( startIndex = contentType.IndexOf("start") ) >= 0 )
+                        contentType = contentType.Substring(0,startIndex);
 
-                    ContentType resContentType = new ContentType( tempcontenttype );
+                    ContentType resContentType = new ContentType( contentType );
                     OpenApiMessage res;
                     if ( string.IsNullOrEmpty( resContentType.Boundary ) )
                     {
@@ -260,12 +260,12 @@ namespace DradeVio.OpenApi
                     using ( HttpWebResponse response = (HttpWebResponse)request.GetResponse() )
                     using ( StreamReader reader = new StreamReader( response.GetResponseStream() ) )
                     {
-                        string tempcontenttype = response.ContentType;
-                        int nnn;
-                        if ( ( nnn = tempcontenttype.IndexOf("start") ) >= 0 )
-                            tempcontenttype = tempcontenttype.Substring(0,nnn);
+                        string contentType = response.ContentType;
+                        int startIndex;
+                        if ( ( startIndex = contentType.IndexOf("start") ) >= 0 )
+                            contentType = contentType.Substring(0,startIndex);
 
-                        ContentType resContentType = new ContentType( tempcontenttype );
+                        ContentType resContentType = new ContentType( contentType );
                         OpenApiMessage res;
                         if ( string.IsNullOrEmpty( resContentType.Boundary ) )
                         {
