@@ -11,19 +11,19 @@ namespace DradeVio.OpenApi
         /// <summary>
         /// 指定したバイト配列と、同一かどうかを返します。
         /// </summary>
-        /// <param name="soruce">バイト配列1。</param>
+        /// <param name="source">バイト配列1。</param>
         /// <param name="compare">バイト配列2。</param>
         /// <returns>一致する場合はTrue、それ以外はfalse。</returns>
-        public static bool Equals(this byte[] soruce, byte[] compare)
+        public static bool Equals(this byte[] source, byte[] compare)
         {
-            if (soruce.Length != compare.Length)
+            if (source.Length != compare.Length)
             {
                 return false;
             }
 
-            for (int i = 0; i < soruce.Length; i++)
+            for (int i = 0; i < source.Length; i++)
             {
-                if (soruce[i] != compare[i])
+                if (source[i] != compare[i])
                 {
                     return false;
                 }

@@ -8,13 +8,13 @@ namespace DradeVio.OpenApi
     class OpenApiFaultException : WebException
     {
         FaultMessage m_FaultMessage;
-        WebException m_WebExcetion;
+        WebException m_WebException;
 
         public override System.Collections.IDictionary Data
         {
             get
             {
-                return m_WebExcetion.Data;
+                return m_WebException.Data;
             }
         }
 
@@ -22,7 +22,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.HelpLink;
+                return m_WebException.HelpLink;
             }
         }
 
@@ -30,7 +30,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.Message;
+                return m_WebException.Message;
             }
         }
 
@@ -38,7 +38,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.Source;
+                return m_WebException.Source;
             }
         }
 
@@ -46,7 +46,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.StackTrace;
+                return m_WebException.StackTrace;
             }
         }
 
@@ -54,7 +54,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.InnerException;
+                return m_WebException.InnerException;
             }
         }
 
@@ -62,7 +62,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.Response;
+                return m_WebException.Response;
             }
         }
 
@@ -70,7 +70,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.Status;
+                return m_WebException.Status;
             }
         }
 
@@ -78,7 +78,7 @@ namespace DradeVio.OpenApi
         {
             get
             {
-                return m_WebExcetion.TargetSite;
+                return m_WebException.TargetSite;
             }
         }
 
@@ -90,9 +90,9 @@ namespace DradeVio.OpenApi
             }
         }
 
-        public OpenApiFaultException(WebException webExcetion, FaultMessage fault)
+        public OpenApiFaultException(WebException webException, FaultMessage fault)
         {
-            m_WebExcetion = webExcetion;
+            m_WebException = webException;
             m_FaultMessage = fault;
         }
     }

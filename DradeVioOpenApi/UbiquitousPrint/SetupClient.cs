@@ -168,8 +168,8 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 		/// <summary>
 		/// Set the ubiquitous print setting to the device.
 		/// </summary>
-		/// <param name="settng">A ubiquitous print setting.</param>
-		public void SetUbiquitousPrint(UbiquitousPrintSetting settng)
+		/// <param name="setting">A ubiquitous print setting.</param>
+		public void SetUbiquitousPrint(UbiquitousPrintSetting setting)
 		{
 			// HTTP/IPP is switched on before the write when it is off; the setting is sent as the
 			// XML produced by its ToString.
@@ -177,7 +177,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 			{
 				m_Setup.EnabledHttpIppSetting = true;
 			}
-			m_Setup.SetDeviceSettingWithUbiquitousPrint(settng.ToString());
+			m_Setup.SetDeviceSettingWithUbiquitousPrint(setting.ToString());
 		}
 
 		/// <summary>
