@@ -20,7 +20,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
         //Indicates the affiliation group name.
         private string m_sGroupName;
         //Indicates the setting information about the manager device of the Ubiquitous Print topology.
-        private TopologyManagerInfo m_objTopologyManangerInfo;
+        private TopologyManagerInfo m_objTopologyManagerInfo;
         //Indicates the time to disconnect the communication with the client.
         private int m_nTimeout;
 
@@ -38,8 +38,8 @@ namespace DradeVio.OpenApi.UbiquitousPrint
         /// </summary>
         public TopologyManagerInfo TopologyManagerInfo
         {
-            get { return m_objTopologyManangerInfo; }
-            set { m_objTopologyManangerInfo = value; }
+            get { return m_objTopologyManagerInfo; }
+            set { m_objTopologyManagerInfo = value; }
         }
 
         /// <summary>
@@ -56,7 +56,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
         /// </summary>
         public AffiliationGroupSetting()
         {
-            m_objTopologyManangerInfo = new TopologyManagerInfo();
+            m_objTopologyManagerInfo = new TopologyManagerInfo();
             m_nTimeout = 60;
         }
 
@@ -77,7 +77,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 			XElement xTarget = XElement.Parse(sXml);
             if (xTarget.Element(@"GroupName") != null)
             {
-                GroupName = xTarget.Element(@"GroupName").Value.ToString();
+                GroupName = xTarget.Element(@"GroupName").Value;
             }
 			if( xTarget.Element(@"TopologyManagerInfo") != null )
 			{

@@ -50,7 +50,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 
             if (x.Element("Address") != null)
             {
-                _Address = x.Element("Address").Value.ToString();
+                _Address = x.Element("Address").Value;
             }
         }
 

@@ -146,7 +146,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 
                 if (x.Element("GroupName") != null)
                 {
-                    _GroupName = x.Element("GroupName").Value.ToString();
+                    _GroupName = x.Element("GroupName").Value;
                 }
 
                 _TopologyMembers = new List<string>(
@@ -168,7 +168,7 @@ namespace DradeVio.OpenApi.UbiquitousPrint
 
                     if (x.Element("GroupName") != null)
                     {
-                        _GroupName = x.Element("GroupName").Value.ToString();
+                        _GroupName = x.Element("GroupName").Value;
                     }
 
                     _TopologyMembers = new List<string>(
