@@ -12,6 +12,6 @@ internal class COmpServiceIFLog
 
     public static unsafe string ConvertCharPtrToString(sbyte* pszLog)
     {
-        return new string(pszLog); ;
+        return new string(pszLog);
     }
 }

@@ -149,47 +149,47 @@ internal static partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool IsSafeForManagedCode()
 	{
-		int num;
+		int inDllMain;
 		if (Module1.__native_dllmain_reason == uint.MaxValue)
 		{
-			num = 0;
+			inDllMain = 0;
 		}
 		else
 		{
-			num = 1;
+			inDllMain = 1;
 		}
 		bool result;
-		if ((byte)num == 0)
+		if (inDllMain == 0)
 		{
 			result = true;
 		}
 		else
 		{
-			int num2;
+			int inVcclrit;
 			if (Module1.__native_vcclrit_reason == uint.MaxValue)
 			{
-				num2 = 0;
+				inVcclrit = 0;
 			}
 			else
 			{
-				num2 = 1;
+				inVcclrit = 1;
 			}
-			if ((byte)num2 != 0)
+			if (inVcclrit != 0)
 			{
 				result = true;
 			}
 			else
 			{
-				int num3;
+				int notInAttachOrDetach;
 				if ((byte)((Module1.__native_dllmain_reason == 1U) ? 1 : 0) == 0 && (byte)((Module1.__native_dllmain_reason == 0U) ? 1 : 0) == 0)
 				{
-					num3 = 1;
+					notInAttachOrDetach = 1;
 				}
 				else
 				{
-					num3 = 0;
+					notInAttachOrDetach = 0;
 				}
-				result = ((byte)num3 != 0);
+				result = (notInAttachOrDetach != 0);
 			}
 		}
 		return result;
@@ -204,32 +204,32 @@ internal static partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal static bool NeedsInitialization()
 	{
-		int num;
+		int needsInitialization;
 		if (Module1.bu() && !Module1.ad)
 		{
-			num = 1;
+			needsInitialization = 1;
 		}
 		else
 		{
-			int num2;
+			int nativeNeedsInitialization;
 			if (Module1.bv() && !Module1.ag && Module1.__native_startup_state == __enative_startup_state.__uninitialized)
 			{
-				num2 = 1;
+				nativeNeedsInitialization = 1;
 			}
 			else
 			{
-				num2 = 0;
+				nativeNeedsInitialization = 0;
 			}
-			if ((byte)num2 != 0)
+			if (nativeNeedsInitialization != 0)
 			{
-				num = 1;
+				needsInitialization = 1;
 			}
 			else
 			{
-				num = 0;
+				needsInitialization = 0;
 			}
 		}
-		return (byte)num != 0;
+		return needsInitialization != 0;
 	}
 
 	internal static void ResetInitialized()
@@ -292,9 +292,9 @@ internal static partial class Module1
 	{
 		if (Module1.isInitialized != 0 && Interlocked.Exchange(ref Module1.isUninitialized, 1) == 0)
 		{
-			bool flag = Interlocked.Decrement(ref Module1.ah) == 0;
+			bool isLastDomain = Interlocked.Decrement(ref Module1.ah) == 0;
 			Module1._app_exit_callback();
-			if (flag)
+			if (isLastDomain)
 			{
 				Module1.ck();
 			}
@@ -307,9 +307,9 @@ internal static partial class Module1
 	{
 		try
 		{
-			bool flag = Interlocked.Decrement(ref Module1.ah) == 0;
+			bool isLastDomain = Interlocked.Decrement(ref Module1.ah) == 0;
 			Module1.UninitializeAppDomain();
-			if (flag)
+			if (isLastDomain)
 			{
 				Module1.ck();
 			}
@@ -328,7 +328,7 @@ internal static partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe void Initialize(LanguageSupport* __context)
 	{
-		bool flag = false;
+		bool countIncremented = false;
 		RuntimeHelpers.PrepareConstrainedRegions();
 		try
 		{
@@ -340,13 +340,13 @@ internal static partial class Module1
 			finally
 			{
 				Interlocked.Increment(ref Module1.ah);
-				flag = true;
+				countIncremented = true;
 			}
 			Module1.ch(__context);
 		}
 		catch (Exception ex)
 		{
-			if (flag)
+			if (countIncremented)
 			{
 				Module1.Cleanup(__context, ex);
 			}
@@ -354,7 +354,7 @@ internal static partial class Module1
 		}
 		catch
 		{
-			if (flag)
+			if (countIncremented)
 			{
 				Module1.Cleanup(__context, null);
 			}
@@ -373,8 +373,8 @@ internal static partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe StringRoot* SetStringRoot(StringRoot* __context, string value)
 	{
-		IntPtr value2 = new IntPtr(*(long*)__context);
-		GCHandle gchandle = GCHandle.FromIntPtr(value2);
+		IntPtr handlePtr = new IntPtr(*(long*)__context);
+		GCHandle gchandle = GCHandle.FromIntPtr(handlePtr);
 		gchandle.Target = value;
 		return __context;
 	}
@@ -397,11 +397,11 @@ internal static partial class Module1
 		sbyte* result;
 		try
 		{
-			sbyte* ptr2 = null;
+			sbyte* pszResult = null;
 			Module1.SetWebServiceTable((WebServiceTableRoot*)_this, new Dictionary<int, CWebServiceData>());
-			ptr2 = Module1.dk(true, null);
-			COmpServiceIFLog.WriteLog("ompServiceCtrlMng.Opm_LibInitialize:" + COmpServiceIFLog.ConvertCharPtrToString(ptr2));
-			result = ptr2;
+			pszResult = Module1.dk(true, null);
+			COmpServiceIFLog.WriteLog("ompServiceCtrlMng.Opm_LibInitialize:" + COmpServiceIFLog.ConvertCharPtrToString(pszResult));
+			result = pszResult;
 		}
 		catch (Exception ex)
 		{
@@ -434,13 +434,12 @@ internal static partial class Module1
 		int result;
 		try
 		{
-			CWebServiceData cwebServiceData = null;
-			cwebServiceData = Module1.GetWebServiceByID(_this, nIdCode);
-			if (cwebServiceData == null)
+			CWebServiceData objWebServiceData = Module1.GetWebServiceByID(_this, nIdCode);
+			if (objWebServiceData == null)
 			{
 				result = 1;
 			}
-			else if (cwebServiceData.GetOmpServiceCtrlObj().IsErrorJobDelete())
+			else if (objWebServiceData.GetOmpServiceCtrlObj().IsErrorJobDelete())
 			{
 				result = 1;
 			}
@@ -458,46 +457,42 @@ internal static partial class Module1
 
 	internal static unsafe uint GetNewWebServiceID(COmpServiceCtrlMng* _this)
 	{
-		uint result;
 		try
 		{
-			uint num = 1U;
+			uint nIdCode = 1U;
 			for (int i = 0; i < Module1.GetWebServiceTable((WebServiceTableRoot*)_this).Count; i++)
 			{
-				if (!Module1.GetWebServiceTable((WebServiceTableRoot*)_this).ContainsKey((int)num))
+				if (!Module1.GetWebServiceTable((WebServiceTableRoot*)_this).ContainsKey((int)nIdCode))
 				{
-					COmpServiceIFLog.WriteLog("ompServiceCtrlMng.GetNewWebServiceID:" + num);
-					return num;
+					COmpServiceIFLog.WriteLog("ompServiceCtrlMng.GetNewWebServiceID:" + nIdCode);
+					return nIdCode;
 				}
-				num += 1U;
+				nIdCode += 1U;
 			}
-			COmpServiceIFLog.WriteLog("ompServiceCtrlMng.GetNewWebServiceID:" + num);
-			return num;
+			COmpServiceIFLog.WriteLog("ompServiceCtrlMng.GetNewWebServiceID:" + nIdCode);
+			return nIdCode;
 		}
 		catch (Exception ex)
 		{
 			COmpServiceIFLog.WriteLog("ompServiceCtrlMng.GetNewWebServiceID:" + ex.Message);
 		}
-		result = 0U;
-		return result;
+		return 0U;
 	}
 
 	internal static unsafe CWebServiceData GetWebServiceByID(COmpServiceCtrlMng* _this, uint nIdCode)
 	{
-		CWebServiceData result;
 		try
 		{
-			CWebServiceData result2 = null;
-			Module1.GetWebServiceTable((WebServiceTableRoot*)_this).TryGetValue((int)nIdCode, out result2);
+			CWebServiceData objWebServiceData = null;
+			Module1.GetWebServiceTable((WebServiceTableRoot*)_this).TryGetValue((int)nIdCode, out objWebServiceData);
 			COmpServiceIFLog.WriteLog("ompServiceCtrlMng.GetWebServiceByID:OK");
-			return result2;
+			return objWebServiceData;
 		}
 		catch (Exception ex)
 		{
 			COmpServiceIFLog.WriteLog("ompServiceCtrlMng.GetWebServiceByID:" + ex.Message);
 		}
-		result = null;
-		return result;
+		return null;
 	}
 
 	internal static unsafe object GetObjectRoot(ObjectRoot* instance)
@@ -509,8 +504,8 @@ internal static partial class Module1
 	[DebuggerStepThrough]
 	internal static unsafe WebServiceTableRoot* SetWebServiceTable(WebServiceTableRoot* _this, Dictionary<int, CWebServiceData> value)
 	{
-		IntPtr value2 = new IntPtr(*(long*)_this);
-		GCHandle gchandle = GCHandle.FromIntPtr(value2);
+		IntPtr handlePtr = new IntPtr(*(long*)_this);
+		GCHandle gchandle = GCHandle.FromIntPtr(handlePtr);
 		gchandle.Target = value;
 		return _this;
 	}
@@ -529,8 +524,8 @@ internal static partial class Module1
 
 	internal static unsafe IdListRoot* CreateIdListRoot(IdListRoot* instance, List<int> value)
 	{
-		IntPtr value2 = (IntPtr)GCHandle.Alloc(value);
-		*(long*)instance = (long)value2.ToPointer();
+		IntPtr handlePtr = (IntPtr)GCHandle.Alloc(value);
+		*(long*)instance = (long)handlePtr.ToPointer();
 		return instance;
 	}
 
@@ -560,10 +555,9 @@ internal static partial class Module1
 		sbyte* result;
 		try
 		{
-			sbyte* ptr2 = null;
-			ptr2 = Module1.dh(Module1.g_OmpServiceCtrlMng, nIdCode, nIndex, pbtData, nSize);
-			COmpServiceIFLog.WriteLog("ompServiceIF.Opm_ReqSendJobData:" + COmpServiceIFLog.ConvertCharPtrToString(ptr2));
-			result = ptr2;
+			sbyte* pszResult = Module1.dh(Module1.g_OmpServiceCtrlMng, nIdCode, nIndex, pbtData, nSize);
+			COmpServiceIFLog.WriteLog("ompServiceIF.Opm_ReqSendJobData:" + COmpServiceIFLog.ConvertCharPtrToString(pszResult));
+			result = pszResult;
 		}
 		catch (Exception ex)
 		{
