@@ -15,8 +15,7 @@ namespace installercreate
     {
         #region Private Fields
         /// <summary>
-        /// Index 0 of the security level list turns off the password and algorithm controls; the
-        /// same index is also the default choice for the authentication list.
+        /// Index 0 of the security level list turns off the password and algorithm controls.
         /// </summary>
         private const int NO_AUTH_INDEX = 0;
 
@@ -88,12 +87,12 @@ namespace installercreate
 
         private void SetDefaultReadCommName()
         {
-            textBoxReadCommName.Text = "public";
+            textBoxReadCommName.Text = UtilDef.DEFAULT_READ_COMM_NAME;
         }
 
         private void SetDefaultReadUserName()
         {
-            textBoxReadUserName.Text = "initial";
+            textBoxReadUserName.Text = UtilDef.DEFAULT_READ_USER_NAME;
         }
 
         private void SetDefaultSecurityLevel()
@@ -103,7 +102,7 @@ namespace installercreate
 
         private void SetDefaultAuthenticationAlgorithm()
         {
-            comboBoxAuthAlgo.SelectedIndex = NO_AUTH_INDEX;
+            comboBoxAuthAlgo.SelectedIndex = 0;
         }
 
         private void SetDefaultEncryptionAlgorithm()
@@ -118,9 +117,9 @@ namespace installercreate
         /// </summary>
         private void DataToUI()
         {
-            int nPortNumer = m_objUserSettingData.objSNMPSettingData.PortNumber;
+            int nPortNumber = m_objUserSettingData.objSNMPSettingData.PortNumber;
 
-            if ((nPortNumer >= 1) && (nPortNumer <= 65535))
+            if ((nPortNumber >= 1) && (nPortNumber <= 65535))
             {
                 textBoxPortNumber.Text = m_objUserSettingData.objSNMPSettingData.PortNumber.ToString();
             }
@@ -214,7 +213,7 @@ namespace installercreate
             else
             {
                 isValid = int.TryParse(textBoxPortNumber.Text, out portNumber);
-                if ((isValid == false) || (portNumber < 1) || (portNumber > 65535))
+                if ((!isValid) || (portNumber < 1) || (portNumber > 65535))
                 {
                     MessageBox.Show(
                         Properties.Resources.Err_Message_PortNumber_Invalid
@@ -238,7 +237,7 @@ namespace installercreate
             {
                 // Cancel, Escape, the close box and a passed OK close normally while the flag is
                 // clear. Clearing it lets the next attempt close.
-                if (this.m_bIsError == true)
+                if (this.m_bIsError)
                 {
                     this.textBoxPortNumber.Focus();
                     e.Cancel = true;
