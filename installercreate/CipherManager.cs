@@ -125,8 +125,8 @@ namespace installercreate
 
                 //復号するときはCryptoStreamを使う
                 MemoryStream memoryStream = new MemoryStream();
-                ICryptoTransform encrypto = RijndaelCSP.CreateDecryptor();
-                CryptoStream cryptStream = new CryptoStream(memoryStream, encrypto, CryptoStreamMode.Write);
+                ICryptoTransform decryptor = RijndaelCSP.CreateDecryptor();
+                CryptoStream cryptStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Write);
 
                 //書き込み 
                 cryptStream.Write(byteArry, 0, byteArry.Length);
