@@ -103,13 +103,13 @@ namespace installercreate
         /// <returns>オブジェクト</returns>
         public DomainInformation Copy()
         {
-            DomainInformation Copy = new DomainInformation();
-            Copy.DomainName = this.DomainName;
-            Copy.DomainIPAddress = this.DomainIPAddress;
-            Copy.MIBOFF = this.MIBOFF;
-            Copy.GroupName = this.GroupName;
-            Copy.TMIPAddress = this.TMIPAddress;
-            return Copy;
+            DomainInformation objCopy = new DomainInformation();
+            objCopy.DomainName = this.DomainName;
+            objCopy.DomainIPAddress = this.DomainIPAddress;
+            objCopy.MIBOFF = this.MIBOFF;
+            objCopy.GroupName = this.GroupName;
+            objCopy.TMIPAddress = this.TMIPAddress;
+            return objCopy;
         }
     }
 
@@ -171,11 +171,11 @@ namespace installercreate
         /// <returns>オブジェクト</returns>
         public GroupInfo Copy()
         {
-            GroupInfo Copy = new GroupInfo();
-            Copy.GroupGroupName = this.GroupGroupName;
-            Copy.GroupTMIPAddress = this.GroupTMIPAddress;
-            Copy.GroupTargetDeviceList = this.GroupTargetDeviceList.ConvertAll(device => device.Copy());
-            return Copy;
+            GroupInfo objCopy = new GroupInfo();
+            objCopy.GroupGroupName = this.GroupGroupName;
+            objCopy.GroupTMIPAddress = this.GroupTMIPAddress;
+            objCopy.GroupTargetDeviceList = this.GroupTargetDeviceList.ConvertAll(device => device.Copy());
+            return objCopy;
         }
     }
 
@@ -215,9 +215,9 @@ namespace installercreate
         /// <returns>オブジェクト</returns>
         public GroupTargetDeviceIP Copy()
         {
-            GroupTargetDeviceIP Copy = new GroupTargetDeviceIP();
-            Copy.TargetDeviceIP = this.TargetDeviceIP;
-            return Copy;
+            GroupTargetDeviceIP objCopy = new GroupTargetDeviceIP();
+            objCopy.TargetDeviceIP = this.TargetDeviceIP;
+            return objCopy;
         }
     }
 }
