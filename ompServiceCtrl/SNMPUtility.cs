@@ -243,28 +243,28 @@ namespace ompServiceCtrl
             switch (nIdx)
             {
                 case 0:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.1";
+                    oid = CommonUtility.OID_PORT_STATUS_0;
                     break;
                 case 1:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.2";
+                    oid = CommonUtility.OID_PORT_STATUS_1;
                     break;
                 case 2:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.3";
+                    oid = CommonUtility.OID_PORT_STATUS_2;
                     break;
                 case 3:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.4";
+                    oid = CommonUtility.OID_PORT_STATUS_3;
                     break;
                 case 4:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.5";
+                    oid = CommonUtility.OID_PORT_STATUS_4;
                     break;
                 case 5:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.6";
+                    oid = CommonUtility.OID_PORT_STATUS_5;
                     break;
                 case 6:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.7";
+                    oid = CommonUtility.OID_PORT_STATUS_6;
                     break;
                 case 7:
-                    oid = "1.3.6.1.4.1.18334.1.1.1.1.6.3.3.1.2.1.8";
+                    oid = CommonUtility.OID_PORT_STATUS_7;
                     break;
                 default:
                     oid = string.Empty;
@@ -326,28 +326,28 @@ namespace ompServiceCtrl
             switch (nIdx)
             {
                 case 0:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.1";
+                    oid = CommonUtility.OID_PORT_NUMBER_0;
                     break;
                 case 1:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.2";
+                    oid = CommonUtility.OID_PORT_NUMBER_1;
                     break;
                 case 2:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.3";
+                    oid = CommonUtility.OID_PORT_NUMBER_2;
                     break;
                 case 3:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.4";
+                    oid = CommonUtility.OID_PORT_NUMBER_3;
                     break;
                 case 4:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.5";
+                    oid = CommonUtility.OID_PORT_NUMBER_4;
                     break;
                 case 5:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.6";
+                    oid = CommonUtility.OID_PORT_NUMBER_5;
                     break;
                 case 6:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.7";
+                    oid = CommonUtility.OID_PORT_NUMBER_6;
                     break;
                 case 7:
-                    oid = "1.3.6.1.4.1.2699.1.2.1.3.1.1.6.1.8";
+                    oid = CommonUtility.OID_PORT_NUMBER_7;
                     break;
                 default:
                     oid = string.Empty;
@@ -384,13 +384,13 @@ namespace ompServiceCtrl
                 LogManage.WriteToEventLog(String.Format("[IP Address : {0}] [Error : {1}]", sMfpIPAddress, sErrorMsg), EventLogEntryType.Error);
             }
 
-            string ip = m_objSnmpMgr.Value(oid);
-            if (String.IsNullOrEmpty(ip))
+            string sPortNumber = m_objSnmpMgr.Value(oid);
+            if (String.IsNullOrEmpty(sPortNumber))
             {
                 throw new Exception();
             }
 
-            return int.Parse(ip);
+            return int.Parse(sPortNumber);
         }
     }
 
