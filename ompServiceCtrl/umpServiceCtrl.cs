@@ -161,8 +161,7 @@ namespace ompServiceCtrl
             }
             catch (Exception ex)
             {
-                OpmSpoolResult result;
-                result = new OpmSpoolResult();
+                OpmSpoolResult result = new OpmSpoolResult();
                 result.result = false.ToString() + ":" + ex.Message + "(Client)";
                 result.aryMessage = MakeLanguagesStringArray(MESSAGE_SEND_JOBERROR);
                 result.messageType = MESSAGE_TYPE_WARNING;
@@ -280,16 +279,14 @@ namespace ompServiceCtrl
                 }
                 catch (Exception Ex)
                 {
-                    OpmSpoolResult result;
-                    result = new OpmSpoolResult();
+                    OpmSpoolResult result = new OpmSpoolResult();
                     result.result = false.ToString() + ":" + "[OpmWebService-Error]" + "Message=" + Ex.Message + ",StackTrace=" + Ex.StackTrace + "(Client)";
                     result.aryMessage = MakeLanguagesStringArray(MESSAGE_SEND_JOBERROR);
                     result.messageType = MESSAGE_TYPE_WARNING;
                     PostprocessingByResult(result);
                     LogManage.WriteToEventLog(string.Format(CommonUtility.CONNECTION_INFO_LOG, m_sServerName, m_nPortNo.ToString(), result.result), System.Diagnostics.EventLogEntryType.Error);
                     LogManage.WriteInfoLog((int)jobNo, string.Format(CommonUtility.CONNECTION_INFO_LOG, m_sServerName, m_nPortNo.ToString(), result.result));
-                    ret = result.result;
-                    return ret;
+                    return result.result;
                 }
 
                 OpmSpoolResult spoolRes = new OpmSpoolResult();
@@ -385,8 +382,7 @@ namespace ompServiceCtrl
             }
             catch (Exception exc)
             {
-                OpmSpoolResult result;
-                result = new OpmSpoolResult();
+                OpmSpoolResult result = new OpmSpoolResult();
                 result.result = false.ToString() + ":" + exc.Message + "(Client)";
                 result.aryMessage = MakeLanguagesStringArray(MESSAGE_SEND_JOBERROR);
                 result.messageType = MESSAGE_TYPE_WARNING;
@@ -421,18 +417,18 @@ namespace ompServiceCtrl
                 WriteLog("Opm_ReqSendJobEnd");
                 int timeout = 1000;
 
-                StrongBox<bool> disconnected = new StrongBox<bool>(true);
+                StrongBox<bool> connected = new StrongBox<bool>(true);
                 byte[] buffer = new byte[1024];
                 beginReadEvent.Reset();
                 m_objNetworkStream.BeginRead(buffer,
                                                 0,
                                                 buffer.Length,
                                                 new AsyncCallback(beginReadCallBack),
-                                                disconnected);
+                                                connected);
 
                 beginReadEvent.WaitOne(timeout);
 
-                if (!disconnected.Value)
+                if (!connected.Value)
                 {
                     WriteLog(sSessionID + ":Opm_ReqSendJobEnd Connection Disconnected!");
                     throw new Exception();
@@ -476,8 +472,7 @@ namespace ompServiceCtrl
                     WriteLog(exc.InnerException.Message);
                 }
 
-                OpmSpoolResult result;
-                result = new OpmSpoolResult();
+                OpmSpoolResult result = new OpmSpoolResult();
                 result.result = false.ToString() + ":" + exc.Message + "(Client)";
                 result.aryMessage = MakeLanguagesStringArray(MESSAGE_SEND_JOBERROR);
                 result.messageType = MESSAGE_TYPE_WARNING;
@@ -804,9 +799,7 @@ namespace ompServiceCtrl
                 string strSessionID = "";
                 lock (m_locker)
                 {
-                    strSessionID = "";
-                    DateTime now;
-                    now = DateTime.Now;
+                    DateTime now = DateTime.Now;
                     strSessionID = String.Format("{0:d4}{1:d2}{2:d2}{3:d2}{4:d2}{5:d2}{6:d3}",
                         now.Year, now.Month, now.Day,
                         now.Hour, now.Minute, now.Second, now.Millisecond);
