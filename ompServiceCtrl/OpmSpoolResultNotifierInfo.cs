@@ -55,7 +55,6 @@ namespace ompServiceCtrl
         private string GetMessageByLang(string lang)
         {
             string lang_upper = lang.ToUpper();
-            string ret = string.Empty;
 
             foreach (string msg in this.aryMessage)
             {
@@ -63,8 +62,7 @@ namespace ompServiceCtrl
 
                 if (msgLangUpper.StartsWith(lang_upper + ","))
                 {
-                    ret = msg.Substring(lang_upper.Length + 1);
-                    return ret;
+                    return msg.Substring(lang_upper.Length + 1);
                 }
             }
 
@@ -73,7 +71,7 @@ namespace ompServiceCtrl
 
         public bool IsExistedMessage()
         {
-            return (this.aryMessage == null) ? false : true;
+            return this.aryMessage != null;
         }
 
         public OpmSpoolResultNotifierInfo(
