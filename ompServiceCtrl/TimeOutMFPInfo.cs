@@ -38,11 +38,11 @@ namespace ompServiceCtrl
 
         public TimeOutMFPInfo Copy()
         {
-            TimeOutMFPInfo sSource = new TimeOutMFPInfo();
-            sSource.MFPIPAddress = this.MFPIPAddress;
-            sSource.TimeoutTime = this.TimeoutTime;
+            TimeOutMFPInfo objCopy = new TimeOutMFPInfo();
+            objCopy.MFPIPAddress = this.MFPIPAddress;
+            objCopy.TimeoutTime = this.TimeoutTime;
             
-            return sSource;
+            return objCopy;
         }
 
     }
