@@ -26,10 +26,9 @@ namespace ompTalralinWrapper
                 sReturn = String.Empty;
                 sConfigSets = String.Empty;
                 objUserSetting = new UserSettings();
-                sFolder = String.Empty;
                 sFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), GenericSupport.IsOwn ? STR_REG_APPDATA_DIR_OWN : STR_REG_APPDATA_DIR_GEN);
                 m_webSvcCtrl = new ompServiceCtrl.ompServiceCtrl();
-                sConfigSets = Path.Combine(sFolder, "UserSetting.xml");
+                sConfigSets = Path.Combine(sFolder, UtilDef.AppCommonUserSettingsFileName);
                 objSettingFile = new SettingFile(sConfigSets);
                 objUserSetting = objSettingFile.Read();
                 if (objUserSetting == null)
@@ -37,7 +36,6 @@ namespace ompTalralinWrapper
                     return false.ToString();
                 }
 
-                lstTargetDevices = new List<string>();
                 lstTargetDevices = StdUtil.GetTargetDevices(objUserSetting);
                 if (lstTargetDevices == null || lstTargetDevices.Count == 0)
                 {
@@ -135,7 +133,7 @@ namespace ompTalralinWrapper
                 }
 
                 sReturn = m_webSvcCtrl.Opm_ReqPortLogin(nClientType);
-                if (ConvertReturn(sReturn, ref wsrID, ref sRet1stStr, ref sRet2edStr) == true)
+                if (ConvertReturn(sReturn, ref wsrID, ref sRet1stStr, ref sRet2edStr))
                 {
                     m_sSessionID = String.Empty;
                     if (wsrID == UtilDef.wsRelsultID.wsrTrue)
