@@ -118,7 +118,7 @@ namespace ompTalralinWrapper
         /// <param name="strFolderPath">Folder path</param>
         private static void DeleteLogFileDaysAgo(String strFolderPath)
         {
-            Mutex m_mtx = null;
+            Mutex mutex = null;
             if(!bDeleteFile)
             {
                 return;
@@ -128,7 +128,7 @@ namespace ompTalralinWrapper
                 String[] arrFiles = Directory.GetFiles(strFolderPath, "*.log");
                 DateTime dtNow = DateTime.Now;
                 DateTime dtBaseDate = dtNow.Date;
-                m_mtx = new Mutex(false, MUTEX_NAME);
+                mutex = new Mutex(false, MUTEX_NAME);
 
                 foreach(String strFile in arrFiles)
                 {
@@ -142,7 +142,7 @@ namespace ompTalralinWrapper
                         for (int i = 0; i <= 10; ++i)
                         {
                             System.Threading.Thread.Sleep(10);
-                            if (m_mtx.WaitOne(0, false))
+                            if (mutex.WaitOne(0, false))
                             {
                                 try
                                 {
@@ -150,7 +150,7 @@ namespace ompTalralinWrapper
                                 }
                                 finally
                                 {
-                                    m_mtx.ReleaseMutex();
+                                    mutex.ReleaseMutex();
                                 }
                                 break;
                             }
@@ -163,9 +163,9 @@ namespace ompTalralinWrapper
             }
             finally
             {
-                if(m_mtx != null)
+                if(mutex != null)
                 {
-                    m_mtx.Close();
+                    mutex.Close();
                 }
             }
         }
@@ -196,18 +196,18 @@ namespace ompTalralinWrapper
         /// <param name="message">Message</param>
         public static void WriteLog(String sMethodName, String sErrorCode, String message)
         {
-            Mutex m_mtx = null;
+            Mutex mutex = null;
             StreamWriter sw = null;
             try
             {
                 String strFolderPath = CreateLogFolder();
                 String strFilePath = CreateLogFile(strFolderPath);
 
-                m_mtx = new Mutex(false, MUTEX_NAME);
+                mutex = new Mutex(false, MUTEX_NAME);
                 for (int i = 0; i < MUTEX_RETRY_COUNT; ++i)
                 {
                     System.Threading.Thread.Sleep(10);
-                    if (m_mtx.WaitOne(0, false))
+                    if (mutex.WaitOne(0, false))
                     {
                          sw = new StreamWriter(strFilePath, true, Encoding.GetEncoding("utf-8"));
                          String sLogMessage = String.Format("{0} : {1} ({2}) {3}", DateTime.Now.ToString("yyyy/MM/dd HH:mm:ss"), sMethodName, sErrorCode, message);
@@ -226,16 +226,16 @@ namespace ompTalralinWrapper
                 {
                     sw.Close();
                 }
-                if(m_mtx != null)
+                if(mutex != null)
                 {
                     try
                     {
-                        m_mtx.ReleaseMutex();
+                        mutex.ReleaseMutex();
                     }
                     catch
                     {
                     }         
-                    m_mtx.Close();
+                    mutex.Close();
                 }
             }
         }
