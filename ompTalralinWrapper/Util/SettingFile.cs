@@ -73,7 +73,6 @@ namespace ompTalralinWrapper.Util
                 }
                 // Serialize objUserSetting into the XmlWriter
                 serializer.Serialize(xmlWriter, objUserSetting);
-                var xmlString = writer.ToString();
 
                 return true;
             }

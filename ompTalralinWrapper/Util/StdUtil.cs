@@ -75,9 +75,7 @@ namespace ompTalralinWrapper.Util
                 return null;
             }
 
-            List<string> list = gi.TargetDeviceList;
-
-            return list;
+            return gi.TargetDeviceList;
         }
 
         /// <summary>
