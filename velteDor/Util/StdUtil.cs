@@ -558,7 +558,7 @@ namespace velteDor.Util
 			ApplicationCode = 0;
 			try
 			{
-				XmlDocument xmlNileDoc = null;
+				XmlDocument xmlFileDoc = null;
 
 				 // 設定ファイル名。
 				string strAppSetFileName = System.IO.Path.Combine(strPath, UtilDef.AppCommonAppSettingsFileName);
@@ -573,13 +573,13 @@ namespace velteDor.Util
 				string strExeName = GetFileName();
 
 				// ファイル読み込み
-				xmlNileDoc = new XmlDocument();
-				xmlNileDoc.XmlResolver = null;
-				xmlNileDoc.Load(strAppSetFileName);
+				xmlFileDoc = new XmlDocument();
+				xmlFileDoc.XmlResolver = null;
+				xmlFileDoc.Load(strAppSetFileName);
 				strExeName = strExeName.ToLower();
 
 				// ルートの子ノード読み出し
-				XmlNode xmlRoot = xmlNileDoc.SelectSingleNode(UtilDef.AppConfigKey);
+				XmlNode xmlRoot = xmlFileDoc.SelectSingleNode(UtilDef.AppConfigKey);
 				foreach (XmlNode xmlChildNode in xmlRoot.ChildNodes)
 				{
 					// プログラム名でアプリの子ノード検索
@@ -639,11 +639,11 @@ namespace velteDor.Util
 				}
 
 				// 子ノードリストからkeyと一致する子ノードを取得
-				foreach (XmlNode  strChildNode in objXmlNode.ChildNodes)
+				foreach (XmlNode xmlChildNode in objXmlNode.ChildNodes)
 				{
-					if (strSettingKey == strChildNode.Name)
+					if (strSettingKey == xmlChildNode.Name)
 					{
-						strSettingInfo = strChildNode.InnerText;
+						strSettingInfo = xmlChildNode.InnerText;
 						return true;
 					}
 				}
