@@ -45,14 +45,14 @@ namespace velteDor.Module
                 // ガード処理
                 if (strFile == null)
                 {
-                    StdUtil.ApplicationCode += 402;
+                    StdUtil.ApplicationCode += UtilDef.Common_402_XmlReadNonFile;
                     return null;
                 }
 
                 // ファイル存在チェック
                 if (!File.Exists(strFile))
                 {
-                    StdUtil.ApplicationCode += 402;
+                    StdUtil.ApplicationCode += UtilDef.Common_402_XmlReadNonFile;
                     return null;
                 }
 
@@ -72,7 +72,7 @@ namespace velteDor.Module
                             // [Client]ノード情報の取得
                             if (!this.ReadMFPSetting(objNode, objNode.Name, ref objDeviceInfoList))
                             {
-                                StdUtil.ApplicationCode += 403;
+                                StdUtil.ApplicationCode += UtilDef.Common_403_XmlReadItems;
                                 return null;
                             }
                             break;
@@ -81,7 +81,7 @@ namespace velteDor.Module
                             // [Storage]ノード情報の取得
                             if (!this.ReadMFPSetting(objNode, objNode.Name, ref objDeviceInfoList))
                             {
-                                StdUtil.ApplicationCode += 403;
+                                StdUtil.ApplicationCode += UtilDef.Common_403_XmlReadItems;
                                 return null;
                             }
                             break;
@@ -90,20 +90,20 @@ namespace velteDor.Module
                             break;
 
                         default:
-                            StdUtil.ApplicationCode += 403;
+                            StdUtil.ApplicationCode += UtilDef.Common_403_XmlReadItems;
                             return null;
                     }
                 }
             }
             catch (XmlException eE)
             {
-                StdUtil.ApplicationCode += 314;
+                StdUtil.ApplicationCode += UtilDef.Common_314_XmlException;
                 Sp1LogManage.WriteLog("Read", StdUtil.GetAppCodeString(), eE.Message);
                 return null;
             }
             catch (Exception eE)
             {
-                StdUtil.ApplicationCode += 399;
+                StdUtil.ApplicationCode += UtilDef.Common_399_Exception;
                 Sp1LogManage.WriteLog("Read", StdUtil.GetAppCodeString(), eE.Message);
                 return null;
             }
@@ -114,10 +114,10 @@ namespace velteDor.Module
         /// XmlNode情報から装置設定内容を読み込みます。
         /// </summary>
         /// <param name="objXmlNode">[I] MFP設定が格納されたXmlNode情報</param>
-        /// <param name="objParentNodeName">[I] 親ノードの名前</param>
+        /// <param name="strParentNodeName">[I] 親ノードの名前</param>
         /// <param name="objDeviceInfoList">[IO] リスト</param>
         /// <returns>処理の成否</returns>
-        private bool ReadMFPSetting(XmlNode objXmlNode, string objParentNodeName, ref List<DeviceInfo> objDeviceInfoList)
+        private bool ReadMFPSetting(XmlNode objXmlNode, string strParentNodeName, ref List<DeviceInfo> objDeviceInfoList)
         {
             //装置設定保存用
             DeviceInfo objDeviceInfo;
@@ -169,12 +169,12 @@ namespace velteDor.Module
 
                                         // 設定ファイルに不正な値が入っていた場合、エラー
                                         default:
-                                            StdUtil.ApplicationCode += 405;
+                                            StdUtil.ApplicationCode += UtilDef.Common_405_XmlReadNodeItems;
                                             return false;
                                     }
                                 }
 
-                                if (objParentNodeName == STORAGE)
+                                if (strParentNodeName == STORAGE)
                                 {
                                     objDeviceInfo.IsStorage = true;
                                 }
@@ -191,7 +191,7 @@ namespace velteDor.Module
 
                             // 設定ファイルに不正な値が入っていた場合、エラー
                             default:
-                                StdUtil.ApplicationCode += 405;
+                                StdUtil.ApplicationCode += UtilDef.Common_405_XmlReadNodeItems;
                                 return false;
                         }
                     }
@@ -200,20 +200,20 @@ namespace velteDor.Module
                 // 引数チェックNG
                 else
                 {
-                    StdUtil.ApplicationCode += 404;
+                    StdUtil.ApplicationCode += UtilDef.Common_404_XmlReadNonNode;
                     Sp1LogManage.WriteLog("Read", StdUtil.GetAppCodeString(), string.Empty);
                     return false;
                 }
             }
             catch (XmlException eE)
             {
-                StdUtil.ApplicationCode += 314;
+                StdUtil.ApplicationCode += UtilDef.Common_314_XmlException;
                 Sp1LogManage.WriteLog("ReadWindowSetting", StdUtil.GetAppCodeString(), eE.Message);
                 return false;
             }
             catch (Exception eE)
             {
-                StdUtil.ApplicationCode += 399;
+                StdUtil.ApplicationCode += UtilDef.Common_399_Exception;
                 Sp1LogManage.WriteLog("ReadWindowSetting", StdUtil.GetAppCodeString(), eE.Message);
                 return false;
             }

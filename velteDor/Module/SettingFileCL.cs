@@ -140,7 +140,7 @@ namespace velteDor.Module
             try
             {
                 string strXml = string.Empty;
-                string nSpecialFolder = string.Empty;
+                string strVersion = string.Empty;
 
                 //引数チェック
                 if (strFile == null || objSetInfo == null)
@@ -148,12 +148,12 @@ namespace velteDor.Module
                     StdUtil.ApplicationCode += (int)applicationCode.引数エラー;
                     return false;
                 }
-                nSpecialFolder = VERSION_NO;
+                strVersion = VERSION_NO;
 
                 //XML文字列
                 strXml = "<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
                             "<" + USERSETTING + ">" +
-                                "<" + VERSION + ">" + nSpecialFolder + "</" + VERSION + ">" +
+                                "<" + VERSION + ">" + strVersion + "</" + VERSION + ">" +
                                 "<" + WNDSETTING + ">" +
                                     "<" + FORMWINDOWSTATE + ">" + objSetInfo.WindowState.ToString() + "</" + FORMWINDOWSTATE + ">" +
                                     "<" + LOCATION + ">" +
@@ -284,7 +284,7 @@ namespace velteDor.Module
                 }
                 if (objDatum.WindowState == FormWindowState.Normal)
                 {
-                    Size objSize = new Size((int)System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width, (int)System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height);
+                    Size objSize = new Size(System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Width, System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height);
                     if (objDatum.XPos < 0 || objDatum.YPos < 0 || objSize.Width < objDatum.XPos + objDatum.Width || objSize.Height < objDatum.YPos + objDatum.Height)
                     {
                         objDatum.XPos = 0;

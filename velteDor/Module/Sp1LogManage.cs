@@ -38,7 +38,7 @@ namespace velteDor.Module
             try
             {
                 // ログ出力必要なければリターン
-                if (m_bWriteFlag == false)
+                if (!m_bWriteFlag)
                 {
                     return;
                 }
