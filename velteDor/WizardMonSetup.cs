@@ -106,7 +106,7 @@ namespace velteDor
         {        
             // Base code for this method. On an exception 199 is added, so the logged code becomes
             // 1001199.
-            StdUtil.ApplicationCode = 1001000;
+            StdUtil.ApplicationCode = UtilDef.Common_1001000_MainWnd_UpdateControl;
 
             try
             {
@@ -157,7 +157,7 @@ namespace velteDor
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("UpdateControls", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -172,7 +172,7 @@ namespace velteDor
         /// </summary>
         private void  UpdateWizerd(WzdOpe wzdOpe)
         {
-            StdUtil.ApplicationCode = 1003000;
+            StdUtil.ApplicationCode = UtilDef.Common_1003000_MainWnd_UpdateWizerd;
             
             try
             {
@@ -238,7 +238,7 @@ namespace velteDor
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("UpdateWizerd", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -251,29 +251,29 @@ namespace velteDor
         /// </summary>
         private bool ShowHelpFile(Control parent, String strURL)
         {
-            StdUtil.ApplicationCode = 1002000;
+            StdUtil.ApplicationCode = UtilDef.Common_1002000_MainWnd_ShowHelpFile;
 
             try
             {
                 // 呼び出し元のコントロールが無い場合
                 if (parent == null)
                 {
-                    StdUtil.ApplicationCode += 54;
+                    StdUtil.ApplicationCode += UtilDef.Common_054_ValueNull;
                     Sp1LogManage.WriteLog("ShowHelpFile", StdUtil.GetAppCodeString(), "");
                     return false;
                 }
 
                 // ヘルプ格納フォルダ名を取り出す
-                String sTemp = velteDor.Util.StdUtil.GetAppSetting("HelpURL");
+                String sHelpURL = velteDor.Util.StdUtil.GetAppSetting(UtilDef.AppConfigKeyHelpURL);
                 // HelpURL names the help file itself; without it there is nothing to open.
-                if (sTemp == String.Empty)
+                if (sHelpURL == String.Empty)
                 {
                     Sp1LogManage.WriteLog("ShowHelpFile", StdUtil.GetAppCodeString(), "");
                     return false;
                 }
 
                 // ヘルプ格納パスを取り出す
-                String sHelpPath = velteDor.Util.StdUtil.GetAppSetting("HelpPath");
+                String sHelpPath = velteDor.Util.StdUtil.GetAppSetting(UtilDef.AppConfigKeyHelpPath);
                 // ヘルプファイルへのフルパス取得
                 System.IO.FileInfo fi = new System.IO.FileInfo(Application.ExecutablePath);
                 // Paths are built from the executable's folder, not the working directory. The
@@ -281,11 +281,11 @@ namespace velteDor
                 string helpPath = fi.Directory.FullName;
                 if (sHelpPath != String.Empty)
                     helpPath = Path.Combine(helpPath, sHelpPath);
-                string helpFile = Path.Combine(helpPath, sTemp);
+                string helpFile = Path.Combine(helpPath, sHelpURL);
 
 
                 // 言語選択判定フラグ取得
-                string strLanguageFlag = velteDor.Util.StdUtil.GetAppSetting("HelpLanguage");
+                string strLanguageFlag = velteDor.Util.StdUtil.GetAppSetting(UtilDef.AppConfigKeyHelpLanguage);
                 // When HelpLanguage is "true" in any letter case, a language-specific file is
                 // tried first. With HelpPath "help", language "en" and HelpURL "app.chm", the
                 // method looks for help\en\app.chm under the executable's folder and keeps
@@ -301,7 +301,7 @@ namespace velteDor
                             strPath = Path.Combine(strPath, sHelpPath);
                         strPath = Path.Combine(strPath, strLanguage);
 
-                        strPath = Path.Combine(strPath, sTemp);
+                        strPath = Path.Combine(strPath, sHelpURL);
                         // The language file replaces the default only if it exists; otherwise
                         // helpFile keeps the path built above.
                         if (File.Exists(strPath))
@@ -315,7 +315,7 @@ namespace velteDor
                 if (!System.IO.File.Exists(helpFile))
                 {
                     // A missing file adds 51 to the base code, so the log shows 1002051.
-                    StdUtil.ApplicationCode += 51;
+                    StdUtil.ApplicationCode += UtilDef.Common_051_FailedFunction;
                     Sp1LogManage.WriteLog("ShowHelpFile", StdUtil.GetAppCodeString(), "");
                     return (false);
                 }
@@ -335,26 +335,26 @@ namespace velteDor
             }
             catch (OutOfMemoryException ex)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("ShowHelpFile", StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return (false);
             }
             catch (ArgumentNullException ex)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 Sp1LogManage.WriteLog("ShowHelpFile", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (ArgumentException ex)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("ShowHelpFile", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("ShowHelpFile", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -368,7 +368,7 @@ namespace velteDor
         /// </summary>
         private bool InitializeFormStyle()
         {
-            StdUtil.ApplicationCode = 1004000;
+            StdUtil.ApplicationCode = UtilDef.Common_1004000_MainWnd_InitializeFormStyle;
 
             try
             {
@@ -408,26 +408,26 @@ namespace velteDor
             }
             catch (OutOfMemoryException ex)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("InitializeFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return false;
             }
             catch (ArgumentNullException ex)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 Sp1LogManage.WriteLog("InitializeFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (ArgumentException ex)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("InitializeFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("InitializeFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return false;
@@ -445,7 +445,7 @@ namespace velteDor
         {
             bServerSetting = true;
 
-            StdUtil.ApplicationCode = 1005000;
+            StdUtil.ApplicationCode = UtilDef.Common_1005000_MainWnd_SaveFormStyle;
 
             try
             {
@@ -510,28 +510,28 @@ namespace velteDor
             }
             catch (OutOfMemoryException ex)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("SaveFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return false;
             }
             catch (ArgumentNullException ex)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 Sp1LogManage.WriteLog("SaveFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return false;
             }
             catch (ArgumentException ex)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("SaveFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return false;
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("SaveFormStyle", StdUtil.GetAppCodeString(), 
                     ex.Message);
                 return false;
@@ -547,7 +547,7 @@ namespace velteDor
         /// </summary>
         private void WizardMonSetup_Load(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 1010000;
+            StdUtil.ApplicationCode = UtilDef.Common_1010000_MainWnd_FormLoad;
 
             try
             {
@@ -627,25 +627,25 @@ namespace velteDor
             }
             catch (OutOfMemoryException ex)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("WizardMonSetup_Load", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (ArgumentNullException ex)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 Sp1LogManage.WriteLog("WizardMonSetup_Load", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (ArgumentException ex)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("WizardMonSetup_Load", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("WizardMonSetup_Load", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -659,7 +659,7 @@ namespace velteDor
         /// </summary>
         private void buttonPrev_Click(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 1020000;
+            StdUtil.ApplicationCode = UtilDef.Common_1020000_MainWnd_buttonPrevClick;
 
             try
             {
@@ -667,7 +667,7 @@ namespace velteDor
                 // cases log with +52, as 1020052, and do nothing else.
                 if (m_nCurrentPageNo < PANEL_PAGE_TOP || m_nCurrentPageNo > PANEL_PAGE_END)
                 {
-                    StdUtil.ApplicationCode += 52;
+                    StdUtil.ApplicationCode += UtilDef.Common_052_OutOfRangeValue;
                     Sp1LogManage.WriteLog("buttonPrev_Click", StdUtil.GetAppCodeString(),
                         "Page:" + m_nCurrentPageNo.ToString());
                     return;
@@ -683,7 +683,7 @@ namespace velteDor
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("buttonPrev_Click", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -691,13 +691,13 @@ namespace velteDor
 
         private void buttonNext_Click(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 1030000;
+            StdUtil.ApplicationCode = UtilDef.Common_1030000_MainWnd_buttonNextClick;
 
             try
             {
                 if (m_nCurrentPageNo < PANEL_PAGE_TOP || m_nCurrentPageNo > PANEL_PAGE_END)
                 {
-                    StdUtil.ApplicationCode += 52;
+                    StdUtil.ApplicationCode += UtilDef.Common_052_OutOfRangeValue;
                     Sp1LogManage.WriteLog("buttonNext_Click", StdUtil.GetAppCodeString(),
                         "Page:" + m_nCurrentPageNo.ToString());
                     return;
@@ -713,7 +713,7 @@ namespace velteDor
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("buttonNext_Click", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -721,13 +721,13 @@ namespace velteDor
 
         private void buttonCancel_Click(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 1040000;
+            StdUtil.ApplicationCode = UtilDef.Common_1040000_MainWnd_buttonCancelClick;
 
             try
             {
                 if (m_nCurrentPageNo < PANEL_PAGE_TOP || m_nCurrentPageNo > PANEL_PAGE_END)
                 {
-                    StdUtil.ApplicationCode += 52;
+                    StdUtil.ApplicationCode += UtilDef.Common_052_OutOfRangeValue;
                     Sp1LogManage.WriteLog("buttonCancel_Click", StdUtil.GetAppCodeString(),
                         "Page:" + m_nCurrentPageNo.ToString());
                     return;
@@ -744,7 +744,7 @@ namespace velteDor
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("buttonCancel_Click", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -756,7 +756,7 @@ namespace velteDor
         /// </summary>
         private void linkLabelHelp_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
-            StdUtil.ApplicationCode = 1050000;
+            StdUtil.ApplicationCode = UtilDef.Common_1050000_MainWnd_linkLabelHelpClicked;
 
             try
             {
@@ -779,13 +779,13 @@ namespace velteDor
             }
             catch (ArgumentOutOfRangeException ex)
             {
-                StdUtil.ApplicationCode += 103;
+                StdUtil.ApplicationCode += UtilDef.Common_103_ArgumentOutOfRangeException;
                 Sp1LogManage.WriteLog("linkLabelHelp_LinkClicked", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("linkLabelHelp_LinkClicked", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -797,7 +797,7 @@ namespace velteDor
         /// </summary>
         private void WizardMonSetup_HelpRequested(object sender, HelpEventArgs hlpevent)
         {
-            StdUtil.ApplicationCode = 1060000;
+            StdUtil.ApplicationCode = UtilDef.Common_1060000_MainWnd_HelpRequested;
 
             try
             {
@@ -818,13 +818,13 @@ namespace velteDor
             }
             catch (ArgumentOutOfRangeException ex)
             {
-                StdUtil.ApplicationCode += 103;
+                StdUtil.ApplicationCode += UtilDef.Common_103_ArgumentOutOfRangeException;
                 Sp1LogManage.WriteLog("WizardMonSetup_HelpRequested", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("WizardMonSetup_HelpRequested", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -838,22 +838,22 @@ namespace velteDor
         /// </summary>
         private void WizardMonSetup_FormClosing(object sender, FormClosingEventArgs e)
         {
-            StdUtil.ApplicationCode = 1070000;
+            StdUtil.ApplicationCode = UtilDef.Common_1070000_MainWnd_FormClosing;
 
             try
             {
                 // Starts false, but SaveFormStyle sets it to true on entry, so a save that fails
                 // before its checks leaves it true and no prompt is shown.
-                Boolean bVal = false;
+                Boolean bServerSetting = false;
                 // フォームスタイルの保存
-                if (!SaveFormStyle(ref bVal))
+                if (!SaveFormStyle(ref bServerSetting))
                 {
                     //保存失敗
                     Sp1LogManage.WriteLog("WizardMonSetup_FormClosing", 
                         StdUtil.GetAppCodeString(), "");
                 }
-                //bVal：はサーバー登録されているかのフラグ、
-                if (!bVal)  //false
+                //bServerSetting：はサーバー登録されているかのフラグ、
+                if (!bServerSetting)  //false
                 {
                     DialogResult ret = MessageBox.Show(Properties.Resources.Common_Chk_Message_NotSetting,
                         StdUtil.GetMessageCaptionName(Properties.Resources.App_TitleName), 
@@ -868,7 +868,7 @@ namespace velteDor
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("WizardMonSetup_FormClosing", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
@@ -881,7 +881,7 @@ namespace velteDor
         /// </summary>
         protected override void WndProc(ref Message m)
         {
-            StdUtil.ApplicationCode = 1080000;
+            StdUtil.ApplicationCode = UtilDef.Common_1080000_MainWnd_WndProc;
 
             try
             {
@@ -910,13 +910,13 @@ namespace velteDor
             }
             catch (ArgumentException ex)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("WndProc", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("WndProc", StdUtil.GetAppCodeString(), 
                     ex.Message);
             }

@@ -205,7 +205,7 @@ namespace velteDor.Panel
         /// </summary>
         public void UpdatePanel(WzdOpe wzdOpe)
         {
-            StdUtil.ApplicationCode = 2050000;
+            StdUtil.ApplicationCode = UtilDef.Common_2050000_Panel1_UpdatePanel;
             InitializePanel();
         }
 
@@ -214,7 +214,7 @@ namespace velteDor.Panel
         /// </summary>
         public bool buttonExecute_Click(WzdOpe wzdOpe)
         {
-            StdUtil.ApplicationCode = 2010000;
+            StdUtil.ApplicationCode = UtilDef.Common_2010000_Panel1_buttonExecuteClick;
             if (WzdOpe.WzdNext == wzdOpe)
             {
                 //ポート変更
@@ -231,7 +231,7 @@ namespace velteDor.Panel
         /// </summary>
         public bool buttonCancel_Click()
         {
-            StdUtil.ApplicationCode = 2020000;
+            StdUtil.ApplicationCode = UtilDef.Common_2020000_Panel1_buttonCancelClick;
             return true;
         }
 
@@ -240,7 +240,7 @@ namespace velteDor.Panel
         /// </summary>
         public bool buttonSysClose_Click()
         {
-            StdUtil.ApplicationCode = 2030000;
+            StdUtil.ApplicationCode = UtilDef.Common_2030000_Panel1_buttonSysCloseClick;
             return true;
         }
 
@@ -249,7 +249,7 @@ namespace velteDor.Panel
         /// </summary>
         public bool buttonCompleted_Click()
         {
-            StdUtil.ApplicationCode = 2040000;
+            StdUtil.ApplicationCode = UtilDef.Common_2040000_Panel1_buttonCompletedClick;
             return true;
         }
 
@@ -259,7 +259,7 @@ namespace velteDor.Panel
         /// <returns>結果（OK=true、NG=false）</returns>
         private bool InitializePanel()
         {
-            StdUtil.ApplicationCode = 2004000;
+            StdUtil.ApplicationCode = UtilDef.Common_2004000_Panel1_InitializePanel;
             try
             {
                 List<PrinterItem> listPrinter = new List<PrinterItem>();
@@ -310,7 +310,7 @@ namespace velteDor.Panel
             }
             catch (OutOfMemoryException eExcept)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("InitializePanel",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -318,7 +318,7 @@ namespace velteDor.Panel
             }
             catch (Exception eExcept)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("InitializePanel",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -341,7 +341,7 @@ namespace velteDor.Panel
 
             // PrinterEnumFlags.PRINTER_ENUM_LOCAL指定
             PrinterEnumFlags flags = PrinterEnumFlags.PRINTER_ENUM_LOCAL;
-            StdUtil.ApplicationCode = 2001000;
+            StdUtil.ApplicationCode = UtilDef.Common_2001000_Panel1_CreateDataSource;
 
             try
             {
@@ -398,7 +398,7 @@ namespace velteDor.Panel
             }
             catch (OutOfMemoryException eExcept)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("CreateDataSource",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -406,7 +406,7 @@ namespace velteDor.Panel
             }
             catch (ArgumentOutOfRangeException eExcept)
             {
-                StdUtil.ApplicationCode += 103;
+                StdUtil.ApplicationCode += UtilDef.Common_103_ArgumentOutOfRangeException;
                 Sp1LogManage.WriteLog("CreateDataSource",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -414,7 +414,7 @@ namespace velteDor.Panel
             }
             catch (ArgumentException eExcept)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("CreateDataSource",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -422,7 +422,7 @@ namespace velteDor.Panel
             }
             catch (Exception eExcept)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("CreateDataSource",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -450,7 +450,7 @@ namespace velteDor.Panel
             UInt32 uCount = 0;
             Int32 iError;
             IntPtr pAddr = IntPtr.Zero;
-            StdUtil.ApplicationCode = 2002000;
+            StdUtil.ApplicationCode = UtilDef.Common_2002000_Panel1_GetPortInfo;
 
             if (sAryPortNameList != null)
             {
@@ -532,55 +532,55 @@ namespace velteDor.Panel
             }
             catch (ArgumentNullException eExcept)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (RankException eExcept)
             {
-                StdUtil.ApplicationCode += 116;
+                StdUtil.ApplicationCode += UtilDef.Common_116_RankException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (InvalidOperationException eExcept)
             {
-                StdUtil.ApplicationCode += 117;
+                StdUtil.ApplicationCode += UtilDef.Common_117_InvalidOperationException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (ArrayTypeMismatchException eExcept)
             {
-                StdUtil.ApplicationCode += 118;
+                StdUtil.ApplicationCode += UtilDef.Common_118_ArrayTypeMismatchException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (InvalidCastException eExcept)
             {
-                StdUtil.ApplicationCode += 119;
+                StdUtil.ApplicationCode += UtilDef.Common_119_InvalidCastException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (OutOfMemoryException eExcept)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (ArgumentOutOfRangeException eExcept)
             {
-                StdUtil.ApplicationCode += 103;
+                StdUtil.ApplicationCode += UtilDef.Common_103_ArgumentOutOfRangeException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (ArgumentException eExcept)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
             catch (Exception eExcept)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("GetPortInfo", StdUtil.GetAppCodeString(), eExcept.Message);
                 return -1;
             }
@@ -613,7 +613,7 @@ namespace velteDor.Panel
         /// <returns>結果（OK=true、NG=false）</returns>
         private bool SettingPort()
         {
-            StdUtil.ApplicationCode = 2005000;
+            StdUtil.ApplicationCode = UtilDef.Common_2005000_Panel1_SettingPort;
             Cursor.Current = Cursors.WaitCursor;
             try
             {
@@ -637,7 +637,7 @@ namespace velteDor.Panel
                     if (!IsUserAnAdministrator())
                     {
                         // ポートの変更に失敗しました。管理者特権を持つユーザーで実行してください。
-                        StdUtil.ApplicationCode += 55;
+                        StdUtil.ApplicationCode += UtilDef.Common_055_AdminPrivileges;
                         String sErrMessage = Properties.Resources.Common_Err_Message_FailedAdminPrivileges + StdUtil.GetAppCodeString();
                         MessageBox.Show(sErrMessage,
                                         StdUtil.GetMessageCaptionName(Properties.Resources.App_TitleName),
@@ -686,7 +686,7 @@ namespace velteDor.Panel
             }
             catch (Exception eExcept)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("SettingPort", StdUtil.GetAppCodeString(), eExcept.Message);
                 Cursor.Current = Cursors.Default;
                 return false;
@@ -707,7 +707,7 @@ namespace velteDor.Panel
             uint uNeeded = 0;
             uint uReturned = 0;
             bool ret = false;
-            StdUtil.ApplicationCode = 2003000;
+            StdUtil.ApplicationCode = UtilDef.Common_2003000_Panel1_SetMoniterToPrinter;
 
             try
             {
@@ -766,7 +766,7 @@ namespace velteDor.Panel
             }
             catch (OutOfMemoryException eExcept)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("SetMoniterToPrinter",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -779,7 +779,7 @@ namespace velteDor.Panel
             }
             catch (ArgumentOutOfRangeException eExcept)
             {
-                StdUtil.ApplicationCode += 103;
+                StdUtil.ApplicationCode += UtilDef.Common_103_ArgumentOutOfRangeException;
                 Sp1LogManage.WriteLog("SetMoniterToPrinter",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -792,7 +792,7 @@ namespace velteDor.Panel
             }
             catch (ArgumentException eExcept)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("SetMoniterToPrinter",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -805,7 +805,7 @@ namespace velteDor.Panel
             }
             catch (Exception eExcept)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("SetMoniterToPrinter",
                                       StdUtil.GetAppCodeString(),
                                       eExcept.Message);
@@ -826,7 +826,7 @@ namespace velteDor.Panel
         /// <param name="e">EventArgs型のイベント</param>
         private void WzdPanel1_Load(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 2060000;
+            StdUtil.ApplicationCode = UtilDef.Common_2060000_Panel1_WzdPanel1Load;
             InitializePanel();
         }
 
@@ -837,14 +837,14 @@ namespace velteDor.Panel
         /// <returns>結果（0=Success 1=プリンタ一覧を作成失敗 2=ポート変更に失敗 -1=ExceptionError）</returns>
         public Int32 FuncPortChange(String sPrinterKeyword)
         {
-            Int32 iProcResult = 0;
+            Int32 iProcResult = UtilDef.CODE_SUCCESS;
             try
             {
                 List<PrinterItem> listPrinter = new List<PrinterItem>();
                 List<PrinterItem> listResult = new List<PrinterItem>();
                 if (!CreateDataSource(ref listPrinter))
                 {
-                    iProcResult = 1;
+                    iProcResult = UtilDef.CODE_ERROR_GET_PRINTERS;
                 }
                 else
                 {
@@ -854,14 +854,14 @@ namespace velteDor.Panel
                         //ポート変更処理を行う
                         if (!ChangePort(listResult))
                         {
-                            iProcResult = 2;
+                            iProcResult = UtilDef.CODE_ERROR_CHANGE_PORT;
                         }
                     }
                 }
             }
             catch (Exception)
             {
-                iProcResult = -1;
+                iProcResult = UtilDef.CODE_ERROR_UNKNOWN;
             }
             return iProcResult;
         }
@@ -884,7 +884,7 @@ namespace velteDor.Panel
                     //与えられたプリンタ名を含み、まだ切り替えていないプリンタを抽出します
                     foreach (PrinterItem eachPrinter in list)
                     {
-                        if (eachPrinter.PrinterName.IndexOf(sPrinterKeyword) >= 0 && !eachPrinter.PortName.Equals("LK-114_ManagerPort"))
+                        if (eachPrinter.PrinterName.IndexOf(sPrinterKeyword) >= 0 && !eachPrinter.PortName.Equals(UtilDef.LK114MANAGERPORT_PORTNAME))
                         {
                             listResult.Add(eachPrinter);
                         }
@@ -921,7 +921,7 @@ namespace velteDor.Panel
                     foreach (PrinterItem eachPrinter in list)
                     {
                         // ポートの変更を行います
-                        if (!SetMoniterToPrinter(eachPrinter.PrinterName, "LK-114_ManagerPort"))
+                        if (!SetMoniterToPrinter(eachPrinter.PrinterName, UtilDef.LK114MANAGERPORT_PORTNAME))
                         {
                             bResult = false;
                             break;

@@ -21,8 +21,6 @@ namespace velteDor.Panel
 
         private const string DEFAULT_PORT_NUM = "9100";
 
-        private const string AppCommonUserSettingsFileName = "UserSetting.xml";
-
         #region コントロール
 
         private System.Windows.Forms.Label labelExplanation;
@@ -426,7 +424,7 @@ namespace velteDor.Panel
         /// <param name="wzdOpe">操作情報</param>
         public void UpdatePanel(WzdOpe wzdOpe)
         {
-            StdUtil.ApplicationCode = 3050000;
+            StdUtil.ApplicationCode = UtilDef.Common_3050000_Panel2_UpdatePanel;
 
             if (wzdOpe == WzdOpe.WzdNext)
             {
@@ -459,7 +457,7 @@ namespace velteDor.Panel
         /// <returns></returns>
         public bool buttonCancel_Click()
         {
-            StdUtil.ApplicationCode = 3020000;
+            StdUtil.ApplicationCode = UtilDef.Common_3020000_Panel2_buttonCancelClick;
             return true;
         }
 
@@ -468,7 +466,7 @@ namespace velteDor.Panel
         /// </summary>
         public bool buttonSysClose_Click()
         {
-            StdUtil.ApplicationCode = 3030000;
+            StdUtil.ApplicationCode = UtilDef.Common_3030000_Panel2_buttonSysCloseClick;
             return true;
         }
 
@@ -477,7 +475,7 @@ namespace velteDor.Panel
         /// </summary>
         public bool buttonCompleted_Click()
         {
-            StdUtil.ApplicationCode = 3040000;
+            StdUtil.ApplicationCode = UtilDef.Common_3040000_Panel2_buttonCompletedClick;
             return true;
         }
 
@@ -493,14 +491,14 @@ namespace velteDor.Panel
         /// </summary>
         private void textPriorityMFP_Enter(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3110000;
+            StdUtil.ApplicationCode = UtilDef.Common_3110000_Panel2_textPriorityMFPEnter;
             try
             {
                 this.textPriorityMFP.SelectAll();
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("textPriorityMFP_Enter", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -512,14 +510,14 @@ namespace velteDor.Panel
         /// </summary>
         private void textPriorityPortNo_Enter(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3120000;
+            StdUtil.ApplicationCode = UtilDef.Common_3120000_Panel2_textPriorityPortNoEnter;
             try
             {
                 this.textPriorityPortNo.SelectAll();
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("textPriorityPortNo_Enter", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -531,14 +529,14 @@ namespace velteDor.Panel
         /// </summary>
         private void textSecondaryMFP_Enter(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3130000;
+            StdUtil.ApplicationCode = UtilDef.Common_3130000_Panel2_textSecondaryMFPEnter;
             try
             {
                 this.textSecondaryMFP.SelectAll();
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("textSecondaryMFP_Enter", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -550,14 +548,14 @@ namespace velteDor.Panel
         /// </summary>
         private void textSecondaryPortNo_Enter(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3140000;
+            StdUtil.ApplicationCode = UtilDef.Common_3140000_Panel2_textSecondaryPortNoEnter;
             try
             {
                 this.textSecondaryPortNo.SelectAll();
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("textSecondaryPortNo_Enter", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -569,7 +567,7 @@ namespace velteDor.Panel
         /// </summary>
         private void textPriorityPortNo_KeyPress(object sender, KeyPressEventArgs e)
         {
-            StdUtil.ApplicationCode = 3150000;
+            StdUtil.ApplicationCode = UtilDef.Common_3150000_Panel2_textPriorityPortNoKeyPress;
             try
             {
                 if (e.KeyChar >= '0' && e.KeyChar <= '9' || char.IsControl(e.KeyChar))
@@ -583,7 +581,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("textPriorityPortNo_KeyPress", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -595,7 +593,7 @@ namespace velteDor.Panel
         /// </summary>
         private void textSecondaryPortNo_KeyPress(object sender, KeyPressEventArgs e)
         {
-            StdUtil.ApplicationCode = 3160000;
+            StdUtil.ApplicationCode = UtilDef.Common_3160000_Panel2_textSecondaryPortNoKeyPress;
             try
             {
                 if (e.KeyChar >= '0' && e.KeyChar <= '9' || char.IsControl(e.KeyChar))
@@ -609,7 +607,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("textSecondaryPortNo_KeyPress", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -621,7 +619,7 @@ namespace velteDor.Panel
         /// </summary>
         private void comboPriorityDevice_SelectedIndexChanged(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3170000;
+            StdUtil.ApplicationCode = UtilDef.Common_3170000_Panel2_comboPriorityDevice_SelectedIndexChanged;
             try
             {
                 if (comboPriorityDevice.SelectedIndex > -1)
@@ -632,7 +630,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("comboPriorityDevice_SelectedIndexChanged", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -644,10 +642,10 @@ namespace velteDor.Panel
         /// </summary>
         private void chkPriorityDirectInput_CheckedChanged(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3180000;
+            StdUtil.ApplicationCode = UtilDef.Common_3180000_Panel2_chkPriorityDirectInput_CheckedChanged;
             try
             {
-                if (chkPriorityDirectInput.Checked == true)
+                if (chkPriorityDirectInput.Checked)
                 {
                     // 直接入力有効化
                     string sMFP = textPriorityMFP.Text;
@@ -670,7 +668,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("chkPriorityDirectInput_CheckedChanged", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -682,7 +680,7 @@ namespace velteDor.Panel
         /// </summary>
         private void comboSecondaryDevice_SelectedIndexChanged(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3190000;
+            StdUtil.ApplicationCode = UtilDef.Common_3190000_Panel2_comboSecondaryDevice_SelectedIndexChanged;
             try
             {
                 if (comboSecondaryDevice.SelectedIndex > -1)
@@ -693,7 +691,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("comboSecondaryDevice_SelectedIndexChanged", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -705,10 +703,10 @@ namespace velteDor.Panel
         /// </summary>
         private void chkSecondaryDirectInput_CheckedChanged(object sender, EventArgs e)
         {
-            StdUtil.ApplicationCode = 3200000;
+            StdUtil.ApplicationCode = UtilDef.Common_3200000_Panel2_chkSecondaryDirectInput_CheckedChanged;
             try
             {
-                if (chkSecondaryDirectInput.Checked == true)
+                if (chkSecondaryDirectInput.Checked)
                 {
                     // 直接入力有効化
                     string sMFP = textSecondaryMFP.Text;
@@ -731,7 +729,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("chkSecondaryDirectInput_CheckedChanged", StdUtil.GetAppCodeString(), ex.Message);
                 return;
             }
@@ -746,7 +744,7 @@ namespace velteDor.Panel
         /// </summary>
         private bool InitializePanel()
         {
-            StdUtil.ApplicationCode = 3001000;
+            StdUtil.ApplicationCode = UtilDef.Common_3001000_Panel2_InitializePanel;
             try
             {
                 SettingFileCL objSettingFileCL = null;
@@ -756,7 +754,7 @@ namespace velteDor.Panel
                 this.Text = StdUtil.GetApplicationCaptionName(Resources.App_TitleName);
 
                 // [-- user setting --]
-                if (AppCommonUserSettingsFileName == string.Empty)
+                if (UtilDef.AppCommonUserSettingsFileName == string.Empty)
                 {
                     Sp1LogManage.WriteLog("InitializePanel", StdUtil.GetAppCodeString(), "AppCommonUserSettingsFileName");
                     return false;
@@ -773,7 +771,7 @@ namespace velteDor.Panel
                 // デバイス情報取得
                 string strCommonApplicationDataPath = sPath;
                 string strDeviceConfigPath = null;
-                strDeviceConfigPath = System.IO.Path.Combine(strCommonApplicationDataPath, "DeviceSetting.xml");
+                strDeviceConfigPath = System.IO.Path.Combine(strCommonApplicationDataPath, UtilDef.AppCommonDeviceSettingsFileName);
                 DeviceSettingFileCL objDeviceSettingFileCL = null;
                 List<DeviceInfo> listDevicesInfo = null;
                 objDeviceSettingFileCL = new DeviceSettingFileCL();
@@ -787,7 +785,7 @@ namespace velteDor.Panel
                     // 主印刷機：保存領域を持っているデバイスを抽出
                     foreach (DeviceInfo objDevice in listDevicesInfo)
                     {
-                        if (true == objDevice.IsStorage)
+                        if (objDevice.IsStorage)
                         {
                             // 空リスト追加
                             if (0 == comboPriorityDevice.Items.Count)
@@ -829,11 +827,11 @@ namespace velteDor.Panel
                     SecondaryMFP_DirectInputControl(false);
                 }
 
-                sPath = System.IO.Path.Combine(sPath, AppCommonUserSettingsFileName);
+                sPath = System.IO.Path.Combine(sPath, UtilDef.AppCommonUserSettingsFileName);
                 objSettingFileCL = new SettingFileCL();
 
                 // ユーザー設定読込み
-                objSetting = (SettingInfo)objSettingFileCL.Read(sPath);
+                objSetting = objSettingFileCL.Read(sPath);
 
                 if (objSetting == null)
                 {
@@ -849,23 +847,23 @@ namespace velteDor.Panel
             }
             catch (OutOfMemoryException ex)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("InitializePanel", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
             catch (ArgumentNullException ex)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 Sp1LogManage.WriteLog("InitializePanel", StdUtil.GetAppCodeString(), ex.Message);
             }
             catch (ArgumentException ex)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("InitializePanel", StdUtil.GetAppCodeString(), ex.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = 199;
+                StdUtil.ApplicationCode = UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("InitializePanel", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
@@ -879,7 +877,7 @@ namespace velteDor.Panel
         /// <param name="objSetting">ユーザー設定情報</param>
         private bool UpdatePanelInfo(SettingInfo objSetting)
         {
-            StdUtil.ApplicationCode = 3002000;
+            StdUtil.ApplicationCode = UtilDef.Common_3002000_Panel2_UpdatePanelInfo;
             try
             {
                 if (objSetting == null)
@@ -972,13 +970,13 @@ namespace velteDor.Panel
             }
             catch (InvalidEnumArgumentException ex)
             {
-                StdUtil.ApplicationCode = 106;
+                StdUtil.ApplicationCode = UtilDef.Common_106_InvalidEnumArgumentException;
                 Sp1LogManage.WriteLog("UpdatePanelInfo", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = 199;
+                StdUtil.ApplicationCode = UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("UpdatePanelInfo", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
@@ -997,7 +995,7 @@ namespace velteDor.Panel
         {
             Cursor.Current = Cursors.WaitCursor;
 
-            StdUtil.ApplicationCode = 3003000;
+            StdUtil.ApplicationCode = UtilDef.Common_3003000_Panel2_SavePortSetting;
             try
             {
                 Form form = m_fmWzd;
@@ -1025,7 +1023,7 @@ namespace velteDor.Panel
                     return false;
                 }
 
-                sPath = System.IO.Path.Combine(sPath, AppCommonUserSettingsFileName);
+                sPath = System.IO.Path.Combine(sPath, UtilDef.AppCommonUserSettingsFileName);
 
                 objSetting = new SettingInfo();
                 objSettingFileCL = new SettingFileCL();
@@ -1043,7 +1041,7 @@ namespace velteDor.Panel
                 {
                     Sp1LogManage.WriteLog("SavePortSetting", "", "FromData null");
 
-                    objSetting = (SettingInfo)objSettingFileCL.Read(sPath);
+                    objSetting = objSettingFileCL.Read(sPath);
                 }
 
                 objSetting.ConnectionMFP1 = this.textPriorityMFP.Text;
@@ -1055,11 +1053,11 @@ namespace velteDor.Panel
                     objSetting.PortNumber2 = this.textSecondaryPortNo.Text;
                 }
                 
-                if (this.rdoBtnBoth.Checked == true)
+                if (this.rdoBtnBoth.Checked)
                 {
                     objSetting.NotifySetting = SettingInfo.eNotifySetting.Both;
                 }
-                else if (this.rdoBtnError.Checked == true)
+                else if (this.rdoBtnError.Checked)
                 {
                     objSetting.NotifySetting = SettingInfo.eNotifySetting.Error;
                 }
@@ -1085,25 +1083,25 @@ namespace velteDor.Panel
             }
             catch (OutOfMemoryException ex)
             {
-                StdUtil.ApplicationCode += 107;
+                StdUtil.ApplicationCode += UtilDef.Common_107_OutOfMemoryException;
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
             catch (ArgumentNullException ex)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
             catch (ArgumentException ex)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = 199;
+                StdUtil.ApplicationCode = UtilDef.Common_199_Exception;
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.Message);
                 Sp1LogManage.WriteLog("SavePortSetting", StdUtil.GetAppCodeString(), ex.StackTrace);
                 return false;
@@ -1166,7 +1164,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = 199;
+                StdUtil.ApplicationCode = UtilDef.Common_199_Exception;
                 MessageBox.Show(Resources.Common_Err_Message_FailedSaveFile + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1185,7 +1183,7 @@ namespace velteDor.Panel
         {
             if (textPriorityMFP.Text == string.Empty || textPriorityPortNo.Text == string.Empty)
             {
-                StdUtil.ApplicationCode = 205;
+                StdUtil.ApplicationCode = UtilDef.Common_205_PriorityMFPArgument;
                 MessageBox.Show(Resources.Common_Err_Message_NotSettingPriorityMFP + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1215,12 +1213,12 @@ namespace velteDor.Panel
         /// </summary>
         private bool InputCheck_PriorityMFPPortNo()
         {
-            Int32 num = 0;
-            Int32.TryParse(textPriorityPortNo.Text, out num);
+            Int32 iPortNo = 0;
+            Int32.TryParse(textPriorityPortNo.Text, out iPortNo);
 
-            if (num < 1 || num > 65535)
+            if (iPortNo < 1 || iPortNo > 65535)
             {
-                StdUtil.ApplicationCode = 206;
+                StdUtil.ApplicationCode = UtilDef.Common_206_PriorityMFPPortNoArgument;
                 MessageBox.Show(Resources.Common_Err_Message_FailedOverPortNo + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1240,7 +1238,7 @@ namespace velteDor.Panel
         {
             if (textSecondaryMFP.Text != string.Empty && textSecondaryPortNo.Text == string.Empty)
             {
-                StdUtil.ApplicationCode = 207;
+                StdUtil.ApplicationCode = UtilDef.Common_207_SecondaryMFPArgument;
                 MessageBox.Show(Resources.Common_Err_Message_NotSettingSecondaryMFP + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1273,12 +1271,12 @@ namespace velteDor.Panel
         {
             if (!String.IsNullOrEmpty(textSecondaryMFP.Text) && textSecondaryPortNo.Text != string.Empty)
             {
-                Int32 num = 0;
-                Int32.TryParse(textSecondaryPortNo.Text, out num);
+                Int32 iPortNo = 0;
+                Int32.TryParse(textSecondaryPortNo.Text, out iPortNo);
 
-                if (num < 1 || num > 65535)
+                if (iPortNo < 1 || iPortNo > 65535)
                 {
-                    StdUtil.ApplicationCode = 208;
+                    StdUtil.ApplicationCode = UtilDef.Common_208_SecondaryMFPPortNoArgument;
                     MessageBox.Show(Resources.Common_Err_Message_FailedOverPortNo + StdUtil.GetAppCodeString(),
                                     StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                     MessageBoxButtons.OK,
@@ -1306,7 +1304,7 @@ namespace velteDor.Panel
             }
             catch (System.Net.Sockets.SocketException ex)
             {
-                StdUtil.ApplicationCode += 209;
+                StdUtil.ApplicationCode += UtilDef.Common_209_PriorityMFPConnArgument;
                 MessageBox.Show(Resources.Common_Err_Message_FailedAccessPriorityMFP + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1325,7 +1323,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 209;
+                StdUtil.ApplicationCode += UtilDef.Common_209_PriorityMFPConnArgument;
                 MessageBox.Show(Resources.Common_Err_Message_FailedAccessPriorityMFP + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1363,7 +1361,7 @@ namespace velteDor.Panel
             }
             catch (System.Net.Sockets.SocketException ex)
             {
-                StdUtil.ApplicationCode += 210;
+                StdUtil.ApplicationCode += UtilDef.Common_210_SecondaryMFPConnArgument;
                 MessageBox.Show(Resources.Common_Err_Message_FailedAccessSecondaryMFP + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1382,7 +1380,7 @@ namespace velteDor.Panel
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 210;
+                StdUtil.ApplicationCode += UtilDef.Common_210_SecondaryMFPConnArgument;
                 MessageBox.Show(Resources.Common_Err_Message_FailedAccessSecondaryMFP + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1500,7 +1498,7 @@ namespace velteDor.Panel
         {
             if (textSecondaryMFP.Text != string.Empty && textPriorityMFP.Text == textSecondaryMFP.Text && textPriorityPortNo.Text == textSecondaryPortNo.Text)
             {
-                StdUtil.ApplicationCode = 211;
+                StdUtil.ApplicationCode = UtilDef.Common_211_DuplicateMFPArgument;
                 MessageBox.Show(Resources.Common_Err_Message_DuplicateMFP + StdUtil.GetAppCodeString(),
                                 StdUtil.GetMessageCaptionName(Resources.App_TitleName),
                                 MessageBoxButtons.OK,
@@ -1529,7 +1527,7 @@ namespace velteDor.Panel
         /// <param name="IsDirectInput">直接入力処理がtrue</param>
         private void PriorityMFP_DirectInputControl(bool IsDirectInput)
         {
-            if (IsDirectInput == false)
+            if (!IsDirectInput)
             {
                 // 入力欄設定
                 comboPriorityDevice.Enabled = true;
@@ -1557,7 +1555,7 @@ namespace velteDor.Panel
         /// <param name="IsDirectInput">直接入力処理がtrue</param>
         private void SecondaryMFP_DirectInputControl(bool IsDirectInput)
         {
-            if (IsDirectInput == false)
+            if (!IsDirectInput)
             {
                 // 入力欄設定
                 comboSecondaryDevice.Enabled = true;
