@@ -29,7 +29,7 @@ namespace OmpMonSetCL
             // ミューテックスの生成を試みる
             try
             {
-                mutexObject = new Mutex(false, "UMPMONSETUP_BAB0083C-A9AB-4137-9CE8-02EE3154C8E2");
+                mutexObject = new Mutex(false, UtilDef.AppCommonMutexInstanceName);
             }
             catch (Exception)
             {
@@ -53,7 +53,7 @@ namespace OmpMonSetCL
                 String strPath = String.Empty;
 
 
-                if ((args != null && args.Length == 2) && (args[0] == "portchange" && !String.IsNullOrEmpty(args[1])))
+                if ((args != null && args.Length == 2) && (args[0] == UtilDef.FUNC_PORTCHANGE && !String.IsNullOrEmpty(args[1])))
                 {
                     bPortChange = true;
                     strPath = args[1];
