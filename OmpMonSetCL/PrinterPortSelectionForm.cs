@@ -573,7 +573,7 @@ namespace OmpMonSetCL
                 // A probe with a zero-size buffer only succeeds when there is nothing to return,
                 // and that case is reported as a failure, so callers receive false rather than an
                 // empty list.
-                if (true == EnumPrinters(Flags, null, (uint)2, IntPtr.Zero, 0, ref cbSTRUCT, ref nStructures))
+                if (true == EnumPrinters(Flags, null, 2, IntPtr.Zero, 0, ref cbSTRUCT, ref nStructures))
                 {
                     return false;
                 }
@@ -588,7 +588,7 @@ namespace OmpMonSetCL
                     pPrinterList = Marshal.AllocHGlobal((int)cbSTRUCT);
                     
                     // 2回目の呼び出し
-                    if (true == EnumPrinters(Flags, null, (uint)2, pPrinterList, cbSTRUCT, ref cbSTRUCT, ref nStructures))
+                    if (true == EnumPrinters(Flags, null, 2, pPrinterList, cbSTRUCT, ref cbSTRUCT, ref nStructures))
                     {
                         //マネージ構造に変換する
                         printerInfo2 = new PRINTER_INFO_2[nStructures];
@@ -703,7 +703,7 @@ namespace OmpMonSetCL
                 StdUtil.ApplicationCode = (int)enumAppCode.GetPortInfo;
                 // アプリケーションコード設定 END
 
-                if (true == EnumPorts((string)null, (int)2, IntPtr.Zero, 0, ref cbSTRUCT, ref nStructures))
+                if (true == EnumPorts(null, 2, IntPtr.Zero, 0, ref cbSTRUCT, ref nStructures))
                 {
                     // A probe that succeeds with an empty buffer means there are no ports, and
                     // LoadUIData treats the 0 it returns as an error.
@@ -719,7 +719,7 @@ namespace OmpMonSetCL
 
                     // The same cbSTRUCT variable is used both as the buffer size and as the
                     // needed-bytes output of this second call.
-                    if (true == EnumPorts((string)null, (int)2, pPortList, cbSTRUCT, ref cbSTRUCT, ref nStructures))
+                    if (true == EnumPorts(null, 2, pPortList, cbSTRUCT, ref cbSTRUCT, ref nStructures))
                     {
                         // The names array and the record array both have one slot per port
                         // returned by the second call.
@@ -763,18 +763,18 @@ namespace OmpMonSetCL
                     // another sits on an unlisted P9, only P9 is collected.
                     for (int i = 0; i < listPrinter.Count; i++)
                     {
-                        bool bFlg = false;
+                        bool bFound = false;
 
-                        foreach (string str in sPortNameList)
+                        foreach (string sPortName in sPortNameList)
                         {
-                            if (str == listPrinter[i].PortName)
+                            if (sPortName == listPrinter[i].PortName)
                             {
-                                bFlg = true;
+                                bFound = true;
                                 break;
                             }
                         }
 
-                        if (false == bFlg)
+                        if (false == bFound)
                         {
                             sPortMasterList.Add(listPrinter[i].PortName);
                         }
@@ -1194,7 +1194,7 @@ namespace OmpMonSetCL
         {
             // Return codes: 0 when printers were moved or none matched, 1 when the printer list
             // could not be read, 2 when a port change failed, and -1 on an unexpected exception.
-            int iRet = 0;
+            int iRet = UtilDef.CODE_SUCCESS;
             try
             {
                 StdUtil.ApplicationCode = (int)enumAppCode.FuncPortChange;
@@ -1206,7 +1206,7 @@ namespace OmpMonSetCL
                 if (false == CreateDataSource(ref listPrinterItem))
                 {
                     // Enumeration failed before any printer was touched.
-                    iRet = 1;
+                    iRet = UtilDef.CODE_ERROR_GET_PRINTERS;
                     return iRet;
                 }
                 //// 対象プリンタ判定
@@ -1221,7 +1221,7 @@ namespace OmpMonSetCL
                 {
                     // A failed change may leave the printers before it already moved, because
                     // ChangePort stops at the first failure.
-                    iRet = 2;
+                    iRet = UtilDef.CODE_ERROR_CHANGE_PORT;
                     return iRet;
                 }
             }
@@ -1233,7 +1233,7 @@ namespace OmpMonSetCL
                     "FuncPortChange",
                     StdUtil.GetAppCodeString(),
                     ex.Message);
-                iRet = -1;
+                iRet = UtilDef.CODE_ERROR_UNKNOWN;
             }
 
             return iRet;
@@ -1266,7 +1266,7 @@ namespace OmpMonSetCL
                         // IndexOf here is case-sensitive, so the keyword "Office" matches "Office
                         // Color 1" but not "office mono". An empty keyword matches every printer,
                         // and a null keyword throws, which the handler turns into false.
-                        if (item.PrinterName.IndexOf(sPrinterKeyword) >= 0 && !item.PortName.Equals("LK-114_ManagerPort"))
+                        if (item.PrinterName.IndexOf(sPrinterKeyword) >= 0 && !item.PortName.Equals(UtilDef.LK114MANAGERPORT_PORTNAME))
                         {
                             listResult.Add(item);
                         }
@@ -1318,7 +1318,7 @@ namespace OmpMonSetCL
                     {
                         // The port name here is the same literal that SearchTargetPrinter
                         // excludes, so a rerun skips printers that have already been moved.
-                        if (false == SetMoniterToPrinter(item.PrinterName, "LK-114_ManagerPort"))
+                        if (false == SetMoniterToPrinter(item.PrinterName, UtilDef.LK114MANAGERPORT_PORTNAME))
                         {
                             bRet = false;
                             break;
