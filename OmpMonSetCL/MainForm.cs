@@ -140,7 +140,7 @@ namespace OmpMonSetCL
             applicationFolderPath = StdUtil.GetCommonApplicationDataPath(true);
 
             // The settings file name is fixed; only the folder comes from StdUtil.
-            applicationFolderPath = Path.Combine(applicationFolderPath, @"UserSetting.xml");
+            applicationFolderPath = Path.Combine(applicationFolderPath, UtilDef.AppCommonUserSettingsFileName);
 
             m_objSettingFile = new SettingFile(applicationFolderPath);
 
@@ -447,7 +447,7 @@ namespace OmpMonSetCL
                     TopologyList objTopologyList = m_objDomainInformation.TopologyList.FirstOrDefault(objGrp => sGroupName.Equals(objGrp.GroupName));
                     if (objTopologyList != null)
                     {
-                        List<TopologySettingInfo> topologyListFiltered = objTopologyList.TopologySettingInfo.FindAll(objGrp => (objGrp.UbiquitousPrintSetting.Storage.Enabled) == true);
+                        List<TopologySettingInfo> topologyListFiltered = objTopologyList.TopologySettingInfo.FindAll(objGrp => objGrp.UbiquitousPrintSetting.Storage.Enabled);
 
                         if ((topologyListFiltered != null) && (topologyListFiltered.Count != 0))
                         {
@@ -1078,7 +1078,7 @@ namespace OmpMonSetCL
                     comboBoxGroupList.Items.Add(StdUtil.GetGroupData(objGroup.GroupName, objGroup.TMIPAddress));
                 }
 
-                //Sel|ect the Selected Domain in the combo box
+                //Select the Selected Domain in the combo box
                 if (m_objUserSetting.ConfigurationSetting.ConnectionInformation.SelectedDomainIP != string.Empty)
                 {
                     // The loop stops at the first item whose parsed IP matches; when none matches,
@@ -1249,10 +1249,10 @@ namespace OmpMonSetCL
                     // with the address of its first topology-enabled device. For example, A
                     // (storage on, topology off) and B (storage off, topology on) list the group
                     // with B's address; without a topology-enabled device the group is left out.
-                    List<TopologySettingInfo> topologyListFiltered = objGrp.TopologySettingInfo.FindAll(objTmp => (objTmp.UbiquitousPrintSetting.Storage.Enabled) == true);
+                    List<TopologySettingInfo> topologyListFiltered = objGrp.TopologySettingInfo.FindAll(objTmp => objTmp.UbiquitousPrintSetting.Storage.Enabled);
                     if ((topologyListFiltered != null) && (topologyListFiltered.Count != 0))
                     {
-                        TopologySettingInfo objTopologySettingInfo = objGrp.TopologySettingInfo.FirstOrDefault(objTemp => (objTemp.UbiquitousPrintSetting.Topology.Enabled == true));
+                        TopologySettingInfo objTopologySettingInfo = objGrp.TopologySettingInfo.FirstOrDefault(objTemp => objTemp.UbiquitousPrintSetting.Topology.Enabled);
                         if (objTopologySettingInfo != null)
                         {
                             comboBoxGroupList.Items.Add(StdUtil.GetGroupData(objGrp.GroupName, objTopologySettingInfo.Address));
@@ -1288,7 +1288,7 @@ namespace OmpMonSetCL
 
                 // The flag set by the calling handler picks the message: the group update link or
                 // the domain change button.
-                if (m_bIsGroupInfoUpdate == true)
+                if (m_bIsGroupInfoUpdate)
                 {
                     MessageBox.Show(Properties.Resources.errorGroupUpdateDomainInvalid,
                                     StdUtil.MessageBoxCaption, MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1);
