@@ -43,7 +43,7 @@ namespace OmpMonSetCL
             {
                 // Each method sets this shared code on entry, so a later log entry carries the
                 // code of the method that failed.
-                StdUtil.ApplicationCode = 0x002DC6C0;
+                StdUtil.ApplicationCode = 3000000;
                 InitializeComponent();
 
                 // The form edits the result of Copy(), not the passed object; a null argument
@@ -79,7 +79,7 @@ namespace OmpMonSetCL
             {
                 // The error offset is added to the constructor's code before logging; the form is
                 // still returned to the caller.
-                StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.NEW_ERROR));
+                StdUtil.ApplicationCode += (int)LogAppCodeEnum.NEW_ERROR;
                 LogManager.WriteLog("SNMPSettingForm", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -146,7 +146,7 @@ namespace OmpMonSetCL
         {
             try
             {
-                StdUtil.ApplicationCode = 0x002DCAA8;
+                StdUtil.ApplicationCode = 3001000;
                 // This receives the parsed port for the range check only; UIToData parses the text
                 // again.
                 int iOutPutPort = 0;
@@ -189,7 +189,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.NEW_ERROR));
+                StdUtil.ApplicationCode += (int)LogAppCodeEnum.NEW_ERROR;
                 LogManager.WriteLog("btnOK_Click", StdUtil.GetAppCodeString(), ex.Message);
             }
             // This is reached after a write, or after an exception was logged, but not after a
@@ -218,7 +218,7 @@ namespace OmpMonSetCL
         {
             try
             {
-                StdUtil.ApplicationCode = 0x002DD278;
+                StdUtil.ApplicationCode = 3003000;
                 // This runs for every close, including Cancel and the window's close box, but only
                 // a pending error, set when UIToData fails, stops it.
                 if (m_bIsError)
@@ -233,7 +233,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.NEW_ERROR));
+                StdUtil.ApplicationCode += (int)LogAppCodeEnum.NEW_ERROR;
                 LogManager.WriteLog("SNMPSettingForm_FormClosing", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -300,7 +300,7 @@ namespace OmpMonSetCL
             {
                 // Stored values are checked one by one; a missing or unusable value falls back to
                 // its default helper instead of aborting the load.
-                StdUtil.ApplicationCode = 0x002DD660;
+                StdUtil.ApplicationCode = 3004000;
 
                 // Port Number
                 if (m_objCommunicationSetting.SnmpSetting.PortNumber >= 1 &&
@@ -394,14 +394,14 @@ namespace OmpMonSetCL
             {
                 // Logged with its own offset, and any fields after the failing one keep their
                 // earlier text.
-                StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.ARGUMENT_NULL));
+                StdUtil.ApplicationCode += (int)LogAppCodeEnum.ARGUMENT_NULL;
                 LogManager.WriteLog("DataToUI", StdUtil.GetAppCodeString(), ex.Message);
             }
             catch (Exception ex)
             {
                 // Any other error is logged with the general offset, and the rest of the fields
                 // also keep their earlier text.
-                StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.NEW_ERROR));
+                StdUtil.ApplicationCode += (int)LogAppCodeEnum.NEW_ERROR;
                 LogManager.WriteLog("DataToUI", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -415,7 +415,7 @@ namespace OmpMonSetCL
             {
                 // Fields are written in order; if one throws, the earlier ones are already in the
                 // working object and the later ones are not, and m_bIsError keeps the form open.
-                StdUtil.ApplicationCode = 0x002DDA48;
+                StdUtil.ApplicationCode = 3005000;
 
                 // btnOK_Click validated this text first, so this parse succeeds when called from
                 // there.
@@ -436,7 +436,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += ((int)(LogAppCodeEnum.NEW_ERROR));
+                StdUtil.ApplicationCode += (int)LogAppCodeEnum.NEW_ERROR;
                 LogManager.WriteLog("UIToData", StdUtil.GetAppCodeString(), ex.Message);
                 m_bIsError = true;
             }
