@@ -60,12 +60,12 @@ namespace OmpMonSetCL
 
                 foreach (IPAddress srv in serverInfo.AddressList)
                 {
-                    byte[] u = srv.GetAddressBytes();
-                    if (null != u)
+                    byte[] bytAddress = srv.GetAddressBytes();
+                    if (null != bytAddress)
                     {
-                        foreach (byte f in u)
+                        foreach (byte bytValue in bytAddress)
                         {
-                            nHashCode += (int)f;
+                            nHashCode += bytValue;
                         }
                     }
                 }
