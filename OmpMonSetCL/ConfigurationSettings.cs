@@ -4,7 +4,7 @@ namespace OmpMonSetCL
     {
         #region Class Private declaration
 
-        private bool m_nShowManagerPort;
+        private bool m_bShowManagerPort;
         private ConnectionInformation m_objConnectionInfo;
         private CommunicationSettings m_objCommunicationSettings;
         #endregion
@@ -12,13 +12,13 @@ namespace OmpMonSetCL
         #region Constructor(s)
         public ConfigurationSettings()
         {
-            m_nShowManagerPort = false;
+            m_bShowManagerPort = false;
             m_objConnectionInfo = new ConnectionInformation();
             m_objCommunicationSettings = new CommunicationSettings();
         }
         public ConfigurationSettings(bool bShowManagerPort, ConnectionInformation objConnectionInformation, CommunicationSettings objCommunicationSetting)
         {
-            m_nShowManagerPort = bShowManagerPort;
+            m_bShowManagerPort = bShowManagerPort;
             m_objConnectionInfo = objConnectionInformation.Copy();
             m_objCommunicationSettings = objCommunicationSetting.Copy();
         }
@@ -33,10 +33,10 @@ namespace OmpMonSetCL
         */
         public bool ShowManagerPort
         {
-            get { return m_nShowManagerPort;}
+            get { return m_bShowManagerPort;}
             set
             {
-                m_nShowManagerPort = value;
+                m_bShowManagerPort = value;
             }
         }
 
