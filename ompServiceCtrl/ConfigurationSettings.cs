@@ -2,13 +2,13 @@ namespace ompServiceCtrl
 {
     public class ConfigurationSettings
     {
-        private bool m_nShowManagerPort;
+        private bool m_bShowManagerPort;
         private ConnectionInformation m_objConnectionInfo = null;
         private CommunicationSettings m_objCommunicationSettings = null;
 
         public ConfigurationSettings()
         {
-            m_nShowManagerPort = false;
+            m_bShowManagerPort = false;
             m_objConnectionInfo = new ConnectionInformation();
             m_objCommunicationSettings = new CommunicationSettings();
         }
@@ -17,15 +17,15 @@ namespace ompServiceCtrl
             , ConnectionInformation objConnectionInformation
             , CommunicationSettings objCommunicationSetting)
         {
-            m_nShowManagerPort = bShowManagerPort;
+            m_bShowManagerPort = bShowManagerPort;
             m_objConnectionInfo = objConnectionInformation.Copy();
             m_objCommunicationSettings = objCommunicationSetting.Copy();
         }
 
         public bool ShowManagerPort
         {
-            get { return m_nShowManagerPort; }
-            set { m_nShowManagerPort = value; }
+            get { return m_bShowManagerPort; }
+            set { m_bShowManagerPort = value; }
         }
 
         public ConnectionInformation ConnectionInformation
