@@ -110,8 +110,8 @@ namespace OmpMonSetCL
                 rm.Key = ResizeBytesArray(key, rm.Key.Length);
                 rm.IV = ResizeBytesArray(iv, rm.IV.Length);
                 MemoryStream ms = new MemoryStream();
-                ICryptoTransform desdecrypt = rm.CreateDecryptor();
-                CryptoStream cs = new CryptoStream(ms, desdecrypt, CryptoStreamMode.Write);
+                ICryptoTransform decryptor = rm.CreateDecryptor();
+                CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Write);
                 cs.Write(byteArry, 0, byteArry.Length);
                 cs.FlushFinalBlock();
                 byte[] DecryptByte = ms.ToArray();

@@ -84,8 +84,8 @@ namespace installercreate
                 
                 //暗号化する文字列をバイト配列に
                 MemoryStream memoryStream = new MemoryStream();
-                ICryptoTransform encrypto = RijndaelCSP.CreateEncryptor();
-                CryptoStream cryptStream = new CryptoStream(memoryStream, encrypto, CryptoStreamMode.Write);
+                ICryptoTransform encryptor = RijndaelCSP.CreateEncryptor();
+                CryptoStream cryptStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
 
                 //書き込み 
                 cryptStream.Write(byteArry, 0, byteArry.Length);
