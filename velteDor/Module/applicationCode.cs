@@ -26,6 +26,6 @@ namespace velteDor.Module
         /// <summary>暗号化引数エラー</summary>
         暗号化引数エラー = UtilDef.Common_406_XmlEncryptItemsNull,
         /// <summary>復号化引数エラー</summary>
-        復号化引数エラー = UtilDef.Common_407_XmlDencryptItemsNull
+        復号化引数エラー = UtilDef.Common_407_XmlDecryptItemsNull
     }
 }

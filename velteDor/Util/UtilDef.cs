@@ -42,7 +42,7 @@ namespace velteDor.Util
         private const int AppBaseCommon = 0;
 
         // 成功
-        public const int Common_000_Sucesss							= AppBaseCommon + 0;
+        public const int Common_000_Success							= AppBaseCommon + 0;
 
         // 成功以外
         public const int Common_051_FailedFunction					= AppBaseCommon + 51;
@@ -104,7 +104,7 @@ namespace velteDor.Util
         public const int Common_404_XmlReadNonNode                    = AppBaseCommon + 404;
         public const int Common_405_XmlReadNodeItems                  = AppBaseCommon + 405;
         public const int Common_406_XmlEncryptItemsNull               = AppBaseCommon + 406;
-        public const int Common_407_XmlDencryptItemsNull               = AppBaseCommon + 407;
+        public const int Common_407_XmlDecryptItemsNull               = AppBaseCommon + 407;
 
         /// -----------------------------------------------
         /// umpMonSetup_FM & umpMonSetup_CL共通エラーコード
