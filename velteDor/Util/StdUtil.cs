@@ -473,12 +473,12 @@ namespace velteDor.Util
         /// <param name="sMessage"> message.</param>
         /// <param name="eButton"> button type.</param>
         /// <param name="eIcon"> icon type.</param>
-        /// <param name="eDefaultBitton"> default button type.</param>
+        /// <param name="eDefaultButton"> default button type.</param>
         /// <returns> return DialogResult value.</returns>
-        public static DialogResult ShowMessageBox(string sMessage, MessageBoxButtons eButton, MessageBoxIcon eIcon, MessageBoxDefaultButton eDefaultBitton)
+        public static DialogResult ShowMessageBox(string sMessage, MessageBoxButtons eButton, MessageBoxIcon eIcon, MessageBoxDefaultButton eDefaultButton)
         {
             string sMsgBoxCaption = StdUtil.GetAppSetting(UtilDef.AppConfigKeyMessageBoxCaption);
-            return MessageBox.Show(sMessage, sMsgBoxCaption, eButton, eIcon, eDefaultBitton);
+            return MessageBox.Show(sMessage, sMsgBoxCaption, eButton, eIcon, eDefaultButton);
         }
 
 
