@@ -489,9 +489,9 @@ namespace velteDor.Module
                             break;
 
                         case APPINFO:
-                            foreach (XmlNode connectionNode in childNode.ChildNodes)
+                            foreach (XmlNode appInfoNode in childNode.ChildNodes)
                             {
-                                switch (connectionNode.Name)
+                                switch (appInfoNode.Name)
                                 {
                                     case APPPATH:
                                         break;
