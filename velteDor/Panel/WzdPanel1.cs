@@ -506,16 +506,16 @@ namespace velteDor.Panel
                     listHasPort.Clear();
                     for (int i = 0; i < listPrinter.Count; i++)
                     {
-                        Boolean bMakeFlg = false;
-                        foreach (string s in sPortNameArr)
+                        Boolean bFound = false;
+                        foreach (string sPortName in sPortNameArr)
                         {
-                            if (s == listPrinter[i].PortName)
+                            if (sPortName == listPrinter[i].PortName)
                             {
-                                bMakeFlg = true;
+                                bFound = true;
                                 break;
                             }
                         }
-                        if (!bMakeFlg)
+                        if (!bFound)
                             listHasPort.Add(listPrinter[i].PortName);
                     }
                     sAryPortNameList = new string[uCount + listHasPort.Count];
@@ -657,7 +657,7 @@ namespace velteDor.Panel
                 }
 
                 // LK-114ユーザーズディスクモニタへの切り替えを行う
-                String sErrorPrnter = string.Empty;
+                String sErrorPrinter = string.Empty;
                 for (int i = 0; i < listPrinter.Count; i++)
                 {
                     if (listPrinter[i].PortName != listPrinter[i].DefultePortName)
@@ -665,16 +665,16 @@ namespace velteDor.Panel
                         // 切り替え処理
                         if (!SetMoniterToPrinter(listPrinter[i].PrinterName, listPrinter[i].PortName))
                         {
-                            sErrorPrnter += "\n ";
-                            sErrorPrnter += listPrinter[i].PrinterName;
+                            sErrorPrinter += "\n ";
+                            sErrorPrinter += listPrinter[i].PrinterName;
                         }
                     }
                 }
                 // エラーメッセージ
-                if (sErrorPrnter != string.Empty)
+                if (sErrorPrinter != string.Empty)
                 {
                     //「ポートの変更に失敗しました。プリンタ・印刷設定で直接変更してください」
-                    String sErrMessage = Properties.Resources.Common_Err_Message_FailedSettingPort + StdUtil.GetAppCodeString() + sErrorPrnter;
+                    String sErrMessage = Properties.Resources.Common_Err_Message_FailedSettingPort + StdUtil.GetAppCodeString() + sErrorPrinter;
                     MessageBox.Show(sErrMessage,
                                     StdUtil.GetMessageCaptionName(Properties.Resources.App_TitleName),
                                     MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -751,14 +751,14 @@ namespace velteDor.Panel
                     // 構造体のサイズを求める
                     int size = Marshal.SizeOf(newInfo);
                     // 構造体分のメモリ確保
-                    IntPtr ptrInfoPrr = Marshal.AllocHGlobal(size);
+                    IntPtr ptrNewInfo = Marshal.AllocHGlobal(size);
                     // 構造体をIntPtrに変換
-                    Marshal.StructureToPtr(newInfo, ptrInfoPrr, false);
+                    Marshal.StructureToPtr(newInfo, ptrNewInfo, false);
                     // プリンタ状態をセット
-                    ret = SetPrinter(ptrPrinter, 2, ptrInfoPrr, 0);
+                    ret = SetPrinter(ptrPrinter, 2, ptrNewInfo, 0);
                     // 確保したメモリを開放
-                    Marshal.DestroyStructure(ptrInfoPrr, typeof(PRINTER_INFO_2));
-                    Marshal.FreeHGlobal(ptrInfoPrr);
+                    Marshal.DestroyStructure(ptrNewInfo, typeof(PRINTER_INFO_2));
+                    Marshal.FreeHGlobal(ptrNewInfo);
                     Marshal.FreeHGlobal(printerInfo);
                     // プリンタハンドルを閉じる
                     ClosePrinter(ptrPrinter);
