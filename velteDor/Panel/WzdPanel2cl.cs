@@ -770,8 +770,7 @@ namespace velteDor.Panel
 
                 // デバイス情報取得
                 string strCommonApplicationDataPath = sPath;
-                string strDeviceConfigPath = null;
-                strDeviceConfigPath = System.IO.Path.Combine(strCommonApplicationDataPath, UtilDef.AppCommonDeviceSettingsFileName);
+                string strDeviceConfigPath = System.IO.Path.Combine(strCommonApplicationDataPath, UtilDef.AppCommonDeviceSettingsFileName);
                 DeviceSettingFileCL objDeviceSettingFileCL = null;
                 List<DeviceInfo> listDevicesInfo = null;
                 objDeviceSettingFileCL = new DeviceSettingFileCL();
