@@ -32,7 +32,7 @@ namespace DradeVio.OpenApi
 		/// <summary>
 		/// A constant character string as a template of Envelope for a SOAP message.
 		/// </summary>
-		const string c_Envelope = "<env:Envelope xmlns:env=\"http://schemas.xmlsoap.org/soap/envelope/\"" +
+		const string c_Envelope = "<env:Envelope xmlns:env=\"" + c_XmlNs + "\"" +
 			" xmlns:SOAP-ENC=\"http://schemas.xmlsoap.org/soap/encoding/\"></env:Envelope>";
 
 		/// <summary>
@@ -65,7 +65,7 @@ namespace DradeVio.OpenApi
 			// document whose FirstChild is null; the field accessors then cannot run.
 			m_Message = new XmlDocument();
 			m_Message.XmlResolver = null;
-			if ((string.IsNullOrEmpty(body)))
+			if (string.IsNullOrEmpty(body))
 			{
 				return;
 			}

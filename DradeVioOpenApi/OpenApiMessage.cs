@@ -165,7 +165,7 @@ namespace DradeVio.OpenApi
 		{
 			// An empty body leaves the document empty: Name is then empty and MessageType is
 			// Unknown, since no non-empty type name is a prefix of "".
-			if ((string.IsNullOrEmpty(body)))
+			if (string.IsNullOrEmpty(body))
 			{
 				return;
 			}
@@ -911,9 +911,9 @@ namespace DradeVio.OpenApi
 				return string.Empty;
 			}
 
-			   // A fresh envelope document is built on every call, so repeated calls do not stack
-			   // headers.
-			   XmlDocument soapMessage = new XmlDocument();
+			// A fresh envelope document is built on every call, so repeated calls do not stack
+			// headers.
+			XmlDocument soapMessage = new XmlDocument();
 			soapMessage.LoadXml(c_Envelope);
 			XmlNode envelope = soapMessage.DocumentElement;
 
