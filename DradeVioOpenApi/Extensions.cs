@@ -96,14 +96,14 @@ namespace DradeVio.OpenApi
         /// <returns>変換した値。変換できなかった場合は0。</returns>
         public static int ToInt(this string val)
         {
-            int i = 0;
-            int j;
-            if (!string.IsNullOrEmpty(val) && int.TryParse(val, out j))
+            int result = 0;
+            int parsed;
+            if (!string.IsNullOrEmpty(val) && int.TryParse(val, out parsed))
             {
-                i = j;
+                result = parsed;
             }
 
-            return i;
+            return result;
         }
     }
 }
