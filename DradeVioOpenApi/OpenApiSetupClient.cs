@@ -288,8 +288,8 @@ namespace DradeVio.OpenApi
         /// <returns>認証キー。</returns>
         public string LoginAdmin(string adminPassword, bool deviceLock = true)
         {
-            string s = string.Format(c_AppReqExtLogin, m_FunctionVersion.ToXmlString(), System.Security.SecurityElement.Escape(adminPassword), deviceLock ? "1" : "2");
-            OpenApiMessage req = new OpenApiMessage(s);
+            string body = string.Format(c_AppReqExtLogin, m_FunctionVersion.ToXmlString(), System.Security.SecurityElement.Escape(adminPassword), deviceLock ? "1" : "2");
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -307,8 +307,8 @@ namespace DradeVio.OpenApi
         {
             try
             {
-                string s = string.Format(c_AppReqExtLogout, m_FunctionVersion.ToXmlString(), m_AuthKey);
-                OpenApiMessage req = new OpenApiMessage(s);
+                string body = string.Format(c_AppReqExtLogout, m_FunctionVersion.ToXmlString(), m_AuthKey);
+                OpenApiMessage req = new OpenApiMessage(body);
                 OpenApiMessage res = m_Request.Request(req);
                 if (!res.HasNackResponse && m_WaitTime > 0)
                 {
@@ -328,13 +328,13 @@ namespace DradeVio.OpenApi
         /// <param name="settingXml">ユビキタスプリント設定XMLのBody部分。</param>
         public void SetDeviceSettingWithUbiquitousPrint(string settingXml)
         {
-            string s = string.Format(
+            string body = string.Format(
                 c_AppReqExtSetDeviceSettingUbiquitousPrintSetting,
                 m_FunctionVersion.ToXmlString(),
                 m_AuthKey,
                 settingXml);
 
-            OpenApiMessage req = new OpenApiMessage(s);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -348,13 +348,13 @@ namespace DradeVio.OpenApi
         /// <param name="settingXml">トポロジー設定XMLのBody部分。</param>
         public void SetDeviceSettingWithTopologyListSetting(string settingXml)
         {
-            string s = string.Format(
+            string body = string.Format(
                 c_AppReqExtSetDeviceSettingUbiquitousPrintSettingTopologyListSetting,
                 m_FunctionVersion.ToXmlString(),
                 m_AuthKey,
                 settingXml);
 
-            OpenApiMessage req = new OpenApiMessage(s);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -368,12 +368,12 @@ namespace DradeVio.OpenApi
         /// <returns>ユビキタスプリント設定XMLのBody部分。</returns>
         public OpenApiMessage GetDeviceSettingWithUbiquitousPrint()
         {
-            string s = string.Format(
+            string body = string.Format(
                 c_AppReqExtGetDeviceSettingUbiquitousPrintSetting,
                 m_FunctionVersion.ToXmlString(),
                 m_AuthKey);
 
-            OpenApiMessage req = new OpenApiMessage(s);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -389,12 +389,12 @@ namespace DradeVio.OpenApi
         /// <returns>トポロジー設定XMLのBody部分。</returns>
         public OpenApiMessage GetDeviceSettingWithTopologyListSetting()
         {
-            string s = string.Format(
+            string body = string.Format(
                 c_AppReqExtGetDeviceSettingUbiquitousPrintSettingTopologyListSetting,
                 m_FunctionVersion.ToXmlString(),
                 m_AuthKey);
 
-            OpenApiMessage req = new OpenApiMessage(s);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -418,8 +418,8 @@ namespace DradeVio.OpenApi
         /// <param name="settingXml">リモートセットアップ設定XML。</param>
         private void SetRemoteSetup(string settingXml)
         {
-            string s = string.Format(c_AppReqExtSetRemoteSetup, m_FunctionVersionForZed.ToXmlString(), m_AuthKey, settingXml);
-            OpenApiMessage req = new OpenApiMessage(s);
+            string body = string.Format(c_AppReqExtSetRemoteSetup, m_FunctionVersionForZed.ToXmlString(), m_AuthKey, settingXml);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -475,8 +475,8 @@ namespace DradeVio.OpenApi
         /// <returns>リモートセットアップXML。</returns>
         private OpenApiMessage GetRemoteSetup()
         {
-            string s = string.Format(c_AppReqExtGetRemoteSetup, m_FunctionVersionForZed.ToXmlString(), m_AuthKey);
-            OpenApiMessage req = new OpenApiMessage(s);
+            string body = string.Format(c_AppReqExtGetRemoteSetup, m_FunctionVersionForZed.ToXmlString(), m_AuthKey);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -492,10 +492,10 @@ namespace DradeVio.OpenApi
         /// <returns>起動していればtrue。</returns>
         public bool ConfirmPowerOn()
         {
-            string s = string.Format(c_AppReqExtConfirm3, m_FunctionVersion.ToXmlString());
-            OpenApiMessage req = new OpenApiMessage(s);
+            string body = string.Format(c_AppReqExtConfirm3, m_FunctionVersion.ToXmlString());
+            OpenApiMessage req = new OpenApiMessage(body);
 
-            int t = m_Request.RequestTimeout;
+            int previousTimeout = m_Request.RequestTimeout;
             try
             {
                 m_Request.RequestTimeout = 3000;
@@ -513,7 +513,7 @@ namespace DradeVio.OpenApi
             }
             finally
             {
-                m_Request.RequestTimeout = t;
+                m_Request.RequestTimeout = previousTimeout;
             }
         }
 
@@ -522,8 +522,8 @@ namespace DradeVio.OpenApi
         /// </summary>
         public void RebootDevice()
         {
-            string s = string.Format(c_AppReqExtRebootRemoteSetup, m_FunctionVersion.ToXmlString(), m_AuthKey);
-            OpenApiMessage req = new OpenApiMessage(s);
+            string body = string.Format(c_AppReqExtRebootRemoteSetup, m_FunctionVersion.ToXmlString(), m_AuthKey);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
@@ -537,8 +537,8 @@ namespace DradeVio.OpenApi
         /// <returns>ドメイン設定XML。</returns>
         public OpenApiMessage GetDomainInformation()
         {
-            string s = string.Format(c_AppReqExtGetTopologySetting, m_FunctionVersionForZed.ToXmlString(), m_AuthKey);
-            OpenApiMessage req = new OpenApiMessage(s);
+            string body = string.Format(c_AppReqExtGetTopologySetting, m_FunctionVersionForZed.ToXmlString(), m_AuthKey);
+            OpenApiMessage req = new OpenApiMessage(body);
             OpenApiMessage res = m_Request.Request(req);
             if (res.HasNackResponse)
             {
