@@ -54,7 +54,7 @@ namespace ompServiceCtrl
         private bool isErrorJobDelete = true;
 
         private readonly char[]
-            xmlNotParsableCharcters = new[]
+            xmlNotParsableCharacters = new[]
             {
               (char) 0
             , (char) 1
@@ -496,7 +496,7 @@ namespace ompServiceCtrl
         {
             WriteLog(string.Format("check document name '{0}'({1})", sDocumentName, BitConverter.ToString(UnicodeEncoding.Unicode.GetBytes(sDocumentName))));
 
-            int pos = sDocumentName.IndexOfAny(xmlNotParsableCharcters);
+            int pos = sDocumentName.IndexOfAny(xmlNotParsableCharacters);
             if (pos == -1)
             {
                 WriteLog("not contain invalid character");
@@ -525,7 +525,7 @@ namespace ompServiceCtrl
             foreach (char chCheckChar in sBeforeConvertDocumentNameString)
             {
                 bool bIsInvalidCharacter = false;
-                foreach (char chRestrictedWord in xmlNotParsableCharcters)
+                foreach (char chRestrictedWord in xmlNotParsableCharacters)
                 {
                     if (chCheckChar == chRestrictedWord)
                     {
@@ -840,7 +840,7 @@ namespace ompServiceCtrl
                         client.BeginConnect(sServerName, iPortNo, new AsyncCallback(ConnectCallback), timeoutObject);
                     }
 
-                    if (timeoutObject.WaitOne(m_Timeout) == false)
+                    if (!timeoutObject.WaitOne(m_Timeout))
                     {
                         throw new SocketException();
                     }
@@ -850,7 +850,7 @@ namespace ompServiceCtrl
                     throw new SocketException();
                 }
 
-                if (client.Client.Connected == false)
+                if (!client.Client.Connected)
                 {
                     throw new SocketException();
                 }
