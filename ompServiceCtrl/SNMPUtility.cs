@@ -37,10 +37,10 @@ namespace ompServiceCtrl
         /// <returns>通信NG期間中の端末: true、通信対象端末: false</returns>
         /// <param name="listTimeoutDevice">通信NGになったMFP端末リスト</param>
         /// <param name="ipaddress">通信対象端末のIPアドレス</param>
-        /// <param name="isExclution">通信NGになったMFP端末リストから対象のIPアドレスを除外する場合: true</param>
-        private bool IsTimeoutDevice(List<TimeOutMFPInfo> listTimeoutDevice, string ipaddress, ref bool isExclution)
+        /// <param name="isExclusion">通信NGになったMFP端末リストから対象のIPアドレスを除外する場合: true</param>
+        private bool IsTimeoutDevice(List<TimeOutMFPInfo> listTimeoutDevice, string ipaddress, ref bool isExclusion)
         {
-            bool isTarget = false;
+            bool isTimeoutDevice = false;
 
             foreach (TimeOutMFPInfo objTimeOutMFP in listTimeoutDevice)
             {
@@ -52,17 +52,17 @@ namespace ompServiceCtrl
 
                     if (timeSpan.TotalHours < TIMEOUTDEVICE_COMEBACK_HOUR)
                     {
-                        isTarget = true;
+                        isTimeoutDevice = true;
                     }
                     else
                     {
-                        isExclution = true;
+                        isExclusion = true;
                     }
                     break;
                 }
             }
 
-            return isTarget;
+            return isTimeoutDevice;
         }
 
         /// <summary>
@@ -91,9 +91,9 @@ namespace ompServiceCtrl
                     }
 
                     bool isExclusion = false;
-                    bool isTargetDevice = IsTimeoutDevice(objTimedOutMFPList, sMfpIPAddress, ref isExclusion);
+                    bool isTimeoutDevice = IsTimeoutDevice(objTimedOutMFPList, sMfpIPAddress, ref isExclusion);
 
-                    if (isTargetDevice == false)
+                    if (!isTimeoutDevice)
                     {
                         if (isExclusion)
                         {
@@ -170,9 +170,9 @@ namespace ompServiceCtrl
                     }
 
                     bool isExclusion = false;
-                    bool isTargetDevice = IsTimeoutDevice(objTimedOutMFPList, sMfpIPAddress, ref isExclusion);
+                    bool isTimeoutDevice = IsTimeoutDevice(objTimedOutMFPList, sMfpIPAddress, ref isExclusion);
 
-                    if (isTargetDevice == false)
+                    if (!isTimeoutDevice)
                     {
                         m_objSnmpMgr.RemoteHost = sMfpIPAddress;
 
@@ -475,13 +475,13 @@ namespace ompServiceCtrl
 
                 foreach (IPAddress tmpIPAddress in work_IPHostEntry.AddressList)
                 {
-                    byte[] tmpBytes = tmpIPAddress.GetAddressBytes();
+                    byte[] bytAddress = tmpIPAddress.GetAddressBytes();
 
-                    if (tmpBytes != null)
+                    if (bytAddress != null)
                     {
-                        foreach (Byte tmpByte in tmpBytes)
+                        foreach (Byte bytValue in bytAddress)
                         {
-                            nHashCode = nHashCode + tmpByte;
+                            nHashCode = nHashCode + bytValue;
                         }
                     }
                 }
@@ -519,11 +519,11 @@ namespace ompServiceCtrl
 
                 if (m_listTargetDevice != null && m_listTargetDevice.Count > 0)
                 {
-                    int HashCode = 0;
+                    int nHashCode = 0;
 
-                    if (GetHashCode(ref HashCode))
+                    if (GetHashCode(ref nHashCode))
                     {
-                        int nIndex = HashCode % m_listTargetDevice.Count;
+                        int nIndex = nHashCode % m_listTargetDevice.Count;
 
                         nIndex = Math.Abs(nIndex);
                         if (nIndex >= 0 && nIndex < m_listTargetDevice.Count)
