@@ -121,9 +121,9 @@ namespace ompTalralinWrapper
         {
             try
             {
-                UtilDef.wsRelsultID wsrID = UtilDef.wsRelsultID.wsrUnknown;
+                UtilDef.wsResultID wsrID = UtilDef.wsResultID.wsrUnknown;
                 String sRet1stStr = String.Empty;
-                String sRet2edStr = String.Empty;
+                String sRet2ndStr = String.Empty;
                 string sReturn = string.Empty;
 
                 if (m_webSvcCtrl == null)
@@ -133,12 +133,12 @@ namespace ompTalralinWrapper
                 }
 
                 sReturn = m_webSvcCtrl.Opm_ReqPortLogin(nClientType);
-                if (ConvertReturn(sReturn, ref wsrID, ref sRet1stStr, ref sRet2edStr))
+                if (ConvertReturn(sReturn, ref wsrID, ref sRet1stStr, ref sRet2ndStr))
                 {
                     m_sSessionID = String.Empty;
-                    if (wsrID == UtilDef.wsRelsultID.wsrTrue)
+                    if (wsrID == UtilDef.wsResultID.wsrTrue)
                     {
-                        m_sSessionID = sRet2edStr;//store Session
+                        m_sSessionID = sRet2ndStr;//store Session
                     }
 
                 }
@@ -163,15 +163,12 @@ namespace ompTalralinWrapper
         {
             try
             {
-                String sReturn = String.Empty;
-
                 if (m_webSvcCtrl == null)
                 {
                     return false.ToString();
                 }
 
-                sReturn = m_webSvcCtrl.Opm_ReqPortLogout(m_sSessionID);
-                return sReturn;
+                return m_webSvcCtrl.Opm_ReqPortLogout(m_sSessionID);
             }
             catch (Exception ex)
             {
@@ -220,7 +217,6 @@ namespace ompTalralinWrapper
         {
             try
             {
-                String sReturn = String.Empty;
                 Byte[] abtPageData = new Byte[nSize];
                 
                 if (m_webSvcCtrl == null)
@@ -229,8 +225,7 @@ namespace ompTalralinWrapper
                 }
                 
                 System.Array.Copy(abtClientData, 0, abtPageData, 0, nSize);
-                sReturn = m_webSvcCtrl.Opm_ReqSendJobData(m_sSessionID, nIndex, abtPageData,abtPageData.Length);
-                return sReturn;
+                return m_webSvcCtrl.Opm_ReqSendJobData(m_sSessionID, nIndex, abtPageData,abtPageData.Length);
             }
             catch (ArgumentNullException ex)
             {
@@ -273,15 +268,12 @@ namespace ompTalralinWrapper
         {
             try
             {
-                String sReturn = String.Empty;
-
                 if (m_webSvcCtrl == null)
                 {
                     return false.ToString();
                 }
 
-                sReturn = m_webSvcCtrl.Opm_ReqSendJobEnd(m_sSessionID, sDocumentName, nPageNum);
-                return sReturn;
+                return m_webSvcCtrl.Opm_ReqSendJobEnd(m_sSessionID, sDocumentName, nPageNum);
             }
             catch (Exception ex)
             {
@@ -299,15 +291,12 @@ namespace ompTalralinWrapper
         {
             try
             {
-                String sReturn = String.Empty;
-
                 if (m_webSvcCtrl == null)
                 {
                     return false.ToString();
                 }
 
-                sReturn = m_webSvcCtrl.Opm_ReqSendJobCancel(m_sSessionID);
-                return sReturn;
+                return m_webSvcCtrl.Opm_ReqSendJobCancel(m_sSessionID);
             }
             catch (Exception ex)
             {
@@ -349,15 +338,12 @@ namespace ompTalralinWrapper
         {
             try
             {
-                String sReturn = String.Empty;
-
                 if (m_webSvcCtrl == null)
                 {
                     return false.ToString();
                 }
 
-                sReturn = m_webSvcCtrl.ConvertValidDocumentName(sBeforeConvertDocumentNameString);
-                return sReturn;
+                return m_webSvcCtrl.ConvertValidDocumentName(sBeforeConvertDocumentNameString);
             }
             catch (Exception ex)
             {
@@ -417,51 +403,51 @@ namespace ompTalralinWrapper
         /// <param name="sReturn">Receipt data received from the web</param>
         /// <param name="wsrID">Communication result of the server</param>
         /// <param name="s1stStr">First part of the conversion result </param>
-        /// <param name="s2edStr">Strings to set the conversion results part </param>
+        /// <param name="s2ndStr">Strings to set the conversion results part </param>
         /// <returns>
         /// TRUE : Success of the convert
         /// FALSE : fail to the convert
         /// </returns>
-        private bool ConvertReturn(String sReturn, ref UtilDef.wsRelsultID wsrID, ref String s1stStr, ref String s2edStr)
+        private bool ConvertReturn(String sReturn, ref UtilDef.wsResultID wsrID, ref String s1stStr, ref String s2ndStr)
         {
             try
             {
-                wsrID = UtilDef.wsRelsultID.wsrUnknown;
+                wsrID = UtilDef.wsResultID.wsrUnknown;
 
                 string sRetData = sReturn.ToUpper();
 
                 if (sRetData.IndexOf(STR_RETURNVALUE_TRUE) == 0)  //TRUE
                 {
                     s1stStr = sReturn.Substring(0, 4);  // Retrieve 4 characters from the beginning
-                    wsrID = UtilDef.wsRelsultID.wsrTrue;      // let result ID = true
+                    wsrID = UtilDef.wsResultID.wsrTrue;      // let result ID = true
                     if (sReturn.Length > 5)				// Is there anything in the second determination
                     {
                         sRetData = sReturn;
-                        s2edStr = sRetData.Remove(0, 5);// remove "TRUE" and the following separator, the rest is the 2nd part
+                        s2ndStr = sRetData.Remove(0, 5);// remove "TRUE" and the following separator, the rest is the 2nd part
                     }
                 }
                 else if (sRetData.IndexOf(STR_RETURNVALUE_FALSE) == 0)// if 1st return is FALSE
                 {
                     s1stStr = sReturn.Substring(0, 5);   // Retrieve 5 characters from the beginning
-                    wsrID = UtilDef.wsRelsultID.wsrFalse; // let result ID = False
+                    wsrID = UtilDef.wsResultID.wsrFalse; // let result ID = False
                     if (sReturn.Length > 6) // Is there anything in the second determination
                     {
                         sRetData = sReturn;
-                        s2edStr = sRetData.Remove(0, 6);		// remove "FALSE" and the following separator, the rest is the 2nd part
+                        s2ndStr = sRetData.Remove(0, 6);		// remove "FALSE" and the following separator, the rest is the 2nd part
                     }
                 }
                 else if (sRetData.IndexOf(STR_RETURNVALUE_WAIT) == 0)//if 1st return is WAIT
                 {
                     s1stStr = sReturn.Substring(0, 4);// Retrieve 4 characters from the beginning
-                    wsrID = UtilDef.wsRelsultID.wsrWait;// let result ID = Wait
+                    wsrID = UtilDef.wsResultID.wsrWait;// let result ID = Wait
                     if (sReturn.Length > 5)// remove "WAIT" and the following separator, the rest is the 2nd part
                     {
                         sRetData = sReturn;
-                        s2edStr = sRetData.Remove(0, 5);
+                        s2ndStr = sRetData.Remove(0, 5);
                     }
                 }
 
-                if (wsrID == UtilDef.wsRelsultID.wsrUnknown)// if 1st return is unknown
+                if (wsrID == UtilDef.wsResultID.wsrUnknown)// if 1st return is unknown
                 {
                     return false;	// let result = FALSE
                 }

@@ -18,7 +18,7 @@ namespace ompTalralinWrapper.Util
         /// <summary>
         /// web serivce query ok or not
         /// </summary>
-        public enum wsRelsultID
+        public enum wsResultID
         {
             wsrTrue = 0,            // return true
             wsrFalse = 1,           // return false
