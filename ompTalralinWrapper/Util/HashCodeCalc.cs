@@ -58,15 +58,15 @@ namespace ompTalralinWrapper.Util
                 }
 
                 nHashCode = 0;
-                Byte[] bIPAddrValue;
+                Byte[] bytAddress;
                 foreach (IPAddress ipaddr in hostInfo.AddressList)
                 {
-                    bIPAddrValue = ipaddr.GetAddressBytes(); //get Ip Address List
-                    if (bIPAddrValue != null)
+                    bytAddress = ipaddr.GetAddressBytes(); //get Ip Address List
+                    if (bytAddress != null)
                     {   // counting hash code
-                        foreach (Byte bAddrValue in bIPAddrValue)
+                        foreach (Byte bytValue in bytAddress)
                         {
-                            nHashCode += bAddrValue;
+                            nHashCode += bytValue;
                         }
                     }
                 }
