@@ -28,12 +28,12 @@ namespace OmpMonSetCL
             }
             catch (ArgumentNullException argEx)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 LogManager.WriteLog("HashCodeCalc", StdUtil.GetAppCodeString(), argEx.Message);
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 LogManager.WriteLog("HashCodeCalc", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -79,7 +79,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 LogManager.WriteLog("GetHashCode", StdUtil.GetAppCodeString(), ex.Message);
             }
             
@@ -124,7 +124,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 LogManager.WriteLog("GetPrimaryMFPInfo", StdUtil.GetAppCodeString(), ex.Message);
             }
 
@@ -165,7 +165,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 LogManager.WriteLog("GetSecondaryMFPInfo", StdUtil.GetAppCodeString(), ex.Message);
             }
 

@@ -43,7 +43,7 @@ namespace OmpMonSetCL
                 }
                 catch (Exception exception)
                 {
-                    StdUtil.ApplicationCode += 199;
+                    StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
 
                     LogManager.WriteLog("ValidateIp", StdUtil.GetAppCodeString(), exception.Message);
                 }
@@ -95,7 +95,7 @@ namespace OmpMonSetCL
             }
             catch (Exception exception)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
 
                 LogManager.WriteLog("GetTopologyList", StdUtil.GetAppCodeString(), exception.Message);
                 //エラー時は null を返す
