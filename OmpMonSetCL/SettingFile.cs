@@ -37,7 +37,7 @@ namespace OmpMonSetCL
 
                 if (string.IsNullOrEmpty(m_sFilePath) || null == objUserSetting)
                 {
-                    StdUtil.ApplicationCode += 401;
+                    StdUtil.ApplicationCode += UtilDef.Common_401_XmlWriteNonFile;
                     return false;
                 }
                 writer = new StreamWriter(m_sFilePath);
@@ -85,42 +85,42 @@ namespace OmpMonSetCL
             }
             catch (UnauthorizedAccessException unauthEx)
             {
-                StdUtil.ApplicationCode += 110;
+                StdUtil.ApplicationCode += UtilDef.Common_110_UnauthorizedAccessException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), unauthEx.Message);
             }
             catch (ArgumentNullException argEx)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), argEx.Message);
             }
             catch (DirectoryNotFoundException dirNfEx)
             {
-                StdUtil.ApplicationCode += 104;
+                StdUtil.ApplicationCode += UtilDef.Common_104_DirectoryNotFoundException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), dirNfEx.Message);
             }
             catch (PathTooLongException pathTooLongEx)
             {
-                StdUtil.ApplicationCode += 108;
+                StdUtil.ApplicationCode += UtilDef.Common_108_PathTooLongException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), pathTooLongEx.Message);
             }
             catch (IOException ioEx)
             {
-                StdUtil.ApplicationCode += 105;
+                StdUtil.ApplicationCode += UtilDef.Common_105_IOException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), ioEx.Message);
             }
             catch (SecurityException secEx)
             {
-                StdUtil.ApplicationCode += 111;
+                StdUtil.ApplicationCode += UtilDef.Common_111_SecurityException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), secEx.Message);
             }
             catch (ArgumentException argEx)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), argEx.Message);
             }
             catch (InvalidOperationException invaOpeEx)
             {
-                StdUtil.ApplicationCode += 117;
+                StdUtil.ApplicationCode += UtilDef.Common_117_InvalidOperationException;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), invaOpeEx.Message);
             }
             catch (NullReferenceException nullRefEx)
@@ -130,7 +130,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 LogManager.WriteLog("Write", StdUtil.GetAppCodeString(), ex.Message);
             }
             finally
@@ -164,7 +164,7 @@ namespace OmpMonSetCL
             {
                 if (string.IsNullOrEmpty(m_sFilePath))
                 {
-                    StdUtil.ApplicationCode += 402;
+                    StdUtil.ApplicationCode += UtilDef.Common_402_XmlReadNonFile;
                     return null;
                 }
                 ser = new XmlSerializer(typeof(UserSettings));
@@ -196,12 +196,12 @@ namespace OmpMonSetCL
             }
             catch (ArgumentNullException argEx)
             {
-                StdUtil.ApplicationCode += 102;
+                StdUtil.ApplicationCode += UtilDef.Common_102_ArgumentNullException;
                 LogManager.WriteLog("Read", StdUtil.GetAppCodeString(), argEx.Message);
             }
             catch (ArgumentException argEx)
             {
-                StdUtil.ApplicationCode += 101;
+                StdUtil.ApplicationCode += UtilDef.Common_101_ArgumentException;
                 LogManager.WriteLog("Read", StdUtil.GetAppCodeString(), argEx.Message);
             }
             catch (FileNotFoundException flNfEx)
@@ -211,17 +211,17 @@ namespace OmpMonSetCL
             }
             catch (DirectoryNotFoundException dirNfEx)
             {
-                StdUtil.ApplicationCode += 104;
+                StdUtil.ApplicationCode += UtilDef.Common_104_DirectoryNotFoundException;
                 LogManager.WriteLog("Read", StdUtil.GetAppCodeString(), dirNfEx.Message);
             }
             catch (IOException ioEx)
             {
-                StdUtil.ApplicationCode += 105;
+                StdUtil.ApplicationCode += UtilDef.Common_105_IOException;
                 LogManager.WriteLog("Read", StdUtil.GetAppCodeString(), ioEx.Message);
             }
             catch (InvalidOperationException invaOpeEx)
             {
-                StdUtil.ApplicationCode += 117;
+                StdUtil.ApplicationCode += UtilDef.Common_117_InvalidOperationException;
                 LogManager.WriteLog("Read", StdUtil.GetAppCodeString(), invaOpeEx.Message);
             }
             catch (NullReferenceException nullRefEx)
@@ -231,7 +231,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode += 199;
+                StdUtil.ApplicationCode += UtilDef.Common_199_Exception;
                 LogManager.WriteLog("Read", StdUtil.GetAppCodeString(), ex.Message);
             }
             finally
