@@ -135,9 +135,7 @@ namespace OmpMonSetCL
         {
             InitializeComponent();
 
-            string applicationFolderPath = null;
-
-            applicationFolderPath = StdUtil.GetCommonApplicationDataPath(true);
+            string applicationFolderPath = StdUtil.GetCommonApplicationDataPath(true);
 
             // The settings file name is fixed; only the folder comes from StdUtil.
             applicationFolderPath = Path.Combine(applicationFolderPath, UtilDef.AppCommonUserSettingsFileName);
@@ -163,7 +161,7 @@ namespace OmpMonSetCL
         ///  This function is used to perform the action when the MainForm has loaded.
         /// </summary>
         /// <param name="sender"></param>
-        /// <param name="sender"></param>
+        /// <param name="e"></param>
         private void MainForm_Load(object sender, EventArgs e)
         {
             // Load adds a separator and a version item to the window menu, sets the message
@@ -228,7 +226,7 @@ namespace OmpMonSetCL
                 // failure in that handler, so 1001000 becomes 1001199. Nested calls overwrite the
                 // code, so a failure after DataToUI has returned is logged as 1015000 + 199 =
                 // 1015199, with the caller's name.
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("MainForm_Load", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -293,7 +291,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("comboBoxDomainList_TextChanged", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -376,7 +374,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("btnDomainChange_Click", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -438,11 +436,11 @@ namespace OmpMonSetCL
                 // A group enters the stored list only if at least one device has storage enabled,
                 // and its target list holds only those devices: devices X (on), Y (off) and Z (on)
                 // give targets X and Z.
-                for (int iSelectedIndex = 0; iSelectedIndex < comboBoxGroupList.Items.Count; iSelectedIndex++)
+                for (int iIndex = 0; iIndex < comboBoxGroupList.Items.Count; iIndex++)
                 {
                     sGroupName = string.Empty;
                     sTMIPAddress = string.Empty;
-                    StdUtil.ConvertToGroupNameIP(comboBoxGroupList.Items[iSelectedIndex].ToString(), ref sGroupName, ref sTMIPAddress);
+                    StdUtil.ConvertToGroupNameIP(comboBoxGroupList.Items[iIndex].ToString(), ref sGroupName, ref sTMIPAddress);
 
                     TopologyList objTopologyList = m_objDomainInformation.TopologyList.FirstOrDefault(objGrp => sGroupName.Equals(objGrp.GroupName));
                     if (objTopologyList != null)
@@ -496,7 +494,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("comboBoxGroupList_SelectedIndexChanged", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -541,7 +539,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("linkLabelGroupInfoUpdate_LinkClicked", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -594,7 +592,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("linkLabelSaveConnInfo_LinkClicked", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -642,7 +640,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("linkLabelEditConnInfo_LinkClicked", StdUtil.GetAppCodeString(), ex.Message);
             }
             finally
@@ -710,7 +708,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("linkLabelImportSettingFile_LinkClicked", StdUtil.GetAppCodeString(), ex.Message);
             }
             finally
@@ -762,7 +760,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("btnSNMPSetting_Click", StdUtil.GetAppCodeString(), ex.Message);
             }
             finally
@@ -798,7 +796,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("linkLabelPrinterPortSelection_LinkClicked", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -845,7 +843,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("btnOK_Click", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -879,14 +877,14 @@ namespace OmpMonSetCL
                 if (m.Msg == 0x0112)
                 {
                     IntPtr ptrData = m.WParam;
-                    Int32 IParams = ptrData.ToInt32();
+                    Int32 iWParam = ptrData.ToInt32();
                     // 0x1388 must equal the wID given to the version item in MainForm_Load. The
                     // whole WParam is compared, so a value with any other bits set does not match.
-                    if (IParams == 0x1388)
+                    if (iWParam == 0x1388)
                     {
-                        using (installercreate.VersionForm objAbouForm = new installercreate.VersionForm())
+                        using (installercreate.VersionForm objAboutForm = new installercreate.VersionForm())
                         {
-                            objAbouForm.ShowDialog();
+                            objAboutForm.ShowDialog();
                         }
                         // Returning here skips base.WndProc, so the default handling never sees
                         // this command.
@@ -899,7 +897,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("WndProc", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -1019,7 +1017,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("UIToData", StdUtil.GetAppCodeString(), ex.Message);
                 return false;
             }
@@ -1123,7 +1121,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("DataToUI", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -1162,7 +1160,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("HashCodeCalculation", StdUtil.GetAppCodeString(), ex.Message);
             }
         }
@@ -1283,7 +1281,7 @@ namespace OmpMonSetCL
                 // Reached for a failed or null fetch as well as for any other error above.
                 System.Windows.Forms.Cursor.Current = Cursors.Default;
 
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("DomainInfoChangeOrUpdate", StdUtil.GetAppCodeString(), ex.Message);
 
                 // The flag set by the calling handler picks the message: the group update link or
@@ -1346,7 +1344,7 @@ namespace OmpMonSetCL
             }
             catch (Exception ex)
             {
-                StdUtil.ApplicationCode = StdUtil.ApplicationCode + 199;
+                StdUtil.ApplicationCode = StdUtil.ApplicationCode + UtilDef.Common_199_Exception;
                 LogManager.WriteLog("IsValidUserSettingData", StdUtil.GetAppCodeString(), ex.Message);
             }
             return false;
