@@ -1047,12 +1047,12 @@ namespace OmpMonSetCL
             // GetPrinter call fails, or when SetPrinter fails.
             IntPtr hPrinter = IntPtr.Zero;
             UInt32 nNeeded = 0;
-            UInt32 nRetuned = 0;
+            UInt32 nReturned = 0;
             bool bRet = false;
 
             try
             {
-                //アプリケーションコード設定 STRAT
+                //アプリケーションコード設定 START
                 StdUtil.ApplicationCode = (int)enumAppCode.SetMoniterToPrinter;
                 //アプリケーションコード設定 END
                 
@@ -1074,20 +1074,20 @@ namespace OmpMonSetCL
 
                     if (nNeeded <= 0)
                     {
-                        int iLstError = Marshal.GetLastWin32Error();
-                        string strError = new Win32Exception(iLstError).Message;
+                        int iLastError = Marshal.GetLastWin32Error();
+                        string strError = new Win32Exception(iLastError).Message;
                         ClosePrinter(hPrinter);
                         return false;
                     }
 
                     //GetPrinter
                     pAddr = Marshal.AllocHGlobal((int)nNeeded);
-                    // The second call needs a buffer of at least nNeeded bytes; nRetuned receives
+                    // The second call needs a buffer of at least nNeeded bytes; nReturned receives
                     // the needed size again and is not read afterwards.
-                    if (false == GetPrinter(hPrinter, 2, pAddr, nNeeded, ref nRetuned))
+                    if (false == GetPrinter(hPrinter, 2, pAddr, nNeeded, ref nReturned))
                     {
-                        int iLstError = Marshal.GetLastWin32Error();
-                        string strError = new Win32Exception(iLstError).Message;
+                        int iLastError = Marshal.GetLastWin32Error();
+                        string strError = new Win32Exception(iLastError).Message;
                         Marshal.FreeHGlobal(pAddr);
                         ClosePrinter(hPrinter);
                         return false;
