@@ -149,7 +149,7 @@ namespace OmpMonSetCL
                 StdUtil.ApplicationCode = 3001000;
                 // This receives the parsed port for the range check only; UIToData parses the text
                 // again.
-                int iOutPutPort = 0;
+                int iPortNumber = 0;
 
                 // The port number is required. Set a value.
                 if (this.textBoxPortNumber.Text == string.Empty)
@@ -167,8 +167,8 @@ namespace OmpMonSetCL
                 }
 
                 // The port number should be an integer ranging from 1 to 65535. Set a value.
-                if (!int.TryParse(textBoxPortNumber.Text, out iOutPutPort)
-                    || iOutPutPort < 1 || iOutPutPort > 65535)
+                if (!int.TryParse(textBoxPortNumber.Text, out iPortNumber)
+                    || iPortNumber < 1 || iPortNumber > 65535)
                 {
                     // Example: "abc" fails TryParse, "0" and "70000" fail the range, and "   "
                     // fails TryParse; all of them show this message. " 161" parses to 161, because
