@@ -26,15 +26,15 @@ namespace OmpMonSetCL
         /// <summary>
         /// Encrypt the data buffer.
         /// </summary>
-        /// <param name="byteArry">Source buffer.</param>
+        /// <param name="byteArray">Source buffer.</param>
         /// <returns>Encrypted buffer.</returns>
-        public static byte[] Encrypt(byte[] byteArry)
+        public static byte[] Encrypt(byte[] byteArray)
         {
             try
             {
                 byte[] key = UTF8Encoding.UTF8.GetBytes(CONST_KEY);
                 byte[] iv = UTF8Encoding.UTF8.GetBytes(CONST_IV);
-                return Encrypt(byteArry, key, iv);
+                return Encrypt(byteArray, key, iv);
             }
             catch (Exception ex)
             {
@@ -45,15 +45,15 @@ namespace OmpMonSetCL
         /// <summary>
         /// Decrypt the encrypted buffer.
         /// </summary>
-        /// <param name="byteArry">Encrypted buffer.</param>
+        /// <param name="byteArray">Encrypted buffer.</param>
         /// <returns>Decrypted buffer.</returns>
-        public static byte[] Decrypt(byte[] byteArry)
+        public static byte[] Decrypt(byte[] byteArray)
         {
             try
             {
                 byte[] key = UTF8Encoding.UTF8.GetBytes(CONST_KEY);
                 byte[] iv = UTF8Encoding.UTF8.GetBytes(CONST_IV);
-                return Decrypt(byteArry, key, iv);
+                return Decrypt(byteArray, key, iv);
             }
             catch (Exception ex)
             {
@@ -64,11 +64,11 @@ namespace OmpMonSetCL
         /// <summary>
         /// Encrypt the data buffer.
         /// </summary>
-        /// <param name="byteArry">Source buffer.</param>
+        /// <param name="byteArray">Source buffer.</param>
         /// <param name="key">Key for the AES.</param>
         /// <param name="iv">IV for the AES</param>
         /// <returns>Encrypted buffer.</returns>
-        private static byte[] Encrypt(byte[] byteArry, byte[] key, byte[] iv)
+        private static byte[] Encrypt(byte[] byteArray, byte[] key, byte[] iv)
         {
             try
             {
@@ -80,7 +80,7 @@ namespace OmpMonSetCL
                 MemoryStream ms = new MemoryStream();
                 ICryptoTransform encryptor = rm.CreateEncryptor();
                 CryptoStream cs = new CryptoStream(ms, encryptor, CryptoStreamMode.Write);
-                cs.Write(byteArry, 0, byteArry.Length);
+                cs.Write(byteArray, 0, byteArray.Length);
                 cs.FlushFinalBlock();
                 byte[] EncryptByte = ms.ToArray();
                 cs.Close();
@@ -97,11 +97,11 @@ namespace OmpMonSetCL
         /// <summary>
         /// Decrypt the encrypted buffer
         /// </summary>
-        /// <param name="byteArry">Encrypted buffer</param>
+        /// <param name="byteArray">Encrypted buffer</param>
         /// <param name="key">Key for the AES</param>
         /// <param name="iv">IV for the AES</param>
         /// <returns>Decrypted buffer</returns>
-        private static byte[] Decrypt(byte[] byteArry, byte[] key, byte[] iv)
+        private static byte[] Decrypt(byte[] byteArray, byte[] key, byte[] iv)
         {
             try
             {
@@ -112,7 +112,7 @@ namespace OmpMonSetCL
                 MemoryStream ms = new MemoryStream();
                 ICryptoTransform decryptor = rm.CreateDecryptor();
                 CryptoStream cs = new CryptoStream(ms, decryptor, CryptoStreamMode.Write);
-                cs.Write(byteArry, 0, byteArry.Length);
+                cs.Write(byteArray, 0, byteArray.Length);
                 cs.FlushFinalBlock();
                 byte[] DecryptByte = ms.ToArray();
                 cs.Close();

@@ -26,16 +26,16 @@ namespace installercreate
         /// <summary>
         /// 暗号化
         /// </summary>
-        /// <param name="byteArry">暗号化対象Byte配列</param>
+        /// <param name="byteArray">暗号化対象Byte配列</param>
         /// <returns>暗号化後のByte配列</returns>
-        public static byte[] Encrypt(byte[] byteArry)
+        public static byte[] Encrypt(byte[] byteArray)
         {
             try
             {
                 byte[] byteKey = Encoding.UTF8.GetBytes(CONST_KEY);
                 byte[] byteIV = Encoding.UTF8.GetBytes(CONST_IV);
 
-                return Encrypt(byteArry, byteKey, byteIV);
+                return Encrypt(byteArray, byteKey, byteIV);
             }
             catch (Exception ex)
             {
@@ -46,16 +46,16 @@ namespace installercreate
         /// <summary>
         /// 複合化
         /// </summary>
-        /// <param name="byteArry">暗号化されているByte配列</param>
+        /// <param name="byteArray">暗号化されているByte配列</param>
         /// <returns>複合化された値</returns>
-        public static byte[] Decrypt(byte[] byteArry)
+        public static byte[] Decrypt(byte[] byteArray)
         {
             try
             {
                 byte[] byteKey = Encoding.UTF8.GetBytes(CONST_KEY);
                 byte[] byteIV = Encoding.UTF8.GetBytes(CONST_IV);
 
-                return Decrypt(byteArry, byteKey, byteIV);
+                return Decrypt(byteArray, byteKey, byteIV);
             }
             catch (Exception ex)
             {
@@ -66,11 +66,11 @@ namespace installercreate
         /// <summary>
         /// 暗号化処理
         /// </summary>
-        /// <param name="byteArry">暗号化対象Byte配列</param>
+        /// <param name="byteArray">暗号化対象Byte配列</param>
         /// <param name="key">共通鍵</param>
         /// <param name="iv">初期化ベクタ</param>
         /// <returns>暗号化後のByte配列</returns>
-        private static byte[] Encrypt(byte[] byteArry, byte[] key, byte[] iv)
+        private static byte[] Encrypt(byte[] byteArray, byte[] key, byte[] iv)
         {
             try
             {
@@ -88,7 +88,7 @@ namespace installercreate
                 CryptoStream cryptStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
 
                 //書き込み 
-                cryptStream.Write(byteArry, 0, byteArry.Length);
+                cryptStream.Write(byteArray, 0, byteArray.Length);
                 cryptStream.FlushFinalBlock();
 
                 //同じバイト配列を取得したのち、ストリーム閉じる
@@ -107,11 +107,11 @@ namespace installercreate
         /// <summary>
         /// 複合化処理
         /// </summary>
-        /// <param name="byteArry">暗号化されているByte配列</param>
+        /// <param name="byteArray">暗号化されているByte配列</param>
         /// <param name="key">共通鍵</param>
         /// <param name="iv">初期化ベクタ</param>
         /// <returns>複合化された値</returns>
-        private static byte[] Decrypt(byte[] byteArry, byte[] key, byte[] iv)
+        private static byte[] Decrypt(byte[] byteArray, byte[] key, byte[] iv)
         {
             try
             {
@@ -129,7 +129,7 @@ namespace installercreate
                 CryptoStream cryptStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Write);
 
                 //書き込み 
-                cryptStream.Write(byteArry, 0, byteArry.Length);
+                cryptStream.Write(byteArray, 0, byteArray.Length);
                 cryptStream.FlushFinalBlock();
 
                 //同じバイト配列を取得したのち、ストリーム閉じる

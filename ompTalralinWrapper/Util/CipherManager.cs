@@ -29,15 +29,15 @@ namespace ompTalralinWrapper.Util
         /// <summary>
         /// Encrypt
         /// </summary>
-        /// <param name="byteArry">Data to encrypt</param>
+        /// <param name="byteArray">Data to encrypt</param>
         /// <returns>Encrypted data</returns>
-        public static Byte[] Encrypt(Byte[] byteArry)
+        public static Byte[] Encrypt(Byte[] byteArray)
         {
             try
             {
                 Byte[] byteKey = System.Text.Encoding.UTF8.GetBytes(CONST_KEY);
                 Byte[] byteIV = System.Text.Encoding.UTF8.GetBytes(CONST_IV);
-                return CipherManager.Encrypt(byteArry, byteKey, byteIV);
+                return CipherManager.Encrypt(byteArray, byteKey, byteIV);
             }
             catch (Exception ex)
             {
@@ -48,16 +48,16 @@ namespace ompTalralinWrapper.Util
         /// <summary>
         /// Decrypt
         /// </summary>
-        /// <param name="byteArry">Encrypted data</param>
+        /// <param name="byteArray">Encrypted data</param>
         /// <returns>Decrypted data</returns>
-        public static Byte[] Decrypt(Byte[] byteArry)
+        public static Byte[] Decrypt(Byte[] byteArray)
         {
             try
             {
                 Byte[] byteKey = System.Text.Encoding.UTF8.GetBytes(CONST_KEY);
                 Byte[] byteIV = System.Text.Encoding.UTF8.GetBytes(CONST_IV);
 
-                return Decrypt(byteArry, byteKey, byteIV);
+                return Decrypt(byteArray, byteKey, byteIV);
             }
             catch (Exception ex)
             {
@@ -68,11 +68,11 @@ namespace ompTalralinWrapper.Util
         /// <summary>
         /// Encrypt with AES
         /// </summary>
-        /// <param name="byteArry">Data of encryption target</param>
+        /// <param name="byteArray">Data of encryption target</param>
         /// <param name="key">Key</param>
         /// <param name="iv">Initialization vector</param>
         /// <returns>Encrypted data</returns>
-        private static Byte[] Encrypt(Byte[] byteArry, Byte[] key, Byte[] iv)
+        private static Byte[] Encrypt(Byte[] byteArray, Byte[] key, Byte[] iv)
         {
             try
             {
@@ -84,7 +84,7 @@ namespace ompTalralinWrapper.Util
                 MemoryStream memoryStream = new MemoryStream();
                 ICryptoTransform encryptor = rijndaelCipher.CreateEncryptor();
                 CryptoStream cryptoStream = new CryptoStream(memoryStream, encryptor, CryptoStreamMode.Write);
-                cryptoStream.Write(byteArry, 0, byteArry.Length);
+                cryptoStream.Write(byteArray, 0, byteArray.Length);
                 cryptoStream.FlushFinalBlock();
                 Byte[] encryptedData = memoryStream.ToArray();
                 cryptoStream.Close();
@@ -100,11 +100,11 @@ namespace ompTalralinWrapper.Util
         /// <summary>
         /// Decrypt with AES
         /// </summary>
-        /// <param name="byteArry">Encrypted data</param>
+        /// <param name="byteArray">Encrypted data</param>
         /// <param name="key">Key</param>
         /// <param name="iv">The initialization vector</param>
         /// <returns>Decrypted data</returns>
-        private static Byte[] Decrypt(Byte[] byteArry, Byte[] key, Byte[] iv)
+        private static Byte[] Decrypt(Byte[] byteArray, Byte[] key, Byte[] iv)
         {
             try
             {
@@ -116,7 +116,7 @@ namespace ompTalralinWrapper.Util
                 MemoryStream memoryStream = new MemoryStream();
                 ICryptoTransform decryptor = rijndaelCipher.CreateDecryptor();
                 CryptoStream cryptoStream = new CryptoStream(memoryStream, decryptor, CryptoStreamMode.Write);
-                cryptoStream.Write(byteArry, 0, byteArry.Length);
+                cryptoStream.Write(byteArray, 0, byteArray.Length);
                 cryptoStream.FlushFinalBlock();
                 Byte[] decryptedData = memoryStream.ToArray();
                 cryptoStream.Close();

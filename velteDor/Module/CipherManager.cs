@@ -29,16 +29,16 @@ namespace velteDor.Module
         /// <summary>
         /// データを暗号化
         /// </summary>
-        /// <param name="byteArry">パスワード</param>
+        /// <param name="byteArray">パスワード</param>
         /// <returns>暗号化された配列</returns>
-        public static byte[] Encrypt(byte[] byteArry)
+        public static byte[] Encrypt(byte[] byteArray)
         {
             try
             {
                 byte[] byteKey = System.Text.Encoding.UTF8.GetBytes(CONST_KEY);
                 byte[] byteIV = System.Text.Encoding.UTF8.GetBytes(CONST_IV);
 
-                return Encrypt(byteArry, byteKey, byteIV);
+                return Encrypt(byteArray, byteKey, byteIV);
             }
             catch (Exception ex)
             {
@@ -49,16 +49,16 @@ namespace velteDor.Module
         /// <summary>
         /// データを復号化
         /// </summary>
-        /// <param name="byteArry">暗号化されたデータ</param>
+        /// <param name="byteArray">暗号化されたデータ</param>
         /// <returns>復号化されたパスワード</returns>
-        public static byte[] Decrypt(byte[] byteArry)
+        public static byte[] Decrypt(byte[] byteArray)
         {
             try
             {
                 byte[] byteKey = System.Text.Encoding.UTF8.GetBytes(CONST_KEY);
                 byte[] byteIV = System.Text.Encoding.UTF8.GetBytes(CONST_IV);
 
-                return Decrypt(byteArry, byteKey, byteIV);
+                return Decrypt(byteArray, byteKey, byteIV);
             }
             catch (Exception ex)
             {
@@ -69,11 +69,11 @@ namespace velteDor.Module
         /// <summary>
         /// データを暗号化
         /// </summary>
-        /// <param name="byteArry">パスワード</param>
+        /// <param name="byteArray">パスワード</param>
         /// <param name="key">認証キー</param>
         /// <param name="iv">初期化ベクトル</param>
         /// <returns>暗号化された配列</returns>
-        private static byte[] Encrypt(byte[] byteArry, byte[] key, byte[] iv)
+        private static byte[] Encrypt(byte[] byteArray, byte[] key, byte[] iv)
         {
             try
             {
@@ -85,7 +85,7 @@ namespace velteDor.Module
                 MemoryStream msEncrypt = new MemoryStream();
                 ICryptoTransform encryptor = myRijndael.CreateEncryptor();
                 CryptoStream csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write);
-                csEncrypt.Write(byteArry, 0, byteArry.Length);
+                csEncrypt.Write(byteArray, 0, byteArray.Length);
                 csEncrypt.FlushFinalBlock();
 
                 byte[] byteData = msEncrypt.ToArray();
@@ -103,11 +103,11 @@ namespace velteDor.Module
         /// <summary>
         /// データを復号化
         /// </summary>
-        /// <param name="byteArry">暗号化されたデータ</param>
+        /// <param name="byteArray">暗号化されたデータ</param>
         /// <param name="key">認証キー</param>
         /// <param name="iv">初期化ベクトル</param>
         /// <returns>復号化されたパスワード</returns>
-        private static byte[] Decrypt(byte[] byteArry, byte[] key, byte[] iv)
+        private static byte[] Decrypt(byte[] byteArray, byte[] key, byte[] iv)
         {
             try
             {
@@ -119,7 +119,7 @@ namespace velteDor.Module
                 MemoryStream msDecrypt = new MemoryStream();
                 ICryptoTransform decryptor = myRijndael.CreateDecryptor();
                 CryptoStream csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Write);
-                csDecrypt.Write(byteArry, 0, byteArry.Length);
+                csDecrypt.Write(byteArray, 0, byteArray.Length);
                 csDecrypt.FlushFinalBlock();
 
                 byte[] byteData = msDecrypt.ToArray();
